@@ -1,0 +1,15 @@
+using Android.Content;
+using Java.Text;
+using Newtonsoft.Json;
+
+namespace VELSANIA.Plugins.Layer.Core.Controller
+{
+  /// <summary>
+  /// Names of stored layer display settings.
+  /// </summary>
+  public enum LayerSettingType
+	{
+		ShowAdvancedKeyInfo,
+		ShowPen,
+	}
+}
