@@ -1,0 +1,10 @@
+namespace Common.Data
+{
+    public enum ResultState
+    {
+        Succeeded,
+        Failed,
+        FailedOverRetryCount,
+        Cancelled
+    }
+}

@@ -1,0 +1,11 @@
+namespace Common.System
+{
+    /// <summary>How a command's data is refreshed.</summary>
+    public enum RefreshType
+    {
+        Normal,
+        Automatically,
+        Save,
+        AllDaysTruncatedDays
+    }
+}

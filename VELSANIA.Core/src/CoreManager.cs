@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Common.Plugins;
+using VELSANIA.Core.Database.SQLite;
+using VELSANIA.Core.Main.Setting;
+using VELSANIA.Core.States;
+using VELSANIA.Core.VersionManager;
+
+namespace VELSANIA.Core
+{
+    /// <summary>
+    /// The core of the app: its databases, settings, session machine, server version info and
+    /// plugin host.
+    /// </summary>
+    public class CoreManager
+    {
+        /// <summary>The server API versions this app speaks.</summary>
+        public const string MIN_API_VERSION = "1.0";
+        public const string MAX_API_VERSION = "2.1";
+
+        /// <summary>The file name prefix of the assemblies that hold plugins.</summary>
+        public const string PLUGIN_ASSEMBLY_PREFIX = "VELSANIA.Plugins.";
+
+        public static CoreManager Instance { get; } = new CoreManager();
+
+        private CoreManager()
+        {
+            DataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "VELSANIA");
+            MockDataPath = Path.Combine(AppContext.BaseDirectory, "MockData");
+        }
+
+        /// <summary>Where the app keeps its databases; set before Initialize.</summary>
+        public string DataFolder { get; set; }
+
+        /// <summary>Where the demo mode's data files are.</summary>
+        public string MockDataPath { get; set; }
+
+        public ApplicationInfo.ApplicationModeType ApplicationMode { get; private set; }
+
+        public string[] Locales { get; private set; }
+
+        public string BuildType { get; private set; }
+
+        public SQLiteDatabase AppDb { get; private set; }
+
+        public SQLiteDatabase ServerDb { get; private set; }
+
+        public ApplicationSetting AppSettings { get; private set; }
+
+        public ServerSetting ServerSettings { get; private set; }
+
+        public ServerVersionManager VersionManager { get; } = new ServerVersionManager();
+
+        public Machine Machine { get; private set; } = new Machine();
+
+        public PluginsHost PluginHost { get; private set; }
+
+        /// <summary>
+        /// Opens the databases and settings, and creates the plugins of the app's plugin
+        /// assemblies; again after an earlier Initialize, it starts the core anew.
+        /// </summary>
+        public void Initialize(ApplicationInfo.ApplicationModeType mode, string[] locales, string buildType)
+        {
+            ApplicationMode = mode;
+            Locales = locales;
+            BuildType = buildType;
+            AppDb = new SQLiteDatabase(DataFolder, "app.db");
+            ServerDb = new SQLiteDatabase(DataFolder, "server.db");
+            AppSettings = new ApplicationSetting(AppDb.DbAccess);
+            ServerSettings = new ServerSetting(ServerDb.DbAccess);
+            PluginHost = new PluginsHost(PLUGIN_ASSEMBLY_PREFIX);
+            PluginHost.Create(null, true);
+            PluginHost.UpdateLocale(AppSettings.SelectedLocale);
+            Machine.SetState(SystemCoreState.SYSTEM_IDLE);
+            Machine.SetState(SystemCoreState.SYSTEM_UNAUTHENTICATED);
+        }
+
+        public void SetPhoneInformation(IDictionary<string, string> info)
+        {
+            Machine.PhoneInformation = info;
+        }
+
+        /// <summary>Sets the language of the plugins' texts.</summary>
+        public void UpdateLocale(string locale)
+        {
+            AppSettings.SelectedLocale = locale;
+            AppSettings.Update();
+            PluginHost?.UpdateLocale(locale);
+            if (Machine.IsConnected)
+            {
+                Machine.SetState(SystemCoreState.SYSTEM_LANGUAGE_CHANGED);
+                Machine.SetState(SystemCoreState.Connected);
+            }
+        }
+
+        public bool IsMELVORIOPoultryApp()
+        {
+            return AppConstants.COMPANY == ApplicationInfo.AppCompanyType.MELVORIO
+                && AppConstants.PRODUCT_TYPE != ApplicationInfo.AppProductType.HerdView
+                && AppConstants.PRODUCT_TYPE != ApplicationInfo.AppProductType.CattleView;
+        }
+
+        public bool IsBDPigApp()
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,1 @@
+namespace VELSANIA.Plugins.History.Core.Database { public static class HistoryDatabase {} }

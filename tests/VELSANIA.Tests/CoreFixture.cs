@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using VELSANIA.Core;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace VELSANIA.Tests
+{
+    /// <summary>Starts the core on a fresh data folder, as the app does at its start.</summary>
+    public static class TestCore
+    {
+        public static string NewDataFolder()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "velsania-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        public static CoreManager Start(string folder = null)
+        {
+            var core = CoreManager.Instance;
+            core.DataFolder = folder ?? NewDataFolder();
+            core.Initialize(ApplicationInfo.ApplicationModeType.DebugApp, new[] { "en" }, "debug");
+            return core;
+        }
+    }
+}
