@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Common.Plugins;
 using VELSANIA.Core.Database.SQLite;
+using VELSANIA.Core.Main.Profile.Model;
 using VELSANIA.Core.Main.Setting;
 using VELSANIA.Core.States;
 using VELSANIA.Core.VersionManager;
@@ -67,6 +68,7 @@ namespace VELSANIA.Core
             BuildType = buildType;
             AppDb = new SQLiteDatabase(DataFolder, "app.db");
             ServerDb = new SQLiteDatabase(DataFolder, "server.db");
+            AppDb.DbAccess.InitializeOrUpgrade<ServerProfileTable>();
             AppSettings = new ApplicationSetting(AppDb.DbAccess);
             ServerSettings = new ServerSetting(ServerDb.DbAccess);
             PluginHost = new PluginsHost(PLUGIN_ASSEMBLY_PREFIX);

@@ -27,6 +27,7 @@ namespace VELSANIA.Core
         private Timer mPingTimer;
         private Timer mInactivityTimer;
         private DateTime mLastInteraction = DateTime.Now;
+        private volatile bool mIsInactive;
         private int mConnectId;
         private int mPinging;
         private string mToken;
@@ -322,7 +323,7 @@ namespace VELSANIA.Core
 
         public bool IsAutoLogoutTimerExpired()
         {
-            return IsConnected && AutoLogoutRate > 0 && (DateTime.Now - mLastInteraction).TotalMilliseconds >= AutoLogoutRate;
+            return IsConnected && AutoLogoutRate > 0 && (mIsInactive || (DateTime.Now - mLastInteraction).TotalMilliseconds >= AutoLogoutRate);
         }
 
         /// <summary>Starts the inactivity time again; with force even when it has expired.</summary>
@@ -333,11 +334,12 @@ namespace VELSANIA.Core
                 return;
             }
             mLastInteraction = DateTime.Now;
+            mIsInactive = false;
             lock (mLock)
             {
                 mInactivityTimer?.Dispose();
                 mInactivityTimer = AutoLogoutRate > 0
-                    ? new Timer(_ => OnUserInactivity?.Invoke(), null, AutoLogoutRate, Timeout.Infinite)
+                    ? new Timer(_ => { mIsInactive = true; OnUserInactivity?.Invoke(); }, null, AutoLogoutRate, Timeout.Infinite)
                     : null;
             }
         }

@@ -1,0 +1,108 @@
+// Stand-in for the farm server that the app logs in to: a small HTTP server on loopback that
+// answers the app's requests from a JSON data file and applies the writes it receives.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Newtonsoft.Json.Linq;
+
+namespace VELSANIA.Server
+{
+    public class FarmServer
+    {
+        private readonly JObject mData;
+
+        private readonly ConcurrentDictionary<string, JToken> mSessions = new ConcurrentDictionary<string, JToken>();
+
+        public FarmServer(JObject data)
+        {
+            mData = data;
+        }
+
+        /// <summary>Builds the server from --urls URL and --data FILE.</summary>
+        public static WebApplication Build(string[] args)
+        {
+            var builder = WebApplication.CreateBuilder(args);
+            var file = builder.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "farm.json");
+            var server = new FarmServer(JObject.Parse(File.ReadAllText(file)));
+            var app = builder.Build();
+            server.Map(app);
+            return app;
+        }
+
+        public static void Main(string[] args)
+        {
+            Build(args).Run();
+        }
+
+        private void Map(WebApplication app)
+        {
+            app.MapGet("/wa/info", () => Json(new JObject
+            {
+                ["serverName"] = mData["serverName"],
+                ["apiVersion"] = mData["apiVersion"],
+                ["plugins"] = mData["plugins"]
+            }));
+            app.MapPost("/wa/api/session", async (HttpRequest request) =>
+            {
+                var login = await ReadBody(request);
+                var user = mData["users"].FirstOrDefault(u => (string)u["name"] == (string)login["user"] && (string)u["password"] == (string)login["password"]);
+                if (user == null)
+                {
+                    return Results.Unauthorized();
+                }
+                var token = Guid.NewGuid().ToString("N");
+                mSessions[token] = user;
+                return Json(Session(user, token));
+            });
+            app.MapGet("/wa/api/session", (HttpRequest request) => Authorized(request, user => Json(Session(user, null))));
+            app.MapDelete("/wa/api/session", (HttpRequest request) => Authorized(request, user =>
+            {
+                mSessions.TryRemove(Token(request), out user);
+                return Results.NoContent();
+            }));
+            app.MapGet("/wa/api/ping", (HttpRequest request) => Authorized(request, user => Results.Ok()));
+        }
+
+        private static JObject Session(JToken user, string token)
+        {
+            return new JObject
+            {
+                ["token"] = token,
+                ["user"] = user["name"],
+                ["guest"] = user["guest"] ?? false,
+                ["write"] = user["write"] ?? true
+            };
+        }
+
+        private static string Token(HttpRequest request)
+        {
+            var header = request.Headers.Authorization.ToString();
+            return header.StartsWith("Bearer ") ? header.Substring(7) : string.Empty;
+        }
+
+        /// <summary>Answers for the signed-in user of the request, or 401.</summary>
+        private IResult Authorized(HttpRequest request, Func<JToken, IResult> answer)
+        {
+            JToken user;
+            return mSessions.TryGetValue(Token(request), out user) ? answer(user) : Results.Unauthorized();
+        }
+
+        private static async Task<JToken> ReadBody(HttpRequest request)
+        {
+            using (var reader = new StreamReader(request.Body))
+            {
+                var text = await reader.ReadToEndAsync();
+                return string.IsNullOrWhiteSpace(text) ? new JObject() : JToken.Parse(text);
+            }
+        }
+
+        private static IResult Json(JToken value)
+        {
+            return Results.Text(value.ToString(), "application/json");
+        }
+    }
+}
