@@ -68,18 +68,18 @@ namespace VELSANIA.Plugins.Layer.Core
         {
             if (!this.IsAPIWithinSupportedVersion())
             {
-                return PluginSupportedState.UNSUPPORTED_API;
+                return PluginSupportedState.APINotSupported;
             }
             else if (!this.IsRequiredServerPluginsAvailable())
             {
-                return PluginSupportedState.NO_PLUGIN;
+                return PluginSupportedState.SERVER_PLUGIN_NOT_AVAILABLE;
             }
             else if (!this.IsServerPluginsWithinSupportedVersion())
             {
-                return PluginSupportedState.UNSUPPORTED_PLUGIN;
+                return PluginSupportedState.ServerIncompatibleVersion;
             }
 
-            return PluginSupportedState.SUPPORTED;
+            return PluginSupportedState.FullySupported;
         }
 
         /// <summary>

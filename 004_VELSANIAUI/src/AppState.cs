@@ -194,7 +194,7 @@ namespace VELSANIA.UI
 				switch(e.CurrentState.Name)
 				{
 					case SystemCoreState.INITIALIZING:
-					if(e.PreviousState.Name == SystemCoreState.DISCONNECTED)
+					if(e.PreviousState.Name == SystemCoreState.Disconnected)
 					{
 						if (AppState.Instance.CurrentActivity != null && AppState.Instance.CurrentActivity.IsResumed)
 						{
@@ -233,7 +233,7 @@ namespace VELSANIA.UI
 					}
 					break;
 
-					case SystemCoreState.DISCONNECTED:
+					case SystemCoreState.Disconnected:
 					if(!((e.PreviousState.Name != SystemCoreState.CONNECTION_STARTED)
 						&& (e.PreviousState.Name != SystemCoreState.CONNECTION_WAIT_COMPLETE)
 						&& (e.PreviousState.Name != SystemCoreState.CONNECTION_FAIL))

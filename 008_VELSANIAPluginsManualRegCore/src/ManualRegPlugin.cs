@@ -1,7 +1,7 @@
 using System.Globalization;
 using Common.Plugins;
 using VELSANIA.Core;
-using VELSANIA.Core.ApplicationInfo;
+using static VELSANIA.Core.ApplicationInfo;
 using VELSANIA.Core.Plugins;
 using VELSANIA.Core.VersionManager;
 using VELSANIA.Core.Plugins.Model;
@@ -135,7 +135,7 @@ namespace VELSANIA.Plugins.ManualReg.Core
 
             if (!IsRequiredServerPluginsAvailable())
             {
-                return PluginSupportedState.ServerNotSupported;
+                return PluginSupportedState.SERVER_PLUGIN_NOT_AVAILABLE;
             }
 
             if (!IsServerPluginsWithinSupportedVersion())
@@ -143,7 +143,7 @@ namespace VELSANIA.Plugins.ManualReg.Core
                 return PluginSupportedState.ServerIncompatibleVersion;
             }
 
-            return PluginSupportedState.Supported;
+            return PluginSupportedState.FullySupported;
         }
 
         private bool IsAPIWithinSupportedVersion()

@@ -67,19 +67,19 @@ namespace VELSANIA.Plugins.ServiceAccess.Core
             //Check api version
             if (!IsAPIWithinSupportedVersion())
             {
-                return PluginSupportedState.UnSupported_ApiNotMach;
+                return PluginSupportedState.APINotSupported;
             }
 
             //Check required server plugin 
             if (!IsRequiredServerPluginsAvailable())
             {
-                return PluginSupportedState.UnSupported_MissReqPlugin;
+                return PluginSupportedState.SERVER_PLUGIN_NOT_AVAILABLE;
             }
 
             //Check server plugin version
             if (!IsServerPluginsWithinSupportedVersion())
             {
-                return PluginSupportedState.UnSupported_ServerPluginNotMatch;
+                return PluginSupportedState.ServerIncompatibleVersion;
             }
 
             // guest should not be able to use the admin features
@@ -88,7 +88,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core
                 return PluginSupportedState.UnSupported_GuestUser;
             }
 
-            return PluginSupportedState.Supported;
+            return PluginSupportedState.FullySupported;
         }
 
         /// <summary>

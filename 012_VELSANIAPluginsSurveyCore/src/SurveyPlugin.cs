@@ -67,7 +67,7 @@ namespace VELSANIA.Plugins.Survey.Core
         {
             if (!this.IsAPIWithinSupportedVersion())
             {
-                return global::Common.Plugins.PluginSupportedState.UNSUPPORTED_API;
+                return global::Common.Plugins.PluginSupportedState.APINotSupported;
             }
 
             if (!this.IsRequiredServerPluginsAvailable())
@@ -77,10 +77,10 @@ namespace VELSANIA.Plugins.Survey.Core
 
             if (!this.IsServerPluginsWithinSupportedVersion())
             {
-                return global::Common.Plugins.PluginSupportedState.SERVER_PLUGIN_OUTDATED;
+                return global::Common.Plugins.PluginSupportedState.ServerIncompatibleVersion;
             }
 
-            return global::Common.Plugins.PluginSupportedState.SUPPORTED;
+            return global::Common.Plugins.PluginSupportedState.FullySupported;
         }
 
         /// <summary>

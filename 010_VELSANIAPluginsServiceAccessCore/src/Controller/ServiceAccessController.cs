@@ -357,7 +357,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.Controller {
             this.BeginInvokeOnRespondThread(() =>
             {
                 RemoteScreenEventArgs args = new RemoteScreenEventArgs(this);
-                args.State = ResultState.Error;
+                args.State = ResultState.Failed;
                 if (OnRemoteScreen != null)
                 {
                     OnRemoteScreen(this, args);

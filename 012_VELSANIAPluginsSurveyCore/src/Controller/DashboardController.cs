@@ -81,7 +81,7 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
         {
             // Polling starts at once only if already connected; otherwise the state handler starts
             // it when the connection comes up.
-            if (CoreManager.Instance.Machine.State.Name == VELSANIA.Core.States.SystemCoreState.CONNECTED)
+            if (CoreManager.Instance.Machine.State.Name == VELSANIA.Core.States.SystemCoreState.Connected)
             {
                 // False defers the first fetch to the first interval, while a reconnect fetches
                 // immediately.
@@ -159,11 +159,11 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
             var state = arg2.CurrentState.Name;
             switch (state)
             {
-                case VELSANIA.Core.States.SystemCoreState.CONNECTED:
+                case VELSANIA.Core.States.SystemCoreState.Connected:
                     StartDashboardTimer(true);
                     break;
 
-                case VELSANIA.Core.States.SystemCoreState.DISCONNECTED:
+                case VELSANIA.Core.States.SystemCoreState.Disconnected:
                     StopDashboardTimer();
                     break;
             }
