@@ -2,13 +2,11 @@ using DAL=VELSANIA.Core.CoreManager;
 using VELSANIA.Core;
 using VELSANIA.Core.Plugins;
 using Common.Plugins;
-using Common.Plugins.Attributes;
 using VELSANIA.Plugins.Layer.Core.Database;
 using VELSANIA.Plugins.Layer.Core;
 using VELSANIA.Plugins.History.Core.Database;
 using System.Globalization;
 using VELSANIA.Plugins.Layer.Core.Controller;
-using VELSANIA.Core.AppServices;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 
 namespace VELSANIA.Plugins.Layer.Core

@@ -2,10 +2,8 @@ using DAL=VELSANIA.Core.CoreManager;
 using VELSANIA.Core;
 using VELSANIA.Core.Plugins;
 using Common.Plugins;
-using Common.Plugins.Attributes;
 using VELSANIA.Plugins.Layer.Core.Database;
 using VELSANIA.Plugins.Layer.Core.Controller;
-using VELSANIA.Core.AppServices;
 
 namespace VELSANIA.Plugins.Layer.Core
 {

@@ -1,5 +1,4 @@
 using VELSANIA.Core;
-using VELSANIA.Core.CoreApp;
 using VELSANIA.Core.Database;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Plugins.Common.KeyValues.Core.DataProvider.Entity;

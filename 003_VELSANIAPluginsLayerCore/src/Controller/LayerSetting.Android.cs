@@ -1,5 +1,3 @@
-using Android.Content;
-using Java.Text;
 using Newtonsoft.Json;
 
 namespace VELSANIA.Plugins.Layer.Core.Controller

@@ -1,6 +1,5 @@
 using System;
 using VELSANIA.Core;
-using VELSANIA.Core.CoreApp;
 using VELSANIA.Core.Database;
 using VELSANIA.Core.Main.Setting;
 using VELSANIA.Core.Main;

@@ -1,12 +1,7 @@
 using DAL=VELSANIA.Core.CoreManager;
-using VELSANIA.Plugins.Layer.Core.Data;
-using VELSANIA.Core.Database.Exceptions;
-using VELSANIA.Core.Logger;
 using VELSANIA.Core;
 using VELSANIA.Plugins.Layer.Core.Model;
-using VELSANIA.Core.ResourcesData.Db.Column;
 using Newtonsoft.Json.Linq;
-using VELSANIA.Core.TaskManager;
 using VELSANIA.Core.Main.Session.Model;
 
 namespace VELSANIA.Plugins.Layer.Core.Database

@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using VELSANIA.Core.Helpers;
 using DAL=VELSANIA.Core.CoreManager;
 using VELSANIA.Core;
-using VELSANIA.Core.Logger;
 
 namespace VELSANIA.Plugins.Layer.Core.Model
 {

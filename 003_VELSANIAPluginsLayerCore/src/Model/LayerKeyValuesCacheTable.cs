@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using VELSANIA.Core.Database;
 using VELSANIA.Core.Database.SQLite;
-using VELSANIA.Core.ResourcesData.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 

@@ -5,10 +5,8 @@ using VELSANIA.Core.Helpers;
 using DAL=VELSANIA.Core.CoreManager;
 using VELSANIA.Plugins.Layer.Core.Model;
 using Parser=VELSANIA.Core.ResourcesData.Parser;
-using Statements=VELSANIA.Plugins.Layer.Core.Data.Statements;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Plugins.Layer.Core.Database;
-using VELSANIA.Core.ResourcesData.Db.Column;
 
 namespace VELSANIA.Plugins.Layer.Core.Parser
 {

@@ -5,7 +5,6 @@ using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.Helpers;
 using DAL=VELSANIA.Core.CoreManager;
 using VELSANIA.Plugins.Layer.Core.Model;
-using Statements=VELSANIA.Plugins.Layer.Core.Data.Statements;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Plugins.Layer.Core.Database;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;

@@ -1,18 +1,13 @@
 using System;
 using VELSANIA.Core;
-using VELSANIA.Core.CommonNotification;
 using VELSANIA.Core.Database;
-using VELSANIA.Core.Exceptions;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.Log;
 using VELSANIA.Core.Main.Security.Controller;
-using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.States;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Layer.Core.Model;
 using VELSANIA.Plugins.Layer.Core.Parser;
-using VELSANIA.Plugins.Shared.Core.Utils;
 using Common.System;
 
 namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail

@@ -3,24 +3,14 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using VELSANIA.Core;
-using VELSANIA.Core.CommonNotification;
-using VELSANIA.Core.CommonNotification.Intf;
-using VELSANIA.Core.Data;
 using VELSANIA.Core.Database;
-using VELSANIA.Core.Exceptions;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.Log;
 using VELSANIA.Core.Main.Security.Controller;
-using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.States;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Layer.Core.Model;
 using VELSANIA.Plugins.Layer.Core.Parser;
-using Common.ErrorHandler;
-using Common.ErrorHandler.Model;
-using Common.History;
-using Common.History.Core.Controller;
 using Common.Data;
 using Common.System;
 using Common.Util;
@@ -41,7 +31,7 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
         /// </summary>
         private bool mIsListeningToSession = false;
 
-        private KeyInfoLevel mKeyInfoLevel = KeyInfoLevel.Normal;
+        private KeyInfoLevel mKeyInfoLevel = KeyInfoLevel.Basic;
         public KeyInfoLevel KeyInfoLevel
         {
             get
@@ -52,7 +42,7 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
             {
                 // NONE is rejected because GetLayerKeyInfos and GetLayerTableData only distinguish
                 // Normal from anything else.
-                D.Assert(value != KeyInfoLevel.NONE);
+                D.Assert(value != KeyInfoLevel.Auto);
                 mKeyInfoLevel = value;
             }
         }
@@ -70,7 +60,7 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
             Settings.Initialize();
             // The level is fixed from settings at construction; a later settings change needs a
             // new controller or a KeyInfoLevel assignment.
-            KeyInfoLevel = Settings.ShowAdvancedKeyInfo ? KeyInfoLevel.Advanced : KeyInfoLevel.Normal;
+            KeyInfoLevel = Settings.ShowAdvancedKeyInfo ? KeyInfoLevel.Advanced : KeyInfoLevel.Basic;
         }
 
         public DateTimeOffset GetLastUpdatedTimestamp()
@@ -268,9 +258,9 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
             foreach (var item in cacheTables)
             {
                 var where = new WhereCondition();
-                where.AddWhere(MembersOf<LayerKeyValuesCacheTable>.GetName(d => d.LocationGuid), WhereCondition.TypeExpression.EqualsTo,
+                where.AddWhere(MembersOf<LayerKeyValuesCacheTable>.GetName(d => d.LocationGuid), WhereCondition.TypeExpression.Equal,
                                                          item.LocationGuid);
-                where.AddWhere(MembersOf<LayerKeyValuesCacheTable>.GetName(d => d.KeyInfo), WhereCondition.TypeExpression.EqualsTo, item.KeyInfo);
+                where.AddWhere(MembersOf<LayerKeyValuesCacheTable>.GetName(d => d.KeyInfo), WhereCondition.TypeExpression.Equal, item.KeyInfo);
                 whereCondition.Add(where);
             }
 
@@ -281,7 +271,7 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
         private KeyInfosCacheTable[] GetLayerKeyInfos()
         {
             var keyInfos = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<KeyInfosCacheTable>();
-            if (mKeyInfoLevel == KeyInfoLevel.Normal)
+            if (mKeyInfoLevel == KeyInfoLevel.Basic)
             {
                 // Normal level excludes advanced key infos; both levels keep only None or Actual
                 // value types in the layer production category.
@@ -338,7 +328,7 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
                         KeyInfoDisplayName = keyInfo.DisplayName,
                         KeyInfoDisplayCategory = keyInfo.DisplayCategory,
                         KeyInfoDisplayGroup = keyInfo.DisplayGroup,
-                        KeyInfoValueType = keyInfo.ValueType,
+                        KeyInfoValueType = keyInfo.KeyValueType,
                         ReadOnly = true
                     });
                 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using VELSANIA.Core;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Layer.Core.Controller;

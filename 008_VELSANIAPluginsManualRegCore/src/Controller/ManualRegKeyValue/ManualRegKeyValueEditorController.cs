@@ -16,7 +16,7 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegKeyValue
 
         public string[] GetKeyInfoNames()
         {
-            var data = KeyInfoData.ParseFromDb(typeof(ManualRegLocalKeyInfosTable).Name, KeyInfoLevel.None, new string[] { "None", "Actual" });
+            var data = KeyInfoData.ParseFromDb(typeof(ManualRegLocalKeyInfosTable).Name, KeyInfoLevel.Auto, new string[] { "None", "Actual" });
             var localManualRegKeys = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<ManualRegLocalKeyInfosTable>();
 
             // The left join keeps one entry per stored row, ordered by row Id. A row whose key

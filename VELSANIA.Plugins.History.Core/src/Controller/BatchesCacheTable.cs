@@ -1,0 +1,19 @@
+using System;
+using VELSANIA.Core.Database;
+using VELSANIA.Core.Main.Session.Model;
+
+namespace VELSANIA.Plugins.History.Core.Controller
+{
+    /// <summary>The batches of the farm's locations: when each started and its day number.</summary>
+    public class BatchesCacheTable : SessionCacheTable
+    {
+        [PrimaryKey, AutoIncrement]
+        public int? Id { get; set; }
+
+        public string LocationGuid { get; set; }
+
+        public DateTime GenerationTime { get; set; }
+
+        public int DayNo { get; set; }
+    }
+}
