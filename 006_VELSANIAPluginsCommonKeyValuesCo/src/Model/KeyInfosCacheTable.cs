@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using VELSANIA.Core.Database;
-using VELSANIA.Core.Main.Session.Model;
+using VELSANIA.Core.Database;
 
 namespace VELSANIA.Plugins.Common.KeyValues.Core.Model
 {
@@ -8,7 +8,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Model
     /// The key infos of the server: Id is "Category/Name", Name the server's key names
     /// separated by spaces.
     /// </summary>
-    public class KeyInfosCacheTable : SessionCacheTable
+    public class KeyInfosCacheTable : BaseTable
     {
         [PrimaryKey]
         public string Id { get; set; }

@@ -1,11 +1,11 @@
 using System;
 using VELSANIA.Core.Database;
-using VELSANIA.Core.Main.Session.Model;
+using VELSANIA.Core.Database;
 
 namespace VELSANIA.Plugins.History.Core.Controller
 {
     /// <summary>The batches of the farm's locations: when each started and its day number.</summary>
-    public class BatchesCacheTable : SessionCacheTable
+    public class BatchesCacheTable : BaseTable
     {
         [PrimaryKey, AutoIncrement]
         public int? Id { get; set; }

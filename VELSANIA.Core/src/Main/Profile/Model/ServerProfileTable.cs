@@ -1,10 +1,9 @@
-using System.Collections.Generic;
 using VELSANIA.Core.Database;
 
 namespace VELSANIA.Core.Main.Profile.Model
 {
     /// <summary>A saved server profile: where to log in and, when SaveAuth is set, as whom.</summary>
-    public class ServerProfileTable : IDbTable, IUpgradableTable
+    public class ServerProfileTable : BaseTable
     {
         [PrimaryKey, AutoIncrement]
         public int? Id { get; set; }
@@ -18,30 +17,5 @@ namespace VELSANIA.Core.Main.Profile.Model
         public string Password { get; set; }
 
         public bool SaveAuth { get; set; }
-
-        public int GetTableVersion()
-        {
-            return 1;
-        }
-
-        public List<string> GetPreUpgradeScript(int oldVer, int newVer)
-        {
-            return new List<string>();
-        }
-
-        public List<string> GetPostUpgradeScript(int oldVer, int newVer)
-        {
-            return new List<string>();
-        }
-
-        public string GetOldTableName(int oldVer = -1)
-        {
-            return GetType().Name;
-        }
-
-        public List<string> GetOldTableNames()
-        {
-            return new List<string> { GetOldTableName() };
-        }
     }
 }

@@ -4,37 +4,8 @@ using VELSANIA.Core.Database;
 
 namespace VELSANIA.Core.Main.Session.Model
 {
-    /// <summary>The base of the session's cache tables: one layout, dropped when it changes.</summary>
-    public abstract class SessionCacheTable : IDbTable, IUpgradableTable
-    {
-        public virtual int GetTableVersion()
-        {
-            return 1;
-        }
-
-        public List<string> GetPreUpgradeScript(int oldVer, int newVer)
-        {
-            return new List<string> { "DROP TABLE IF EXISTS " + GetOldTableName() };
-        }
-
-        public List<string> GetPostUpgradeScript(int oldVer, int newVer)
-        {
-            return new List<string>();
-        }
-
-        public string GetOldTableName(int oldVer = -1)
-        {
-            return GetType().Name;
-        }
-
-        public List<string> GetOldTableNames()
-        {
-            return new List<string> { GetOldTableName() };
-        }
-    }
-
     /// <summary>The farm's locations (houses, pens, climate zones) under their parents.</summary>
-    public class LocationsCacheTable : SessionCacheTable
+    public class LocationsCacheTable : BaseTable
     {
         [PrimaryKey, AutoIncrement]
         public int? Id { get; set; }
@@ -62,7 +33,7 @@ namespace VELSANIA.Core.Main.Session.Model
     }
 
     /// <summary>The units of the key values: their symbol and direction.</summary>
-    public class UnitsTable : SessionCacheTable
+    public class UnitsTable : BaseTable
     {
         [PrimaryKey]
         public string Id { get; set; }

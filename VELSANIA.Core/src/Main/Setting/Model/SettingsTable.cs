@@ -1,10 +1,9 @@
-using System.Collections.Generic;
 using VELSANIA.Core.Database;
 
 namespace VELSANIA.Core.Main.Setting.Model
 {
     /// <summary>A key/value settings row; one table per settings class.</summary>
-    public abstract class SettingsTable : IDbTable, ISettings, IUpgradableTable
+    public abstract class SettingsTable : BaseTable, ISettings
     {
         [PrimaryKey, AutoIncrement]
         public int? Id { get; set; }
@@ -15,31 +14,6 @@ namespace VELSANIA.Core.Main.Setting.Model
 
         [Ignore]
         public object UserState { get; set; }
-
-        public int GetTableVersion()
-        {
-            return 1;
-        }
-
-        public List<string> GetPreUpgradeScript(int oldVer, int newVer)
-        {
-            return new List<string>();
-        }
-
-        public List<string> GetPostUpgradeScript(int oldVer, int newVer)
-        {
-            return new List<string>();
-        }
-
-        public string GetOldTableName(int oldVer = -1)
-        {
-            return GetType().Name;
-        }
-
-        public List<string> GetOldTableNames()
-        {
-            return new List<string> { GetOldTableName() };
-        }
     }
 
     /// <summary>The app's settings, in the app database.</summary>
