@@ -38,6 +38,9 @@ namespace VELSANIA.Core
 
         public event Action OnUserInactivity;
 
+        /// <summary>Asks the parts for the commands that load the session's data after the sign-in.</summary>
+        public event Action<BackgroundThreadRequestParam> SessionLoading;
+
         public CoreState State { get; private set; } = new CoreState(SystemCoreState.UnInitialized);
 
         public bool IsMock { get; private set; }
@@ -126,6 +129,7 @@ namespace VELSANIA.Core
                 SetState(SystemCoreState.Foreground);
                 PreloadStateChanged?.Invoke(this, true);
                 CoreManager.Instance.PluginHost?.Preload();
+                LoadSession();
                 PreloadStateChanged?.Invoke(this, false);
                 SetState(SystemCoreState.DataLoaded);
                 SetState(SystemCoreState.FeatureReady);
@@ -156,6 +160,30 @@ namespace VELSANIA.Core
             }
         }
 
+        private void LoadSession()
+        {
+            var param = new BackgroundThreadRequestParam();
+            SessionLoading?.Invoke(param);
+            foreach (var command in param.Commands.Values)
+            {
+                command.Execute();
+                if (command.Result.Error != null)
+                {
+                    throw new SessionLoadException(command.Result.Error);
+                }
+            }
+        }
+
+        private class SessionLoadException : Exception
+        {
+            public SessionLoadException(ErrorData error) : base(error.ToString())
+            {
+                Error = error;
+            }
+
+            public ErrorData Error { get; private set; }
+        }
+
         private static string NormalizeUri(string uri)
         {
             uri = (uri ?? string.Empty).Trim();
@@ -173,6 +201,10 @@ namespace VELSANIA.Core
 
         private static ErrorData ToConnectError(Exception ex)
         {
+            if (ex is SessionLoadException)
+            {
+                return ((SessionLoadException)ex).Error;
+            }
             if (ex is UriFormatException)
             {
                 return new ErrorData((int)ExecutionErrorCodeConnectionCallback.CONNECTION_CALLBACK_ERROR_INVALID_URL, ErrorOrigin.CONNECTION, ex.Message);

@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 
 namespace VELSANIA.Server
 {
-    public class FarmServer
+    public partial class FarmServer
     {
         private readonly JObject mData;
 
@@ -39,6 +39,20 @@ namespace VELSANIA.Server
         }
 
         private void Map(WebApplication app)
+        {
+            MapSession(app);
+            MapKeyValues(app);
+            MapServiceAccess(app);
+            MapAlarms(app);
+        }
+
+        partial void MapKeyValues(WebApplication app);
+
+        partial void MapServiceAccess(WebApplication app);
+
+        partial void MapAlarms(WebApplication app);
+
+        private void MapSession(WebApplication app)
         {
             app.MapGet("/wa/info", () => Json(new JObject
             {

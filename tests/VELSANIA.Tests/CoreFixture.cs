@@ -17,10 +17,13 @@ namespace VELSANIA.Tests
             return folder;
         }
 
+        /// <summary>The app's data folder for the whole run: the plugins keep their settings objects, as in the app.</summary>
+        private static readonly string sDataFolder = NewDataFolder();
+
         public static CoreManager Start(string folder = null)
         {
             var core = CoreManager.Instance;
-            core.DataFolder = folder ?? NewDataFolder();
+            core.DataFolder = folder ?? sDataFolder;
             core.Initialize(ApplicationInfo.ApplicationModeType.DebugApp, new[] { "en" }, "debug");
             return core;
         }

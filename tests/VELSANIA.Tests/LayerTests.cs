@@ -1,51 +1,167 @@
+using System;
+using System.Linq;
+using System.Threading;
 using Common.Plugins;
-using VELSANIA.Plugins.Layer.Core;
-using VELSANIA.Plugins.Layer.Core.Model;
+using Newtonsoft.Json.Linq;
+using VELSANIA.Core;
 using VELSANIA.Core.States;
+using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
+using VELSANIA.Plugins.Common.KeyValues.Core.Model;
+using VELSANIA.Plugins.Layer.Core;
+using VELSANIA.Plugins.Layer.Core.Controller;
+using VELSANIA.Plugins.Layer.Core.Controller.LayerDetail;
+using VELSANIA.Plugins.Layer.Core.Controller.LayerMain;
+using VELSANIA.Plugins.Layer.Core.Model;
 using Xunit;
 
 namespace VELSANIA.Tests
 {
     public class LayerTests
     {
-        private static void ConnectTo(TestServer server)
+        private static CoreManager ConnectTo(string uri)
         {
-            using (var states = new StateRecorder(VELSANIA.Core.CoreManager.Instance.Machine))
+            var core = TestCore.Start();
+            using (var states = new StateRecorder(core.Machine))
             {
-                VELSANIA.Core.CoreManager.Instance.Machine.Connect(server.Uri, "farmer", "farm123");
+                core.Machine.Connect(uri, "farmer", "farm123");
                 states.WaitFor(SystemCoreState.Connected);
             }
+            return core;
+        }
+
+        private static LayerEventArgs GetData(LayerDetailController controller)
+        {
+            LayerEventArgs result = null;
+            var done = new ManualResetEventSlim();
+            Action<object, LayerEventArgs> handler = (s, e) => { result = e; done.Set(); };
+            controller.OnLayerData += handler;
+            controller.GetData(true);
+            Assert.True(done.Wait(10000));
+            controller.OnLayerData -= handler;
+            return result;
+        }
+
+        private static string Cell(LayerDataSet data, string location, string key)
+        {
+            var row = data.Rows.Single(r => r.LocationId == location);
+            return ((LayerCellData)row.Cells[key]).Text;
         }
 
         [Fact]
         public void HostCreatesLayerPluginWithItsTablesAndAnswersItsSupportedState()
         {
-            var core = TestCore.Start();
-            var plugin = core.PluginHost.GetLayerPlugin();
-            Assert.Equal(1, core.ServerDb.DbAccess.GetTableVersion<LayerKeyValuesCacheTable>());
-            Assert.Equal(2, core.ServerDb.DbAccess.GetTableVersion<LayerUpdateTimestampTable>());
+            TestCore.Start();
+            Assert.Equal(2, CoreManager.Instance.ServerDb.DbAccess.GetTableVersion<LayerUpdateTimestampTable>());
+            var cases = new (Action<JObject> change, PluginSupportedState state)[]
+            {
+                (data => data["apiVersion"] = "2.0", PluginSupportedState.APINotSupported),
+                (data => data["plugins"][0]["features"] = new JArray(), PluginSupportedState.SERVER_PLUGIN_NOT_AVAILABLE),
+                (data => data["plugins"][1]["version"] = "3.0", PluginSupportedState.ServerIncompatibleVersion),
+                (data => { }, PluginSupportedState.FullySupported)
+            };
+            foreach (var c in cases)
+            {
+                using (var server = new TestServer(c.change))
+                {
+                    var plugin = ConnectTo(server.Uri).PluginHost.GetLayerPlugin();
+                    Assert.Equal(c.state, plugin.GetPluginSupportedState());
+                    Assert.Equal(c.state, plugin.SupportedState);
+                }
+            }
+        }
 
-            using (var server = new TestServer(data => data["apiVersion"] = "2.0"))
-            {
-                ConnectTo(server);
-                Assert.Equal(PluginSupportedState.APINotSupported, plugin.GetPluginSupportedState());
-            }
-            using (var server = new TestServer(data => data["plugins"][0]["features"] = new Newtonsoft.Json.Linq.JArray()))
-            {
-                ConnectTo(server);
-                Assert.Equal(PluginSupportedState.SERVER_PLUGIN_NOT_AVAILABLE, plugin.GetPluginSupportedState());
-            }
-            using (var server = new TestServer(data => data["plugins"][1]["version"] = "3.0"))
-            {
-                ConnectTo(server);
-                Assert.Equal(PluginSupportedState.ServerIncompatibleVersion, plugin.GetPluginSupportedState());
-            }
+        [Fact]
+        public void MainControllerRaisesTheLayerKeyInfos()
+        {
             using (var server = new TestServer())
             {
-                ConnectTo(server);
-                Assert.Equal(PluginSupportedState.FullySupported, plugin.GetPluginSupportedState());
-                Assert.Equal(PluginSupportedState.FullySupported, plugin.SupportedState);
+                ConnectTo(server.Uri);
+                var controller = new LayerMainController();
+                KeyInfoEventArgs result = null;
+                var done = new ManualResetEventSlim();
+                controller.OnLayerKeyInfoData = (s, e) => { result = e; done.Set(); };
+
+                controller.GetAllKeyInfo(KeyInfoLevel.Basic);
+
+                Assert.True(done.Wait(10000));
+                Assert.Equal(new[] { "Eggs total", "Dead hens" }.OrderBy(n => n), result.KeyInfoData.AllKeyInfos.Select(k => k.DisplayName).OrderBy(n => n));
             }
+        }
+
+        [Theory]
+        [InlineData("2.0", "10250")]
+        [InlineData("1.0", "10250 pcs")]
+        public void DetailControllerFetchesOneRowPerLocationWithPensHidden(string locationKvVersion, string eggsText)
+        {
+            using (var server = new TestServer(data => data["plugins"][0]["version"] = locationKvVersion))
+            {
+                ConnectTo(server.Uri);
+                var controller = new LayerDetailController("Production");
+                controller.Settings.ShowPen = false;
+                controller.Settings.Update();
+
+                var data = GetData(controller).LayerTableData;
+
+                Assert.Equal(new[] { "H1", "H2" }, data.VisibleRows.Select(r => r.LocationId).OrderBy(l => l));
+                Assert.False(data.Rows.Single(r => r.LocationId == "P1").Visible);
+                Assert.Equal(eggsText, Cell(data, "H1", "LayerProdCategory/EggsTotal"));
+                Assert.Equal("---", Cell(data, "H2", "LayerProdCategory/EggWeight"));
+                Assert.NotEqual(DateTimeOffset.MinValue, controller.GetLastUpdatedTimestamp());
+            }
+        }
+
+        [Fact]
+        public void PollStartsOnTheStateChangeRepeatsAndStops()
+        {
+            using (var server = new TestServer())
+            {
+                var core = TestCore.Start();
+                core.AppSettings.RefreshRateInterval = 300;
+                core.AppSettings.Update();
+                var controller = new LayerDetailController("Production");
+                var count = 0;
+                controller.OnLayerData += (s, e) => Interlocked.Increment(ref count);
+                controller.StartDataPoll();
+                ConnectTo(server.Uri);
+                var end = DateTime.Now.AddSeconds(10);
+                while (Volatile.Read(ref count) < 2 && DateTime.Now < end)
+                {
+                    Thread.Sleep(50);
+                }
+                Assert.True(count >= 2);
+
+                controller.StopDataPoll();
+                Thread.Sleep(500);
+                var stopped = count;
+                Thread.Sleep(800);
+                Assert.Equal(stopped, count);
+                core.AppSettings.Reset();
+            }
+        }
+
+        [Fact]
+        public void SettingsAreStoredChangedAndReset()
+        {
+            TestCore.Start();
+            var settings = LayerSetting.Instance;
+            settings.Initialize();
+            settings.ShowPen = true;
+            settings.ShowAdvancedKeyInfo = false;
+            settings.Update();
+            Assert.Equal("true", CoreManager.Instance.AppDb.DbAccess.GetAllItems<LayerSettingsTable>().Single(r => r.KeyField == "ShowPen").Value);
+
+            settings.Reset();
+            Assert.Equal((false, true), (settings.ShowPen, settings.ShowAdvancedKeyInfo));
+            Assert.Equal("false", CoreManager.Instance.AppDb.DbAccess.GetAllItems<LayerSettingsTable>().Single(r => r.KeyField == "ShowPen").Value);
+        }
+
+        [Fact]
+        public void DemoModeAnswersFromTheDemoData()
+        {
+            ConnectTo("demo");
+            var controller = new LayerDetailController("Production");
+            var data = GetData(controller).LayerTableData;
+            Assert.Equal("10250", Cell(data, "H1", "LayerProdCategory/EggsTotal"));
         }
     }
 }

@@ -48,6 +48,10 @@ namespace VELSANIA.Tests
                 Assert.True(SecurityAccessController.IsGuestUser());
                 Assert.True(core.ServerSettings.ReadOnly);
                 Assert.True(core.AppSettings.IsLoggedIn);
+                var db = core.ServerDb.DbAccess;
+                Assert.Equal(4, db.GetItemsCount<VELSANIA.Core.Main.Session.Model.LocationsCacheTable>());
+                Assert.Equal("°C", db.Find<VELSANIA.Core.Main.Session.Model.UnitsTable>("degC").Symbol);
+                Assert.True(db.Find<VELSANIA.Plugins.Common.KeyValues.Core.Model.KeyInfosCacheTable>("LayerProdCategory/EggWeight").Advanced);
             }
         }
 

@@ -52,6 +52,37 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Controller
             param.AddCommand(RefreshType.Automatically, "GetUnitsCommand", new RefreshTableCommand<UnitsTable>("GetUnits", (e, s, h) => e.GetUnits(s, h)));
         }
 
+        /// <summary>
+        /// Loads the key infos, locations and units with each login (they count as loaded once
+        /// the session's data is, and as not loaded once it ends).
+        /// </summary>
+        public static void JoinSession()
+        {
+            var machine = CoreManager.Instance.Machine;
+            machine.SessionLoading -= LoadSession;
+            machine.SessionLoading += LoadSession;
+            machine.StateChanged -= OnStateChanged;
+            machine.StateChanged += OnStateChanged;
+        }
+
+        private static void LoadSession(BackgroundThreadRequestParam param)
+        {
+            IsKeyInfoLoaded = false;
+            new KeyValuesController().AddCommand(param);
+        }
+
+        private static void OnStateChanged(object sender, VELSANIA.Core.States.CoreStateChangedEventArgs e)
+        {
+            if (e.CurrentState.Name == VELSANIA.Core.States.SystemCoreState.DataLoaded)
+            {
+                IsKeyInfoLoaded = true;
+            }
+            else if (e.CurrentState.Name == VELSANIA.Core.States.SystemCoreState.Disconnected)
+            {
+                IsKeyInfoLoaded = false;
+            }
+        }
+
         public void ClearAll()
         {
             KeyValuesDatabase.ClearAll();

@@ -1,5 +1,6 @@
 using VELSANIA.Core;
 using VELSANIA.Core.Main.Session.Model;
+using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 
 namespace VELSANIA.Plugins.Common.KeyValues.Core.Database
@@ -13,6 +14,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Database
             db.InitializeOrUpgrade<KeyInfosCacheTable>();
             db.InitializeOrUpgrade<LocationsCacheTable>();
             db.InitializeOrUpgrade<UnitsTable>();
+            KeyValuesController.JoinSession();
         }
 
         public static void ClearAll()

@@ -40,8 +40,8 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
             }
             set
             {
-                // NONE is rejected because GetLayerKeyInfos and GetLayerTableData only distinguish
-                // Normal from anything else.
+                // Auto is rejected because GetLayerKeyInfos and GetLayerTableData only distinguish
+                // Basic from anything else.
                 D.Assert(value != KeyInfoLevel.Auto);
                 mKeyInfoLevel = value;
             }

@@ -82,10 +82,13 @@ namespace VELSANIA.Core.DataProvider.Net
 
         public WaHttpRequest(string baseUri, string relativePath)
         {
-            Uri = new Uri(baseUri.TrimEnd('/') + "/" + relativePath.TrimStart('/'));
+            Uri uri;
+            Uri.TryCreate(baseUri.TrimEnd('/') + "/" + relativePath.TrimStart('/'), UriKind.Absolute, out uri);
+            Uri = uri;
             Timeout = 120000;
         }
 
+        /// <summary>The address; null when the base is not a server address (the demo mode's requests).</summary>
         public Uri Uri { get; private set; }
 
         /// <summary>Milliseconds before the request fails with a timeout.</summary>
