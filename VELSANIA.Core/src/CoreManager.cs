@@ -57,6 +57,8 @@ namespace VELSANIA.Core
 
         public PluginsHost PluginHost { get; private set; }
 
+        public TaskManager.TaskScheduler TaskScheduler { get; } = new TaskManager.TaskScheduler();
+
         /// <summary>
         /// Opens the databases and settings, and creates the plugins of the app's plugin
         /// assemblies; again after an earlier Initialize, it starts the core anew.

@@ -13,13 +13,45 @@ namespace VELSANIA.Server
 {
     public partial class FarmServer
     {
-        private readonly JObject mData;
+        private readonly string mFile;
+
+        private JObject mLoaded;
+
+        private DateTime mLoadedTime;
 
         private readonly ConcurrentDictionary<string, JToken> mSessions = new ConcurrentDictionary<string, JToken>();
 
-        public FarmServer(JObject data)
+        public FarmServer(string file)
         {
-            mData = data;
+            mFile = file;
+        }
+
+        /// <summary>The farm's data: the data file, read again when it was changed since.</summary>
+        private JObject mData
+        {
+            get
+            {
+                lock (mSessions)
+                {
+                    var time = File.GetLastWriteTimeUtc(mFile);
+                    if (mLoaded == null || time != mLoadedTime)
+                    {
+                        mLoaded = JObject.Parse(File.ReadAllText(mFile));
+                        mLoadedTime = time;
+                    }
+                    return mLoaded;
+                }
+            }
+        }
+
+        /// <summary>Stores a write the server received in its data file.</summary>
+        private void Save()
+        {
+            lock (mSessions)
+            {
+                File.WriteAllText(mFile, mLoaded.ToString());
+                mLoadedTime = File.GetLastWriteTimeUtc(mFile);
+            }
         }
 
         /// <summary>Builds the server from --urls URL and --data FILE.</summary>
@@ -27,7 +59,7 @@ namespace VELSANIA.Server
         {
             var builder = WebApplication.CreateBuilder(args);
             var file = builder.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "farm.json");
-            var server = new FarmServer(JObject.Parse(File.ReadAllText(file)));
+            var server = new FarmServer(file);
             var app = builder.Build();
             server.Map(app);
             return app;

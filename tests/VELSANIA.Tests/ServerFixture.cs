@@ -20,14 +20,25 @@ namespace VELSANIA.Tests
         {
             var data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "farm.json")));
             change?.Invoke(data);
-            var file = Path.Combine(TestCore.NewDataFolder(), "farm.json");
-            File.WriteAllText(file, data.ToString());
-            mApp = FarmServer.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", file, "--Logging:LogLevel:Default=Warning" });
+            DataFile = Path.Combine(TestCore.NewDataFolder(), "farm.json");
+            File.WriteAllText(DataFile, data.ToString());
+            mApp = FarmServer.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", DataFile, "--Logging:LogLevel:Default=Warning" });
             mApp.StartAsync().GetAwaiter().GetResult();
             Uri = mApp.Urls.First();
         }
 
         public string Uri { get; private set; }
+
+        /// <summary>The server's data file; the server reads it again when it changes.</summary>
+        public string DataFile { get; private set; }
+
+        public void Change(Action<JObject> change)
+        {
+            var data = JObject.Parse(File.ReadAllText(DataFile));
+            change(data);
+            File.WriteAllText(DataFile, data.ToString());
+            File.SetLastWriteTimeUtc(DataFile, DateTime.UtcNow.AddSeconds(1));
+        }
 
         public void Dispose()
         {
