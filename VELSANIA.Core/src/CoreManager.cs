@@ -98,11 +98,22 @@ namespace VELSANIA.Core
             }
         }
 
+        /// <summary>
+        /// Drops a push token kept from a session that ended without logging out: a new login
+        /// registers the device again.
+        /// </summary>
+        public void TryUnregisterOrphanedPush()
+        {
+            if (!AppSettings.IsLoggedIn && !string.IsNullOrEmpty(ServerSettings.PushRegistrationToken))
+            {
+                ServerSettings.PushRegistrationToken = string.Empty;
+                ServerSettings.Update();
+            }
+        }
+
         public bool IsMELVORIOPoultryApp()
         {
-            return AppConstants.COMPANY == ApplicationInfo.AppCompanyType.MELVORIO
-                && AppConstants.PRODUCT_TYPE != ApplicationInfo.AppProductType.HerdView
-                && AppConstants.PRODUCT_TYPE != ApplicationInfo.AppProductType.CattleView;
+            return AppConstants.COMPANY == ApplicationInfo.AppCompanyType.MELVORIO;
         }
 
         public bool IsBDPigApp()

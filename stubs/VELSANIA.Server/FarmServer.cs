@@ -76,7 +76,10 @@ namespace VELSANIA.Server
             MapKeyValues(app);
             MapServiceAccess(app);
             MapAlarms(app);
+            MapPush(app);
         }
+
+        partial void MapPush(WebApplication app);
 
         partial void MapKeyValues(WebApplication app);
 
