@@ -4,7 +4,6 @@ using VELSANIA.Core;
 using static VELSANIA.Core.ApplicationInfo;
 using VELSANIA.Core.Plugins;
 using VELSANIA.Core.VersionManager;
-using VELSANIA.Core.Plugins.Model;
 using VELSANIA.Plugins.ManualReg.Core.Database;
 using VELSANIA.Plugins.ManualReg.Core.Resources.Strings;
 using VELSANIA.Plugins.History.Core.Database;

@@ -3,7 +3,6 @@ using VELSANIA.Core.Database;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Setting;
 using VELSANIA.Core.Main.Setting.Model;
-using VELSANIA.Core.Model;
 using VELSANIA.Plugins.ManualReg.Core.Model;
 using System;
 

@@ -1,4 +1,3 @@
-using VELSANIA.Core.ResourcesData.Controller;
 
 namespace VELSANIA.Plugins.ManualReg.Core.Controller
 {

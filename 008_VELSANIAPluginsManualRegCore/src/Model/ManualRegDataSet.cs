@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using VELSANIA.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 
 namespace VELSANIA.Plugins.ManualReg.Core.Model

@@ -1,7 +1,6 @@
 using System;
 using VELSANIA.Core;
 using VELSANIA.Core.Database;
-using VELSANIA.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 
 namespace VELSANIA.Plugins.ManualReg.Core.Model

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Core;
-using VELSANIA.Core.Model;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.ResourcesData.Parser.V2;

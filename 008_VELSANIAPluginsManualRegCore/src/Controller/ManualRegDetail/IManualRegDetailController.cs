@@ -1,5 +1,4 @@
 using System;
-using VELSANIA.Core.CommandExecution;
 
 namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using VELSANIA.Core;
-using VELSANIA.Core.Base;
 using VELSANIA.Core.Database;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
