@@ -30,12 +30,13 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller
         {
             var keyInfosCache = new List<KeyInfosCacheTable>();
 
-            // Find may return null for an unknown key, and reading Name below would then throw.
+            // Find returns null for an unknown key (such as a removed, blanked slot); that key is skipped.
             foreach (var item in mKeyInfosKeys)
             {
                 var keyInfoKey = item;
                 var keyInfoCache = CoreManager.Instance.ServerDb.DbAccess.Find<KeyInfosCacheTable>(k => k.Id == keyInfoKey);
-                keyInfosCache.Add(keyInfoCache);
+                if (keyInfoCache != null)
+                    keyInfosCache.Add(keyInfoCache);
             }
 
             // Names are joined with spaces and split again, so a name that holds several

@@ -1,0 +1,195 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Common.Plugins;
+using Newtonsoft.Json.Linq;
+using VELSANIA.Core;
+using VELSANIA.Core.States;
+using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
+using VELSANIA.Plugins.Common.KeyValues.Core.Model;
+using VELSANIA.Plugins.ManualReg.Core;
+using VELSANIA.Plugins.ManualReg.Core.Controller;
+using VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail;
+using VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegKeyValue;
+using VELSANIA.Plugins.ManualReg.Core.Model;
+using Xunit;
+
+namespace VELSANIA.Tests
+{
+    public class ManualRegTests
+    {
+        private static CoreManager ConnectTo(string uri)
+        {
+            var core = TestCore.Start();
+            using (var states = new StateRecorder(core.Machine))
+            {
+                core.Machine.Connect(uri, "farmer", "farm123");
+                states.WaitFor(SystemCoreState.Connected);
+            }
+            return core;
+        }
+
+        private static ManualRegEventArgs GetData(ManualRegDetailController controller)
+        {
+            ManualRegEventArgs result = null;
+            var done = new ManualResetEventSlim();
+            Action<object, ManualRegEventArgs> handler = (s, e) => { result = e; done.Set(); };
+            controller.OnManualRegData += handler;
+            controller.GetData(true);
+            Assert.True(done.Wait(10000));
+            controller.OnManualRegData -= handler;
+            return result;
+        }
+
+        private static string[] Cells(ManualRegDataSet data, string location)
+        {
+            var row = data.Rows.Single(r => r.LocationId == location);
+            return row.Cells.Values.Cast<ManualRegCellData>().OrderBy(c => c.Index).Select(c => c.KeyInfoName + "=" + c.Text).ToArray();
+        }
+
+        private static string[] ReadOnly(ManualRegEventArgs args, string location)
+        {
+            return args.ReadOnlyData.Where(r => r.LocationGuid == location).Select(r => r.Name + "=" + r.Value).ToArray();
+        }
+
+        [Fact]
+        public void HostCreatesManualRegPluginAndAnswersItsSupportedState()
+        {
+            TestCore.Start();
+            Assert.Equal(2, CoreManager.Instance.ServerDb.DbAccess.GetTableVersion<ManualRegUpdateTimestampTable>());
+            var cases = new (Action<JObject> change, PluginSupportedState state)[]
+            {
+                (data => data["apiVersion"] = "2.0", PluginSupportedState.APINotSupported),
+                (data => data["plugins"][0].Remove(), PluginSupportedState.SERVER_PLUGIN_NOT_AVAILABLE),
+                (data => data["plugins"][0]["version"] = "3.0", PluginSupportedState.ServerIncompatibleVersion),
+                (data => { }, PluginSupportedState.FullySupported)
+            };
+            foreach (var c in cases)
+            {
+                using (var server = new TestServer(c.change))
+                {
+                    var plugin = ConnectTo(server.Uri).PluginHost.GetManualRegPlugin();
+                    Assert.Equal(c.state, plugin.GetPluginSupportedState());
+                    Assert.Equal(c.state, plugin.SupportedState);
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData(false, new[] { "H1", "H2" })]
+        [InlineData(true, new[] { "H1", "H2", "P1" })]
+        public void DetailControllerFetchesOneRowPerLocationWithItsRegistrationsAndReadOnlyValues(bool showPen, string[] visible)
+        {
+            using (var server = new TestServer())
+            {
+                ConnectTo(server.Uri);
+                var controller = new ManualRegDetailController();
+                controller.Settings.ShowPen = showPen;
+                controller.Settings.Update();
+
+                var args = GetData(controller);
+                var data = args.ManualRegTableData;
+
+                Assert.True(args.IsSuccess);
+                Assert.Equal(visible, Enumerable.Range(0, data.VisibleRowCount).Select(i => data.VisibleRow(i).LocationId));
+                Assert.Equal(new[] { "EggsTotal=10250", "LayerGroupDeadFemale=3" }, Cells(data, "H1"));
+                Assert.Equal(new[] { "EggsTotal=9875" }, Cells(data, "H2"));
+                Assert.Equal(new[] { "LayerGroupDeadFemale=1" }, Cells(data, "P1"));
+                Assert.Equal(new[] { "House status=Production", "Day number=230" }, ReadOnly(args, "H1"));
+                Assert.Equal(new[] { "House status=---", "Day number=---" }, ReadOnly(args, "P1"));
+                Assert.NotEqual(DateTimeOffset.MinValue, controller.GetLastUpdatedTimestamp());
+                controller.Settings.Reset();
+            }
+        }
+
+        [Fact]
+        public void PollStartsOnTheStateChangeRepeatsAndStops()
+        {
+            using (var server = new TestServer())
+            {
+                var core = TestCore.Start();
+                core.AppSettings.RefreshRateInterval = 300;
+                core.AppSettings.Update();
+                var controller = new ManualRegDetailController();
+                var count = 0;
+                controller.OnManualRegData += (s, e) => Interlocked.Increment(ref count);
+                controller.StartDataPoll();
+                ConnectTo(server.Uri);
+                var end = DateTime.Now.AddSeconds(10);
+                while (Volatile.Read(ref count) < 2 && DateTime.Now < end)
+                {
+                    Thread.Sleep(50);
+                }
+                Assert.True(count >= 2);
+
+                controller.StopDataPoll();
+                Thread.Sleep(500);
+                var stopped = count;
+                Thread.Sleep(800);
+                Assert.Equal(stopped, count);
+                core.AppSettings.Reset();
+            }
+        }
+
+        [Fact]
+        public void KeyValueEditorChoosesTheKeysOfTheReadOnlySlots()
+        {
+            using (var server = new TestServer())
+            {
+                ConnectTo(server.Uri);
+                var editor = new ManualRegKeyValueEditorController { CurrentKeyValue = KeyValueSelection.KeyValue2 };
+                KeyInfoEventArgs keyInfos = null;
+                var done = new ManualResetEventSlim();
+                editor.OnKeyInfo += (s, e) => { keyInfos = e; done.Set(); };
+                editor.GetAllKeyInfo(KeyInfoLevel.Auto, new[] { "None", "Actual" });
+                Assert.True(done.Wait(10000));
+                Assert.Equal(new[] { "Day number" }, keyInfos.KeyInfoData.AllKeyInfos.Where(k => k.IsSelected).Select(k => k.DisplayName));
+
+                editor.AddLocalKeyInfo("ClimateCategory/Temperature");
+                Assert.Equal(new[] { "House status", "Temperature" }, editor.GetKeyInfoNames());
+                var controller = new ManualRegDetailController();
+                Assert.Equal(new[] { "House status=Production", "Temperature=21.5" }, ReadOnly(GetData(controller), "H1"));
+
+                editor.RemoveLocalKeyInfo("ClimateCategory/Temperature");
+                Assert.Equal(new[] { "House status", null }, editor.GetKeyInfoNames());
+                var args = GetData(controller);
+                Assert.True(args.IsSuccess);
+                Assert.Equal(new[] { "House status=Production", "=---" }, ReadOnly(args, "H1"));
+
+                editor.RemoveAllLocalKeyInfo();
+                Assert.Empty(editor.GetKeyInfoNames());
+                Assert.True(GetData(controller).IsSuccess);
+                editor.CurrentKeyValue = KeyValueSelection.KeyValue1;
+                editor.AddLocalKeyInfo("LocationCategory/HouseStatus");
+                editor.CurrentKeyValue = KeyValueSelection.KeyValue2;
+                editor.AddLocalKeyInfo("LocationCategory/DayNumber");
+                Assert.Equal(new[] { "House status", "Day number" }, editor.GetKeyInfoNames());
+            }
+        }
+
+        [Fact]
+        public void SettingsAreStoredChangedAndReset()
+        {
+            TestCore.Start();
+            var settings = ManualRegSetting.Instance;
+            settings.Initialize();
+            settings.ShowPen = true;
+            settings.ShowAdvancedKeyInfo = false;
+            settings.Update();
+            Assert.Equal("true", CoreManager.Instance.AppDb.DbAccess.GetAllItems<ManualRegSettingsTable>().Single(r => r.KeyField == "ShowPen").Value);
+
+            settings.Reset();
+            Assert.Equal((false, true), (settings.ShowPen, settings.ShowAdvancedKeyInfo));
+            Assert.Equal("false", CoreManager.Instance.AppDb.DbAccess.GetAllItems<ManualRegSettingsTable>().Single(r => r.KeyField == "ShowPen").Value);
+        }
+
+        [Fact]
+        public void DemoModeAnswersFromTheDemoData()
+        {
+            ConnectTo("demo");
+            var args = GetData(new ManualRegDetailController());
+            Assert.Equal(new[] { "EggsTotal=10250", "LayerGroupDeadFemale=3" }, Cells(args.ManualRegTableData, "H1"));
+            Assert.Equal(new[] { "House status=Empty", "Day number=12" }, ReadOnly(args, "H2"));
+        }
+    }
+}
