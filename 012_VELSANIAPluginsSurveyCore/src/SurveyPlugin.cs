@@ -10,8 +10,8 @@ namespace VELSANIA.Plugins.Survey.Core
     using VELSANIA.Plugins.History.Core.Database;
 
     /// <summary>
-    /// Host entry point: sets up the survey and history databases and reports whether the server
-    /// can support this plugin.
+    /// Host entry point: sets up the survey, dashboard and history databases and reports whether
+    /// the server can support this plugin.
     /// </summary>
     [global::Common.Plugins.Plugin(Name = "SurveyCore", CategoryName = "")]
     public class SurveyPlugin : global::Common.Plugins.IPlugin
@@ -29,16 +29,18 @@ namespace VELSANIA.Plugins.Survey.Core
         public void OnCreated(global::Common.Plugins.PluginsHost host, object userParam, bool toInitialize)
         {
             SurveyDatabase.InitializeDatabase();
+            DashboardDatabase.InitializeDatabase();
             HistoryDatabase.InitializeDatabase();
         }
 
         /// <summary>
-        /// Clears both databases and the controller's data here, because on Android OnClearData is
-        /// not called.
+        /// Clears the survey, dashboard and history caches and the controller's data here, because
+        /// on Android OnClearData is not called.
         /// </summary>
         public void OnDestroyed(global::Common.Plugins.PluginsHost host)
         {
             SurveyDatabase.ClearAll();
+            DashboardDatabase.ClearAll();
             HistoryDatabase.ClearAll();
 
             //For Android, OnClearData is not called

@@ -14,6 +14,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Database
             db.InitializeOrUpgrade<KeyInfosCacheTable>();
             db.InitializeOrUpgrade<LocationsCacheTable>();
             db.InitializeOrUpgrade<UnitsTable>();
+            db.InitializeOrUpgrade<AlarmsCacheTable>();
             KeyValuesController.JoinSession();
         }
 

@@ -2,14 +2,10 @@ using System.Linq;
 using System.Text;
 
 using VELSANIA.Core;
-using VELSANIA.Core.Main.Session.Controller;
 using VELSANIA.Core.DataProvider.Entity;
 using VELSANIA.Plugins.Common.KeyValues.Core.DataProvider.Entity;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Survey.Core.Parser;
-using VELSANIA.Plugins.Survey.Core.Extension;
-using VELSANIA.Plugins.Survey.Core.Utils;
-using VELSANIA.Plugins.Survey.Core.DataProvider.Entity;
 using VELSANIA.Plugins.Survey.Core.Model;
 using VELSANIA.Core.Helpers;
 
@@ -43,9 +39,8 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
                 builderAllKey.Append(keyInfo.Name);
             }
 
-            // Passed keys already among the stored names are skipped; this throws if the array is
-            // null.
-            foreach (var keyInfo in selectedKeys)
+            // Passed keys already among the stored names are skipped; a null array adds none.
+            foreach (var keyInfo in selectedKeys ?? new string[0])
             {
                 string tempStr = builderAllKey.ToString();
                 if (!tempStr.Split(' ').Contains(keyInfo))

@@ -1,3 +1,4 @@
+using Common.System;
 using VELSANIA.Core;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;

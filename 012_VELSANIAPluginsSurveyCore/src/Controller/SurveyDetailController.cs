@@ -1,7 +1,6 @@
 using Common.System;
 using VELSANIA.Core;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Survey.Core.Database;
@@ -166,7 +165,7 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
             int delayInterval = CoreManager.Instance.AppSettings.RefreshRateInterval;
             if (delayInterval > 0)
             {
-                mTimerWorkItem = new WorkItem1<bool>();
+                mTimerWorkItem = new WorkItem<bool>();
                 mTimerWorkItem.Arg1 = true;
                 mTimerWorkItem.ActionEvent += GetDataFunc;
                 mTimerWorkItem.CancelEvent += CancelWorkFunc;
@@ -175,7 +174,7 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
             }
         }
 
-        private WorkItem1<bool> mTimerWorkItem;
+        private WorkItem<bool> mTimerWorkItem;
         private void SessionModel_OnConnectionStateChanged(object arg1, VELSANIA.Core.States.CoreStateChangedEventArgs arg2)
         {
             switch (arg2.CurrentState.Name)
@@ -214,8 +213,8 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
         {
             var param = new BackgroundThreadRequestParam();
             VELSANIA.Core.Main.Security.Controller.SecurityAccessController.AddCommand(param);
-            param.AddCommand(global::Common.Data.RefreshType.AllDaysTruncatedDays, "GetSurveyDetailKeyValuesCommand", new GetSurveyDetailKeyValuesCommand());
-            param.AddCommand(global::Common.Data.RefreshType.AllDaysTruncatedDays, "GetCamerasCommand", new GetCamerasCommand(typeof(SurveyDetailLocalKeyInfosTable).Name));
+            param.AddCommand(global::Common.System.RefreshType.AllDaysTruncatedDays, "GetSurveyDetailKeyValuesCommand", new GetSurveyDetailKeyValuesCommand());
+            param.AddCommand(global::Common.System.RefreshType.AllDaysTruncatedDays, "GetCamerasCommand", new GetCamerasCommand(typeof(SurveyDetailLocalKeyInfosTable).Name));
             param.Extra = refresh;
             this.BeginInvokeOnRequestThread<BackgroundThreadRequestParam>(GetDataAction, CancelAction, param);
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using VELSANIA.Core.Logging;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 
 namespace VELSANIA.Plugins.Survey.Core.Model

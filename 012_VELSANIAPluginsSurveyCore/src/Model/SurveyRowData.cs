@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using VELSANIA.Core.Logging;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
-using Environment = VELSANIA.Core.Main.Environment;
 
 namespace VELSANIA.Plugins.Survey.Core.Model
 {

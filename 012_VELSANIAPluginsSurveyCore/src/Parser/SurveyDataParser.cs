@@ -3,9 +3,7 @@ namespace VELSANIA.Plugins.Survey.Core.Parser
     using System.Collections.Generic;
     using VELSANIA.Core;
     using VELSANIA.Core.DataProvider.Net;
-    using VELSANIA.Core.Errors;
     using VELSANIA.Core.Plugins;
-    using VELSANIA.Core.ResourcesData.Model;
     using VELSANIA.Core.ResourcesData.Parser.V2;
     using VELSANIA.Core.VersionManager;
     using VELSANIA.Plugins.Common.KeyValues.Core.Model;

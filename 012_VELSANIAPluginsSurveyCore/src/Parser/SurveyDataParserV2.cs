@@ -4,7 +4,6 @@ namespace VELSANIA.Plugins.Survey.Core.Parser
     using System.Linq;
     using VELSANIA.Core;
     using VELSANIA.Core.DataProvider.Net;
-    using VELSANIA.Core.Errors;
     using VELSANIA.Core.Helpers;
     using VELSANIA.Core.Main.Session.Model;
     using VELSANIA.Core.ResourcesData.Parser.V2;

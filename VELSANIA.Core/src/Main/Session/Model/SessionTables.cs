@@ -42,4 +42,13 @@ namespace VELSANIA.Core.Main.Session.Model
 
         public string Direction { get; set; }
     }
+
+    /// <summary>The farm's open alarms, by the location they are raised at.</summary>
+    public class AlarmsCacheTable : BaseTable
+    {
+        [PrimaryKey, AutoIncrement]
+        public int? Id { get; set; }
+
+        public string Location { get; set; }
+    }
 }
