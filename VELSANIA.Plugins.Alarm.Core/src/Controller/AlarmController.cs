@@ -8,6 +8,7 @@ using VELSANIA.Core.DataProvider.Mock;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.States;
+using VELSANIA.Core.Main.Session.Model;
 using VELSANIA.Plugins.Alarm.Core.Model;
 
 namespace VELSANIA.Plugins.Alarm.Core.Controller

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using VELSANIA.Core.Database;
@@ -41,5 +42,31 @@ namespace VELSANIA.Core.Main.Session.Model
         public string Symbol { get; set; }
 
         public string Direction { get; set; }
+    }
+
+    /// <summary>The farm's active alarms, by the location they are raised at.</summary>
+    public class AlarmsCacheTable : BaseTable
+    {
+        [PrimaryKey]
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string Description { get; set; }
+
+        public string Category { get; set; }
+
+        public string CategoryIcon { get; set; }
+
+        /// <summary>The guid of the alarm's location.</summary>
+        public string Location { get; set; }
+
+        public string LocationName { get; set; }
+
+        public DateTime GenerationTime { get; set; }
+
+        public bool IsAcknowledged { get; set; }
     }
 }
