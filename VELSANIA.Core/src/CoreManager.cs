@@ -85,12 +85,17 @@ namespace VELSANIA.Core
             Machine.PhoneInformation = info;
         }
 
-        /// <summary>Sets the language of the plugins' texts.</summary>
+        /// <summary>Sets the language of the app's and the plugins' texts.</summary>
         public void UpdateLocale(string locale)
         {
+            Resources.Strings.Strings.Culture = new System.Globalization.CultureInfo(locale);
+            PluginHost?.UpdateLocale(locale);
+            if (AppSettings.SelectedLocale == locale)
+            {
+                return;
+            }
             AppSettings.SelectedLocale = locale;
             AppSettings.Update();
-            PluginHost?.UpdateLocale(locale);
             if (Machine.IsConnected)
             {
                 Machine.SetState(SystemCoreState.SYSTEM_LANGUAGE_CHANGED);

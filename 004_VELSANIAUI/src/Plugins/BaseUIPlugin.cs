@@ -165,14 +165,14 @@ namespace VELSANIA.UI.Plugins
 
 		}
 
-		public virtual Common.Plugins.PluginSupportedState GetPluginSupportedState()
+		public virtual global::Common.Plugins.PluginSupportedState GetPluginSupportedState()
 		{
 			// Without a core plugin the UI plugin counts as fully supported.
 			if (CorePlugin != null)
 			{
 				return CorePlugin.GetPluginSupportedState();
 			}
-			return Common.Plugins.PluginSupportedState.FullySupported;
+			return global::Common.Plugins.PluginSupportedState.FullySupported;
 		}
 
 		public virtual void UpdateLocale(string localeString)

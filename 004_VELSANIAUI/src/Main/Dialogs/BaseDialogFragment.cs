@@ -1,6 +1,7 @@
 using System;
 using Android.Content;
 using Android.OS;
+using VELSANIA.Core.Resources;
 
 namespace VELSANIA.Core.Resources.Dialogs
 {
@@ -93,7 +94,11 @@ namespace VELSANIA.Core.Resources.Dialogs
             Activity?.RunOnUiThread(action);
         }
     }
+}
 
+namespace VELSANIA.Core.Resources
+{
+    /// <summary>A dialog went away.</summary>
     public class DialogDismissEventArgs : EventArgs
     {
         public DialogDismissEventArgs(IDialogInterface dialog)

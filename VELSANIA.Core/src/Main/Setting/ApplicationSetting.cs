@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using VELSANIA.Core.Database;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Setting.Model;
@@ -36,10 +37,17 @@ namespace VELSANIA.Core.Main.Setting
             }
         }
 
-        /// <summary>Sets every setting back to its default value and stores it.</summary>
-        public void Reset()
+        /// <summary>Sets the named settings (all when none are named) back to their default values and stores them.</summary>
+        public void Reset(params string[] names)
         {
-            SettingAttributeHelper.Initialize(this);
+            foreach (var type in Enum.GetValues<TEnum>())
+            {
+                var property = GetType().GetProperty(type.ToString());
+                if (names.Length == 0 || names.Contains(property.Name))
+                {
+                    property.SetValue(this, SettingAttributeHelper.FromText(property.PropertyType, SettingAttributeHelper.GetDefaultValue(property.Name)));
+                }
+            }
             Update();
         }
     }
