@@ -8,10 +8,8 @@ using System.Text.RegularExpressions;
 using Common.Data;
 using Common.Util;
 using VELSANIA.Core;
-using VELSANIA.Core.Data;
 using VELSANIA.Core.Main.Security.Controller;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.ResourcesData.Controller;
 using Common.System;
 using VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity;
 using VELSANIA.Plugins.ServiceAccess.Core.Model;
@@ -45,7 +43,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.Controller {
 
         #region Variables
         private ManualTimer mRequestTimer;
-        private WorkItem1<bool> mTimerWorkItem = null;
+        private WorkItem<bool> mTimerWorkItem = null;
         private bool isActionDone = false;
         private bool isListeningToSession = false;
         private string mControllerId;
@@ -177,7 +175,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.Controller {
                         
             // A new work item per start; StopGetTimer detaches the handler from the old one so
             // stale ticks do not fire.
-            mTimerWorkItem = new WorkItem1<bool>();
+            mTimerWorkItem = new WorkItem<bool>();
             mTimerWorkItem.Arg1 = false;
             mTimerWorkItem.ActionEvent += OnTimerEvent;
 

@@ -4,7 +4,6 @@ using VELSANIA.Core.Database;
 using VELSANIA.Core.Database.SQLite;
 using System.Linq;
 using VELSANIA.Core.Main.Setting.Model;
-using VELSANIA.Core.Database.Command;
 
 namespace VELSANIA.Plugins.ServiceAccess.Core.Model
 {

@@ -6,7 +6,6 @@ using VELSANIA.Core.Plugins;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.Main;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.Type;
 
 namespace VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity
 {
