@@ -73,7 +73,7 @@ namespace VELSANIA.Plugins.History.UI
             seriesPoints.Add(new ScreenPoint(TrackerHitResult.Position.X, PlotArea.Top));
             seriesPoints.Add(new ScreenPoint(TrackerHitResult.Position.X, PlotArea.Bottom));
 
-            rc.DrawLine(seriesPoints, markerColor, SCALE, LineStyleHelper.GetDashArray(LineStyle.Solid), LineJoin.Miter, false);
+            rc.DrawLine(seriesPoints, markerColor, SCALE, EdgeRenderingMode.Automatic, LineStyleHelper.GetDashArray(LineStyle.Solid), LineJoin.Miter);
 
             canvas.DrawCircle((float)TrackerHitResult.Position.X,
                               (float)TrackerHitResult.Position.Y,
@@ -111,15 +111,10 @@ namespace VELSANIA.Plugins.History.UI
                 left = PlotArea.Right - blockOffset - blockOffset - textWidth;
             }
 
-            OxyRect r = new OxyRect
-                        {
-                            Left = left - blockOffset
-                        };
-            r.Right = r.Left + textWidth + blockOffset + blockOffset;
             // textOffsetY is minus half the text height, so the box is centred on the top edge of
             // the plot area rather than sitting below it.
-            r.Top = PlotArea.Top + textOffsetY - blockOffset;
-            r.Bottom = r.Top + textHeights + blockOffset + blockOffset;
+            OxyRect r = new OxyRect(left - blockOffset, PlotArea.Top + textOffsetY - blockOffset,
+                                    textWidth + blockOffset + blockOffset, textHeights + blockOffset + blockOffset);
 
             rc.DrawRectangleAsPolygon(r, OxyColors.White, OxyColors.Black, SCALE);
 

@@ -182,7 +182,7 @@ namespace VELSANIA.Core.DataProvider.Net
             var http = error as WaHttpException;
             if (http != null)
             {
-                return http.StatusCode == HttpStatusCode.Unauthorized || http.StatusCode == HttpStatusCode.Forbidden
+                return http.StatusCode == HttpStatusCode.Unauthorized
                     ? new ErrorData((int)ExecutionErrorCodeConnectionCallback.CONNECTION_CALLBACK_ERROR_LOGIN_FAILURE, ErrorOrigin.SERVER, http.Message)
                     : new ErrorData((int)ExecutionErrorCodeApi.API_CALLBACK_ERROR_REQUEST_FAILED, ErrorOrigin.SERVER, http.Message);
             }

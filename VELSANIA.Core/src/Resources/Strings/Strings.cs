@@ -10,6 +10,7 @@ namespace VELSANIA.Core.Resources.Strings
 
         public static CultureInfo Culture { get; set; }
 
+        public static string About_Version => sResourceManager.GetString("About_Version", Culture);
         public static string ApiCallTimeOut => sResourceManager.GetString("ApiCallTimeOut", Culture);
         public static string App_Connected => sResourceManager.GetString("App_Connected", Culture);
         public static string App_Dialog_Cancel => sResourceManager.GetString("App_Dialog_Cancel", Culture);
@@ -24,6 +25,8 @@ namespace VELSANIA.Core.Resources.Strings
         public static string App_Exit_Confirmation => sResourceManager.GetString("App_Exit_Confirmation", Culture);
         public static string App_Next => sResourceManager.GetString("App_Next", Culture);
         public static string App_Previous => sResourceManager.GetString("App_Previous", Culture);
+        public static string AutoLogout_Btn_Stay => sResourceManager.GetString("AutoLogout_Btn_Stay", Culture);
+        public static string AutoLogout_Message => sResourceManager.GetString("AutoLogout_Message", Culture);
         public static string BD_AppName => sResourceManager.GetString("BD_AppName", Culture);
         public static string Connection_NotAuthorized => sResourceManager.GetString("Connection_NotAuthorized", Culture);
         public static string DateInputDialog_Day => sResourceManager.GetString("DateInputDialog_Day", Culture);
@@ -32,15 +35,21 @@ namespace VELSANIA.Core.Resources.Strings
         public static string Error_ConnectionError => sResourceManager.GetString("Error_ConnectionError", Culture);
         public static string General_Menu_Save => sResourceManager.GetString("General_Menu_Save", Culture);
         public static string General_Some_Feature_Disable => sResourceManager.GetString("General_Some_Feature_Disable", Culture);
+        public static string LeftMenu_About => sResourceManager.GetString("LeftMenu_About", Culture);
         public static string LeftMenu_Header_Menu => sResourceManager.GetString("LeftMenu_Header_Menu", Culture);
+        public static string LeftMenu_Logout => sResourceManager.GetString("LeftMenu_Logout", Culture);
+        public static string LeftMenu_Settings => sResourceManager.GetString("LeftMenu_Settings", Culture);
         public static string Locale => sResourceManager.GetString("Locale", Culture);
         public static string Login_ConnectionFail_ConnectionNotFound => sResourceManager.GetString("Login_ConnectionFail_ConnectionNotFound", Culture);
         public static string Login_ConnectionFail_ConnectionTimeoutNew => sResourceManager.GetString("Login_ConnectionFail_ConnectionTimeoutNew", Culture);
         public static string Login_ConnectionFail_E0UnknownError => sResourceManager.GetString("Login_ConnectionFail_E0UnknownError", Culture);
         public static string Login_ConnectionFail_InvalidServer => sResourceManager.GetString("Login_ConnectionFail_InvalidServer", Culture);
         public static string Login_ConnectionFail_InvalidSystemAddress => sResourceManager.GetString("Login_ConnectionFail_InvalidSystemAddress", Culture);
+        public static string login_invalid_url => sResourceManager.GetString("login_invalid_url", Culture);
         public static string Login_Lbl_ConnectionError => sResourceManager.GetString("Login_Lbl_ConnectionError", Culture);
+        public static string Login_Lbl_EmptyField => sResourceManager.GetString("Login_Lbl_EmptyField", Culture);
         public static string Login_NotSupportedVersion => sResourceManager.GetString("Login_NotSupportedVersion", Culture);
+        public static string Logout_Message => sResourceManager.GetString("Logout_Message", Culture);
         public static string MELVORIO_AppName => sResourceManager.GetString("MELVORIO_AppName", Culture);
         public static string NumericInput_InvalidInput => sResourceManager.GetString("NumericInput_InvalidInput", Culture);
         public static string PasswordInput_Btn_Cancel => sResourceManager.GetString("PasswordInput_Btn_Cancel", Culture);
@@ -50,6 +59,7 @@ namespace VELSANIA.Core.Resources.Strings
         public static string Permission_NotNow => sResourceManager.GetString("Permission_NotNow", Culture);
         public static string Permission_Settings => sResourceManager.GetString("Permission_Settings", Culture);
         public static string Permission_Title => sResourceManager.GetString("Permission_Title", Culture);
+        public static string Profile_Title => sResourceManager.GetString("Profile_Title", Culture);
         public static string ProfileEditor_CameraMessage1 => sResourceManager.GetString("ProfileEditor_CameraMessage1", Culture);
         public static string ProfileEditor_CameraMessage2 => sResourceManager.GetString("ProfileEditor_CameraMessage2", Culture);
         public static string ProfileEditor_CameraPermission => sResourceManager.GetString("ProfileEditor_CameraPermission", Culture);
@@ -73,7 +83,6 @@ namespace VELSANIA.Core.Resources.Strings
         public static string ProfileSelector_NoProfile_Help3 => sResourceManager.GetString("ProfileSelector_NoProfile_Help3", Culture);
         public static string ProfileSelector_NoProfile_Help4 => sResourceManager.GetString("ProfileSelector_NoProfile_Help4", Culture);
         public static string ProfileSelector_NoProfile_Help_Title => sResourceManager.GetString("ProfileSelector_NoProfile_Help_Title", Culture);
-        public static string Profile_Title => sResourceManager.GetString("Profile_Title", Culture);
         public static string RichedObjectDetail_ListErr_Message => sResourceManager.GetString("RichedObjectDetail_ListErr_Message", Culture);
         public static string RichedObjectDetail_ParsingError => sResourceManager.GetString("RichedObjectDetail_ParsingError", Culture);
         public static string RightMenu_Header_Locations => sResourceManager.GetString("RightMenu_Header_Locations", Culture);
@@ -87,6 +96,11 @@ namespace VELSANIA.Core.Resources.Strings
         public static string Setting_AutoLogoutRate_40min => sResourceManager.GetString("Setting_AutoLogoutRate_40min", Culture);
         public static string Setting_AutoLogoutRate_60min => sResourceManager.GetString("Setting_AutoLogoutRate_60min", Culture);
         public static string Setting_AutoLogoutRate_Never => sResourceManager.GetString("Setting_AutoLogoutRate_Never", Culture);
+        public static string Setting_Lbl_AutoLogout => sResourceManager.GetString("Setting_Lbl_AutoLogout", Culture);
+        public static string Setting_Lbl_Language => sResourceManager.GetString("Setting_Lbl_Language", Culture);
+        public static string Setting_Lbl_PingRate => sResourceManager.GetString("Setting_Lbl_PingRate", Culture);
+        public static string Setting_Lbl_RefreshRate => sResourceManager.GetString("Setting_Lbl_RefreshRate", Culture);
+        public static string Setting_Lbl_ResponseTimeout => sResourceManager.GetString("Setting_Lbl_ResponseTimeout", Culture);
         public static string Setting_PingRate_10secs => sResourceManager.GetString("Setting_PingRate_10secs", Culture);
         public static string Setting_PingRate_120secs => sResourceManager.GetString("Setting_PingRate_120secs", Culture);
         public static string Setting_PingRate_15secs => sResourceManager.GetString("Setting_PingRate_15secs", Culture);
@@ -108,6 +122,5 @@ namespace VELSANIA.Core.Resources.Strings
         public static string Wizard_Next => sResourceManager.GetString("Wizard_Next", Culture);
         public static string Wizard_Previous => sResourceManager.GetString("Wizard_Previous", Culture);
         public static string Wizard_Progress => sResourceManager.GetString("Wizard_Progress", Culture);
-        public static string login_invalid_url => sResourceManager.GetString("login_invalid_url", Culture);
     }
 }

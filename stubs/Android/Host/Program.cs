@@ -1,0 +1,95 @@
+// Stand-in for the part of Android that starts the app and passes on the user's touches: it starts
+// the app's Application and its MainLauncher activity, prints the screen as text and takes typed
+// commands on standard input.
+using System;
+using System.IO;
+using Android.App;
+using VELSANIA.Core;
+
+namespace VELSANIA.Host
+{
+    public static class Program
+    {
+        private const string HELP = "commands: screen | tap ID [N] | type ID TEXT | done ID TEXT | pick N [LISTID] | back | left | right | scan TEXT | boot | wait MS | quit";
+
+        /// <summary>Starts the app; --data DIR keeps its databases in DIR.</summary>
+        public static int Main(string[] args)
+        {
+            var data = Array.IndexOf(args, "--data");
+            if (data >= 0 && data + 1 < args.Length)
+            {
+                CoreManager.Instance.DataFolder = Path.GetFullPath(args[data + 1]);
+            }
+            AndroidHost.RegisterResources(typeof(Resource), Path.Combine(AppContext.BaseDirectory, "Resources"));
+            AndroidHost.StartApplication();
+            AndroidHost.StartActivity();
+            Console.WriteLine(HELP);
+            Console.WriteLine(AndroidHost.DumpScreen());
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0)
+                {
+                    continue;
+                }
+                try
+                {
+                    if (!Run(words))
+                    {
+                        return 0;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("! " + ex.Message);
+                }
+                Console.WriteLine(AndroidHost.DumpScreen());
+            }
+            return 0;
+        }
+
+        /// <summary>Runs one command; false to quit.</summary>
+        private static bool Run(string[] words)
+        {
+            string Arg(int i) => words.Length > i ? words[i] : throw new ArgumentException(HELP);
+            switch (words[0])
+            {
+                case "screen":
+                    break;
+                case "tap":
+                    AndroidHost.Tap(Arg(1), words.Length > 2 ? int.Parse(words[2]) : 0);
+                    break;
+                case "type":
+                case "done":
+                    AndroidHost.TypeText(Arg(1), words.Length > 2 ? words[2] : string.Empty, words[0] == "done");
+                    break;
+                case "pick":
+                    AndroidHost.PickRow(int.Parse(Arg(1)), words.Length > 2 ? words[2] : null);
+                    break;
+                case "back":
+                    AndroidHost.Back();
+                    break;
+                case "left":
+                case "right":
+                    AndroidHost.OpenDrawer(words[0] == "left");
+                    break;
+                case "scan":
+                    Console.WriteLine(AndroidHost.ScanQr(string.Join(" ", words, 1, words.Length - 1)) ? "scanned" : "! no camera is running");
+                    break;
+                case "boot":
+                    Console.WriteLine(AndroidHost.SendBootCompleted() + " receiver(s)");
+                    break;
+                case "wait":
+                    AndroidHost.Wait(int.Parse(Arg(1)));
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    Console.WriteLine(HELP);
+                    break;
+            }
+            return true;
+        }
+    }
+}
