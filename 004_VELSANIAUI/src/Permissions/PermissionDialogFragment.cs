@@ -133,7 +133,7 @@ namespace VELSANIA.UI.Permissions
 
         /// <summary>
         /// Literal-text overload: the resource-id keys are left unset, so reading them back yields
-        /// 0, not -1, which GetDescription treats as an id.
+        /// -1 (no id).
         /// </summary>
         public static PermissionDialogFragment NewInstance(PermissionDialogType type, string[] requiredPermissions, string descriptionText, string titleText, string positiveButtonText, string negativeButtonText)
         {
@@ -158,13 +158,13 @@ namespace VELSANIA.UI.Permissions
             {
                 Type = (PermissionDialogType)savedInstanceState.GetInt(PARAMS_TYPE);
                 mRequiredPermissions = savedInstanceState.GetStringArray(PARAMS_REQUIRED_PERMISSIONS);
-                mDescriptionTextId = savedInstanceState.GetInt(PARAMS_DESCRIPTION_TEXT_RES_ID);
+                mDescriptionTextId = savedInstanceState.GetInt(PARAMS_DESCRIPTION_TEXT_RES_ID, -1);
                 mDescriptionText = savedInstanceState.GetString(PARAMS_DESCRIPTION_TEXT);
             } else
             {
                 Type = (PermissionDialogType)Arguments.GetInt(PARAMS_TYPE);
                 mRequiredPermissions = Arguments.GetStringArray(PARAMS_REQUIRED_PERMISSIONS);
-                mDescriptionTextId = Arguments.GetInt(PARAMS_DESCRIPTION_TEXT_RES_ID);
+                mDescriptionTextId = Arguments.GetInt(PARAMS_DESCRIPTION_TEXT_RES_ID, -1);
                 mDescriptionText = Arguments.GetString(PARAMS_DESCRIPTION_TEXT);
             }
         }

@@ -114,9 +114,9 @@ namespace VELSANIA.UI.RichObject.InlineDetail
         }
 
         /// <summary>
-        /// Headers are identified by row -1 alone. Every other row is assumed to belong to an
-        /// IRichedObjectDetailItem group, and value types without a case of their own are shown as
-        /// String.
+        /// Headers are identified by row -1 alone, rows of an error group are error rows. Every
+        /// other row is assumed to belong to an IRichedObjectDetailItem group, and value types
+        /// without a case of their own are shown as String.
         /// </summary>
         public override int GetItemViewType(int position)
         {
@@ -124,6 +124,8 @@ namespace VELSANIA.UI.RichObject.InlineDetail
             GetActualPosition(position, out section, out row);
             if (row == -1)
                 return (int)ERichedObjectDetailViewType.Header;
+            if (Datas[section] is RichedObjectDetailPageErrorItem)
+                return (int)ERichedObjectDetailViewType.ErrorType;
 
             IRichedObjectDetailItem item = Datas[section] as IRichedObjectDetailItem;
             switch (item.GetValueType(row))
@@ -132,7 +134,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                     return (int)ERichedObjectDetailViewType.Boolean;
                 case ValueDataType.RichedObject:
                     return (int)ERichedObjectDetailViewType.RichedObject;
-                case ValueDataType.Datetime:
+                case ValueDataType.DateTime:
                     return (int)ERichedObjectDetailViewType.Datetime;
                 case ValueDataType.Date:
                     return (int)ERichedObjectDetailViewType.Date;
@@ -332,6 +334,8 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                     // including "1", shows as off.
                     holder_3.Switch.Checked = anchorInfoHolder.GetKeyValue(row).Value.ToLower() == bool.TrueString.ToLower() ? true : false;
                     holder_3.ItemView.Clickable = !readOnly;
+                    // Initialize makes the row clickable again, so read-only is kept by the switch.
+                    holder_3.Switch.Enabled = !readOnly;
                     holder_3.Switch.ShowText = false;
                     SetIsRequiredResource(holder_3.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
                     SetRowBackgroundResource(holder_3.ItemView, anchorInfoHolder.GetKeyValue(row).Status);

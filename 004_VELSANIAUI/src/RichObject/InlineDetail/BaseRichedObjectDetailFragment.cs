@@ -160,7 +160,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
             {
                 switch (valueType)
                 {
-                    case ValueDataType.Double:
+                    case ValueDataType.Numeric:
                         // The returned ErrorData is ignored; a value that fails to parse just
                         // shows no dialog.
                         ShowNumericV2Input(position, sectionIndex, rowIndex, keyinfo, keyvalue);
@@ -178,7 +178,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                         ShowEnumListInput(position, sectionIndex, rowIndex, keyinfo, keyvalue);
                         isActionTaken = true;
                         break;
-                    case ValueDataType.Object:
+                    case ValueDataType.RichedObject:
                         // GetSimpleObjectController receives the row's TypeDescriptor; a null
                         // controller means no dialog.
                         ShowObjectInput(position, sectionIndex, rowIndex, OriginId, LocationId,
@@ -286,11 +286,11 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                 curr = max;
             }
 
-            bool showTimeSpin = false;
+            bool unitPrefix = KeyValueDataHelper.IsUnitPrefix(keyvalue.UnitAlignment);
             string unitSymbol = keyvalue.UnitSymbol;
             var dlg = NumericV2InputDialog.NewInstance(
             curr, min, max, keyvalue.Precision,
-            showTimeSpin,
+            unitPrefix,
             unitSymbol, position, sectionIndex, rowIndex, keyinfo.DisplayName,
             Strings.App_Dialog_Ok,
             Strings.App_Dialog_Cancel
@@ -437,7 +437,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
             {
                 // Invariant culture, so the stored value always uses '.' as the decimal separator.
                 var newValue = value.ToString(CultureInfo.InvariantCulture);
-                var newDisplayValue = KeyValueDataHelper.GetDisplayValue(ValueDataType.Double,
+                var newDisplayValue = KeyValueDataHelper.GetDisplayValue(ValueDataType.Numeric,
                     newValue, string.Empty, keyvalue.Precision, keyvalue.UnitSymbol, keyvalue.UnitAlignment);
 
                 HandleUpdateKeyValue(section, row, newValue, newDisplayValue);
@@ -512,6 +512,8 @@ namespace VELSANIA.UI.RichObject.InlineDetail
 
         public void OnFragmentResult(string p0, Bundle p1)
         {
+            // Permission-dialog results go to BaseFragment, which this method hides.
+            base.OnFragmentResult(p0, p1);
             // A bundle without an action leaves the value unchanged.
             var action = p1.GetString("action");
 
@@ -527,13 +529,13 @@ namespace VELSANIA.UI.RichObject.InlineDetail
 
             if (action.Equals("NumericV2InputDialogPositiveClick"))
             {
-                // decimal.Parse uses the current culture here; a null "value" throws.
-                var value = decimal.Parse(p1.GetString("value"));
+                // The dialog sends the value in the invariant culture; a null "value" throws.
+                var value = decimal.Parse(p1.GetString("value"), CultureInfo.InvariantCulture);
                 NumericV2InputDialogPositiveClick(position, section, row, value);
             }
             else if (action.Equals("NumericV2InputDialogNegativeClick"))
             {
-                var value = decimal.Parse(p1.GetString("value"));
+                var value = decimal.Parse(p1.GetString("value"), CultureInfo.InvariantCulture);
                 NumericV2InputDialogNegativeClick(position, section, row, value);
             }
             else if (action.Equals("DateInputDialogPositiveClick"))

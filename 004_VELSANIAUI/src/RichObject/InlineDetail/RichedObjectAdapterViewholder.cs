@@ -66,12 +66,10 @@ namespace VELSANIA.UI.RichObject.InlineDetail
     {
         public TextView TextTitle;
 
-        /// <summary>
-        /// The click listener and view are not stored, so TextTitle stays null and the row never
-        /// reports clicks.
-        /// </summary>
         public RichedObjectDetailPageErrorRowHolder(View itemView, Action<View, int> clickListener) : base(itemView)
         {
+            TextTitle = itemView.FindViewById<TextView>(Resource.Id.RichedObjErrorRow_Txt);
+            itemView.Click += (sender, e) => clickListener(itemView, BindingAdapterPosition);
         }
     }
 
