@@ -20,7 +20,6 @@ using VELSANIA.Core.States;
 using VELSANIA.UI.Main;
 using VELSANIA.UI.Main.Login;
 using VELSANIA.Core.Error.DeviceAuthorization;
-using VELSANIA.Core.Common;
 
 
 namespace VELSANIA.UI

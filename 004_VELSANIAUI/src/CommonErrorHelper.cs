@@ -1,7 +1,6 @@
 using VELSANIA.Core.Error;
 using VELSANIA.Core.Error.DeviceAuthorization;
 using VELSANIA.Core.Resources.Strings;
-using VELSANIA.Core.Actions;
 
 namespace VELSANIA.UI
 {

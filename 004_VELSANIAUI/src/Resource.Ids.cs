@@ -39,6 +39,12 @@ namespace VELSANIA.UI
 
 		public partial class Id
 		{
+			public static int EnumInputDialog_Button1 = 2131230818;
+			public static int EnumInputDialog_Button2 = 2131230819;
+			public static int EnumInputDialog_Icon = 2131230822;
+			public static int EnumInputDialog_InputPanel_RecyclerView = 2131230823;
+			public static int EnumInputDialog_ProgressBar = 2131230824;
+			public static int EnumInputDialog_Title = 2131230825;
 			public static int GridHeader_Txt_Content = 2131230844;
 			public static int InputDialog_Date_Button1 = 2131230889;
 			public static int InputDialog_Date_Button2 = 2131230890;
@@ -69,6 +75,7 @@ namespace VELSANIA.UI
 			public static int ObjectInputDialog_Title = 2131231021;
 			public static int ProfileEditor_Menu_Save = 2131231057;
 			public static int ProfileSelector_Menu_Add = 2131231058;
+			public static int RichedObjErrorRow_Txt = 2131231099;
 			public static int RightMenuListRow_Img_Location = 2131231106;
 			public static int RightMenuListRow_Txt_Location = 2131231108;
 			public static int RightMenu_ListView = 2131231109;
@@ -98,6 +105,10 @@ namespace VELSANIA.UI
 			public static int dialog_permission_txt_description = 2131231337;
 			public static int home = 2131231378;
 			public static int homeAsUp = 2131231379;
+			public static int inputdialog_enum_row_caption = 2131231392;
+			public static int inputdialog_enum_row_layout = 2131231393;
+			public static int inputdialog_enum_row_subcaption = 2131231394;
+			public static int inputdialog_enum_row_tick = 2131231395;
 			public static int inputdialog_object_row_caption = 2131231396;
 			public static int inputdialog_object_row_layout = 2131231397;
 			public static int inputdialog_object_row_subcaption = 2131231398;
@@ -148,6 +159,7 @@ namespace VELSANIA.UI
 			public static int profile_selector_lbl_noprofiles = 2131231514;
 			public static int profile_selector_list = 2131231517;
 			public static int profile_selector_radio_selection = 2131231518;
+			public static int richedobjectactivity_recyclerview = 2131231525;
 			public static int right_drawer = 2131231528;
 			public static int right_menu_row_compoundview1 = 2131231531;
 			public static int right_menu_row_left_icon = 2131231534;
@@ -183,6 +195,8 @@ namespace VELSANIA.UI
 			public static int grid_header_cell = 2131427416;
 			public static int inputdialog_date = 2131427427;
 			public static int inputdialog_datetime = 2131427428;
+			public static int inputdialog_enum = 2131427429;
+			public static int inputdialog_enum_row = 2131427430;
 			public static int inputdialog_numericv2 = 2131427431;
 			public static int inputdialog_object = 2131427432;
 			public static int inputdialog_object_row = 2131427433;
@@ -201,6 +215,7 @@ namespace VELSANIA.UI
 			public static int profile_selector_empty_help_dialog = 2131427538;
 			public static int profile_selector_list_row = 2131427540;
 			public static int property_selection_list_row = 2131427546;
+			public static int riched_object_activity = 2131427552;
 			public static int riched_object_detail_error_list_row = 2131427553;
 			public static int right_menu = 2131427555;
 			public static int right_menu_header_row = 2131427556;

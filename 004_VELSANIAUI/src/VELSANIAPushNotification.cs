@@ -12,8 +12,6 @@ using VELSANIA.Core.Main.PushNotification.Model;
 using VELSANIA.Core.States;
 using Common.Util;
 using Common.Data;
-using Common.Request;
-using Common.Request.Response.Resource;
 using System.Threading;
 
 namespace VELSANIA.UI

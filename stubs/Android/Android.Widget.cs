@@ -62,6 +62,8 @@ namespace Android.Widget
         IInputFilter[] mFilters = new IInputFilter[0];
 
         public TextView(Context context) : base(context) { }
+
+        public GravityFlags Gravity { get; set; }
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             mText = attrs.Text("text") ?? string.Empty;
@@ -366,6 +368,30 @@ namespace Android.Widget
         public void UnregisterDataSetObserver(DataSetObserver observer) => mObservers.Remove(observer);
         public virtual void NotifyDataSetChanged() => mObservers.ToList().ForEach(o => o.OnChanged());
         public virtual void NotifyDataSetInvalidated() => mObservers.ToList().ForEach(o => o.OnInvalidated());
+    }
+
+    // Rows of a layout whose text view (textViewResourceId) shows each item's ToString().
+    public class ArrayAdapter<T> : BaseAdapter
+    {
+        readonly Context mContext;
+        readonly int mResource, mTextViewResourceId;
+        readonly IList<T> mObjects;
+
+        public ArrayAdapter(Context context, int resource, int textViewResourceId, IList<T> objects)
+        {
+            mContext = context; mResource = resource; mTextViewResourceId = textViewResourceId; mObjects = objects;
+        }
+
+        public override int Count => mObjects.Count;
+        public override Java.Lang.Object GetItem(int position) => null;
+        public override long GetItemId(int position) => position;
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            var view = convertView ?? LayoutInflater.From(mContext).Inflate(mResource, parent, false);
+            view.FindViewById<TextView>(mTextViewResourceId).Text = mObjects[position]?.ToString();
+            return view;
+        }
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter

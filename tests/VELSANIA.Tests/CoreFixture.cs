@@ -18,12 +18,12 @@ namespace VELSANIA.Tests
         }
 
         /// <summary>The app's data folder for the whole run: the plugins keep their settings objects, as in the app.</summary>
-        private static readonly string sDataFolder = NewDataFolder();
+        public static readonly string DataFolder = NewDataFolder();
 
         public static CoreManager Start(string folder = null)
         {
             var core = CoreManager.Instance;
-            core.DataFolder = folder ?? sDataFolder;
+            core.DataFolder = folder ?? DataFolder;
             core.Initialize(ApplicationInfo.ApplicationModeType.DebugApp, new[] { "en" }, "debug");
             return core;
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 using System.Linq;
 using System.Threading;
 using Android.App;

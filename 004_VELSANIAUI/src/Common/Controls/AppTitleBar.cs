@@ -49,7 +49,7 @@ namespace VELSANIA.UI.Common.Controls
 
         public event EventHandler<AppBarTextChangedEventArgs> EditTextChanged;
 
-        /// <summary>A key of the search box before the keyboard takes it (the back key gives "Back").</summary>
+        /// <summary>A key of the search box before the keyboard takes it.</summary>
         public event EventHandler<string> EditTextKeyPreIme;
 
         public AppTitleBar(Context context, IAttributeSet attrs) : base(context, attrs)
@@ -68,14 +68,6 @@ namespace VELSANIA.UI.Common.Controls
             mRightIndicator.Click += (sender, e) => OnRightButtonClicked?.Invoke(this, EventArgs.Empty);
             FindViewById(Resource.Id.search_close_btn).Click += (sender, e) => EditTextCancelClick?.Invoke(this, EventArgs.Empty);
             EditTxt.TextChanged += (sender, e) => EditTextChanged?.Invoke(this, new AppBarTextChangedEventArgs(EditTxt.Text));
-            EditTxt.KeyPress += (sender, e) =>
-            {
-                e.Handled = false;
-                if (e.Event.Action == KeyEventActions.Down)
-                {
-                    EditTextKeyPreIme?.Invoke(this, e.KeyCode.ToString());
-                }
-            };
             Mode = TitleBarMode.Normal;
         }
 

@@ -30,7 +30,7 @@ namespace VELSANIA.UI.Main.Logout
         public const int COUNTDOWN_SECONDS = 30;
 
         private readonly Handler mHandler = new Handler();
-        private AndroidX.AppCompat.App.AlertDialog mDialog;
+        private AlertDialog mDialog;
         private int mSecondsLeft = COUNTDOWN_SECONDS;
 
         public event System.EventHandler AutoLogoutTimerEnded;

@@ -4,7 +4,7 @@ namespace VELSANIA.UI.Main.Profile
 	using System.Net;
 	using System.Threading;
 	using System.Threading.Tasks;
-	using Android;
+	using Manifest = Android.Manifest;
 	using Android.App;
 	using Android.Content;
 	using Android.Content.PM;
