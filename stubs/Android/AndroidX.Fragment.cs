@@ -211,6 +211,9 @@ namespace AndroidX.Fragment.App
         public virtual int Show(FragmentTransaction transaction, string tag)
         {
             mDismissed = false;
+            // As on Android, the fragment belongs to the manager as soon as the add is queued, so a
+            // dismiss before the add has run removes it again.
+            Manager = transaction.Manager;
             transaction.Add(this, tag);
             BackStackId = transaction.Commit();
             return BackStackId;
@@ -542,6 +545,8 @@ namespace AndroidX.Fragment.App
         internal bool ToBackStack;
 
         internal FragmentTransaction(FragmentManager manager) { mManager = manager; }
+
+        internal FragmentManager Manager => mManager;
 
         FragmentTransaction Op(Cmd cmd, int containerViewId, Fragment fragment, string tag)
         {

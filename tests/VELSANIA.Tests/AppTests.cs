@@ -1,21 +1,68 @@
 using System;
 using System.IO;
+using System.Threading;
 using Android.App;
 using VELSANIA.Core;
+using VELSANIA.Core.States;
 using Xunit;
 
 namespace VELSANIA.Tests
 {
-    /// <summary>Starts the app as the Android host does: its Application, then its MainLauncher activity.</summary>
-    public static class TestApp
+    /// <summary>
+    /// The app as the Android host runs it: its Application, then its MainLauncher activity, used
+    /// through the screen like a user; Dispose logs out and ends the app.
+    /// </summary>
+    public sealed class TestApp : IDisposable
     {
-        public static string Start()
+        public TestApp()
         {
             CoreManager.Instance.DataFolder = TestCore.DataFolder;
             AndroidHost.RegisterResources(typeof(Resource), Path.Combine(AppContext.BaseDirectory, "Resources"));
-            AndroidHost.StartApplication();
-            AndroidHost.StartActivity();
-            return AndroidHost.DumpScreen();
+            Application = AndroidHost.StartApplication();
+            Activity = AndroidHost.StartActivity();
+        }
+
+        public Application Application { get; private set; }
+
+        public Activity Activity { get; private set; }
+
+        public string Screen
+        {
+            get { return AndroidHost.DumpScreen(); }
+        }
+
+        /// <summary>Runs the app until the screen shows the text (or the time is up) and returns the screen.</summary>
+        public string WaitFor(string text, int timeout = 10000)
+        {
+            var end = DateTime.Now.AddMilliseconds(timeout);
+            string screen;
+            while (!(screen = Screen).Contains(text) && DateTime.Now < end)
+            {
+                AndroidHost.Wait(50);
+            }
+            Assert.Contains(text, screen);
+            return screen;
+        }
+
+        public string Login(string server, string user = "farmer", string password = "farm123")
+        {
+            AndroidHost.TypeText("login_txt_server", server);
+            AndroidHost.TypeText("login_txt_username", user);
+            AndroidHost.TypeText("login_txt_password", password);
+            AndroidHost.Tap("login_btn_login");
+            return WaitFor("#action_bar_indicator_image");
+        }
+
+        public void Dispose()
+        {
+            if (CoreManager.Instance.Machine.IsConnected)
+            {
+                CoreManager.Instance.Machine.Disconnect();
+            }
+            AndroidHost.Pump();
+            Activity.Finish();
+            Application.OnTerminate();
+            AndroidHost.Pump();
         }
     }
 
@@ -24,14 +71,15 @@ namespace VELSANIA.Tests
         [Fact]
         public void StartShowsTheLoginScreenWithThePluginsCreated()
         {
-            var screen = TestApp.Start();
-
-            foreach (var view in new[] { "#login_txt_server", "#login_txt_username", "#login_txt_password", "#login_btn_login", "\"Log in\"", "#login_lbl_version \"4.8.7427\"" })
+            using (var app = new TestApp())
             {
-                Assert.Contains(view, screen);
+                foreach (var view in new[] { "#login_txt_server", "#login_txt_username", "#login_txt_password", "#login_btn_login \"Log in\"", "#login_lbl_version \"4.8.7427\"" })
+                {
+                    Assert.Contains(view, app.Screen);
+                }
+                Assert.Contains("LayerCore", CoreManager.Instance.PluginHost.Plugins.Keys);
+                Assert.Equal(1, CoreManager.Instance.AppDb.DbAccess.GetTableVersion<VELSANIA.Core.Main.Profile.Model.ServerProfileTable>());
             }
-            Assert.Contains("LayerCore", CoreManager.Instance.PluginHost.Plugins.Keys);
-            Assert.Equal(1, CoreManager.Instance.AppDb.DbAccess.GetTableVersion<VELSANIA.Core.Main.Profile.Model.ServerProfileTable>());
         }
     }
 }

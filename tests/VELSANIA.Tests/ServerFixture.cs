@@ -23,7 +23,7 @@ namespace VELSANIA.Tests
             DataFile = Path.Combine(TestCore.NewDataFolder(), "farm.json");
             File.WriteAllText(DataFile, data.ToString());
             mApp = FarmServer.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", DataFile, "--Logging:LogLevel:Default=Warning" });
-            mApp.StartAsync().GetAwaiter().GetResult();
+            System.Threading.Tasks.Task.Run(() => mApp.StartAsync()).GetAwaiter().GetResult();
             Uri = mApp.Urls.First();
         }
 
@@ -42,7 +42,7 @@ namespace VELSANIA.Tests
 
         public void Dispose()
         {
-            mApp.StopAsync().GetAwaiter().GetResult();
+            System.Threading.Tasks.Task.Run(() => mApp.StopAsync()).GetAwaiter().GetResult();
         }
     }
 

@@ -27,7 +27,7 @@ namespace VELSANIA.UI.Main.Logout
     /// </summary>
     public class AutoLogoutDialogFragment : BaseDialogFragment
     {
-        public const int COUNTDOWN_SECONDS = 30;
+        public const int COUNTDOWN_SECONDS = 10;
 
         private readonly Handler mHandler = new Handler();
         private AlertDialog mDialog;

@@ -1,0 +1,211 @@
+using System.Linq;
+using Android.App;
+using VELSANIA.Core;
+using VELSANIA.Core.Main.Profile.Controller;
+using VELSANIA.Core.Main.Profile.Model;
+using Xunit;
+
+namespace VELSANIA.Tests
+{
+    public class ShellTests
+    {
+        [Fact]
+        public void LoginOpensTheFirstViewAndTheLeftMenuLogsOut()
+        {
+            using (var server = new TestServer())
+            using (var app = new TestApp())
+            {
+                var screen = app.Login(server.Uri);
+                Assert.DoesNotContain("#login_btn_login", screen);
+
+                AndroidHost.OpenDrawer(true);
+                screen = app.WaitFor("#left_menu_txt_farm_name \"Sample farm\"");
+                Assert.Contains("#left_menu_text \"Settings\"", screen);
+                AndroidHost.PickRow(CoreManager.Instance.PluginHost.GetUIPlugins().Count() + 2, "LeftMenu_ListView");
+                app.WaitFor("#login_btn_login");
+                Assert.False(CoreManager.Instance.AppSettings.IsLoggedIn);
+            }
+        }
+
+        [Theory]
+        [InlineData("wrong", "The user name or password is not correct.")]
+        [InlineData("", "Enter the server address and the user name.")]
+        public void LoginErrorsGiveTheirAlertAndStayOnLogin(string address, string alert)
+        {
+            using (var server = new TestServer())
+            using (var app = new TestApp())
+            {
+                AndroidHost.TypeText("login_txt_server", address == "wrong" ? server.Uri : address);
+                AndroidHost.TypeText("login_txt_username", "farmer");
+                AndroidHost.TypeText("login_txt_password", "nope");
+                AndroidHost.Tap("login_btn_login");
+                var screen = app.WaitFor(alert);
+                Assert.Contains("#login_btn_login", screen);
+                AndroidHost.Tap("android:button1");
+            }
+        }
+
+        [Fact]
+        public void UnknownAddressGivesItsAlert()
+        {
+            using (var app = new TestApp())
+            {
+                AndroidHost.TypeText("login_txt_server", "http://127.0.0.1:1");
+                AndroidHost.TypeText("login_txt_username", "farmer");
+                AndroidHost.Tap("login_btn_login");
+                Assert.Contains("#login_btn_login", app.WaitFor("The server was not found."));
+                AndroidHost.Tap("android:button1");
+            }
+        }
+
+        [Fact]
+        public void ProfilesAreAddedCheckedSelectedAndDeleted()
+        {
+            using (var server = new TestServer())
+            using (var app = new TestApp())
+            {
+                new ServerProfileController().GetData().ForEach(p => new ServerProfileController().Delete(p));
+                AndroidHost.Tap("login_lbl_server");
+                app.WaitFor("You have no server profiles yet.");
+                AndroidHost.Tap("android:button3");
+                AndroidHost.Tap("ProfileSelector_Menu_Add");
+                AndroidHost.TypeText("profile_editor_txt_displayname", "Barn");
+                AndroidHost.TypeText("profile_editor_txt_server", "http://127.0.0.1:1");
+                app.WaitFor("[icon ic_error]", 5000);
+                AndroidHost.TypeText("profile_editor_txt_server", server.Uri);
+                app.WaitFor("[icon ic_check]", 5000);
+                AndroidHost.Tap("profile_editor_chk_saveauthentication");
+                AndroidHost.TypeText("profile_editor_txt_username", "farmer");
+                AndroidHost.TypeText("profile_editor_txt_password", "farm123");
+                AndroidHost.Tap("ProfileEditor_Menu_Save");
+                app.WaitFor("\"Barn\" [checked]");
+
+                AndroidHost.Back();
+                var screen = app.WaitFor("#login_txt_username \"farmer\"");
+                Assert.Contains("#login_txt_server \"" + server.Uri + "\"", screen);
+                AndroidHost.Tap("login_lbl_server");
+                AndroidHost.Tap("profile_selector_btn_delete");
+                app.WaitFor("Delete this profile?");
+                AndroidHost.Tap("android:button1");
+                app.WaitFor("You have no server profiles yet.");
+                Assert.Empty(new ServerProfileController().GetData());
+                AndroidHost.Tap("android:button3");
+            }
+        }
+
+        [Fact]
+        public void TheHundredthProfileIsRefused()
+        {
+            var profiles = new ServerProfileController();
+            using (var app = new TestApp())
+            {
+                for (int i = profiles.GetData().Count; i < ServerProfileController.MAX_PROFILES; i++)
+                {
+                    profiles.Add(new ServerProfileTable { DisplayName = "P" + i, Uri = "http://p" });
+                }
+                AndroidHost.Tap("login_lbl_server");
+                AndroidHost.Tap("ProfileSelector_Menu_Add");
+                app.WaitFor("You can save at most 99 profiles.");
+                AndroidHost.Tap("android:button1");
+                profiles.GetData().ForEach(profiles.Delete);
+            }
+        }
+
+        [Fact]
+        public void QrScanFillsTheAddressAfterTheCameraPermission()
+        {
+            using (var app = new TestApp())
+            {
+                new ServerProfileController().GetData().ForEach(p => new ServerProfileController().Delete(p));
+                AndroidHost.Tap("login_lbl_server");
+                AndroidHost.Tap("android:button3");
+                AndroidHost.Tap("ProfileSelector_Menu_Add");
+                AndroidHost.Tap("profile_qr_scan");
+                app.WaitFor("#cameraView");
+                Assert.True(AndroidHost.ScanQr("http://farm.example:8080"));
+                app.WaitFor("#profile_editor_txt_server \"http://farm.example:8080\"");
+            }
+        }
+    
+        [Fact]
+        public void ConnectionLossShowsTheLogoutDialogThenTheLogin()
+        {
+            var server = new TestServer();
+            using (var app = new TestApp())
+            {
+                CoreManager.Instance.AppSettings.PingRateInterval = 500;
+                CoreManager.Instance.AppSettings.Update();
+                app.Login(server.Uri);
+                server.Dispose();
+                app.WaitFor("The connection to the server was lost.");
+                AndroidHost.Tap("android:button1");
+                app.WaitFor("#login_btn_login");
+                CoreManager.Instance.AppSettings.Reset(nameof(CoreManager.Instance.AppSettings.PingRateInterval));
+            }
+        }
+
+        [Fact]
+        public void AutoLogoutCountsDownATapKeepsTheSessionAndTheEndLogsOut()
+        {
+            using (var server = new TestServer())
+            using (var app = new TestApp())
+            {
+                CoreManager.Instance.AppSettings.AutoLogoutRate = 500;
+                CoreManager.Instance.AppSettings.Update();
+                app.Login(server.Uri);
+                app.WaitFor("You will be logged out in");
+                AndroidHost.Tap("android:button1");
+                AndroidHost.Pump();
+                Assert.DoesNotContain("You will be logged out in", app.Screen);
+                Assert.True(CoreManager.Instance.Machine.IsConnected);
+
+                app.WaitFor("You will be logged out in");
+                app.WaitFor("#login_btn_login", 15000);
+                Assert.False(CoreManager.Instance.Machine.IsConnected);
+                CoreManager.Instance.AppSettings.Reset(nameof(CoreManager.Instance.AppSettings.AutoLogoutRate));
+            }
+        }
+
+        [Fact]
+        public void SettingsAreShownChangedStoredAndReset()
+        {
+            using (var server = new TestServer())
+            using (var app = new TestApp())
+            {
+                app.Login(server.Uri);
+                AndroidHost.OpenDrawer(true);
+                AndroidHost.Tap("left_menu_text", CoreManager.Instance.PluginHost.GetUIPlugins().Count());
+                var screen = app.WaitFor("\"Refresh rate\"");
+                Assert.Contains("\"1 min\"", screen);
+                Assert.Contains("\"Never\"", screen);
+
+                AndroidHost.Tap("Setting_RefreshRate");
+                AndroidHost.PickRow(3, "Setting_List");
+                app.WaitFor("\"5 min\"");
+                Assert.Equal(300000, CoreManager.Instance.AppSettings.RefreshRateInterval);
+
+                AndroidHost.OpenDrawer(false);
+                AndroidHost.Tap("right_menu_row_text");
+                app.WaitFor("\"1 min\"");
+                Assert.Equal(60000, CoreManager.Instance.AppSettings.RefreshRateInterval);
+            }
+        }
+
+        [Fact]
+        public void MenusOpenAndTheBackKeyGoesBack()
+        {
+            using (var server = new TestServer())
+            using (var app = new TestApp())
+            {
+                app.Login(server.Uri);
+                AndroidHost.OpenDrawer(true);
+                AndroidHost.Tap("left_menu_text", CoreManager.Instance.PluginHost.GetUIPlugins().Count() + 1);
+                app.WaitFor("#aboutvalue \"Version 4.8.7427, connected to Sample farm\"");
+                AndroidHost.Back();
+                app.WaitFor("[left drawer open]");
+                AndroidHost.Back();
+                Assert.DoesNotContain("[left drawer open]", app.Screen);
+            }
+        }
+    }
+}
