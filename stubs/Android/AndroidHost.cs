@@ -68,6 +68,15 @@ namespace Android.App
             return CurrentActivity;
         }
 
+        /// <summary>Has the user refuse (or allow again) a permission the app asks for.</summary>
+        public static void RefusePermission(string permission, bool refuse = true)
+        {
+            if (refuse)
+                AndroidX.Core.Content.ContextCompat.Refused.Add(permission);
+            else
+                AndroidX.Core.Content.ContextCompat.Refused.Remove(permission);
+        }
+
         /// <summary>Runs every message that is due on the main loop.</summary>
         public static void Pump() => Looper.RunPending();
 

@@ -1,6 +1,6 @@
 // Stand-in for AndroidX AppCompat, DrawerLayout, ViewPager, Core and Preference: an activity with a
 // toolbar action bar, drawers that open and close (closed drawers are not on screen), a pager that
-// shows its current page, compat helpers that read the app's resources and grant every permission.
+// shows its current page, compat helpers that read the app's resources and grant every permission a test has not refused.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -229,7 +229,10 @@ namespace AndroidX.Core.Content
 
         public static int GetColor(Context context, int id) => Android.Content.Res.Resources.ColorOf(id);
         public static Drawable GetDrawable(Context context, int id) => new Drawable { ResourceId = id };
-        public static Permission CheckSelfPermission(Context context, string permission) => Permission.Granted;
+        // Every permission is granted, but those a test has the user refuse.
+        internal static readonly HashSet<string> Refused = new HashSet<string>();
+
+        public static Permission CheckSelfPermission(Context context, string permission) => Refused.Contains(permission) ? Permission.Denied : Permission.Granted;
     }
 }
 
@@ -239,11 +242,12 @@ namespace AndroidX.Core.App
     {
         protected ActivityCompat() { }
 
-        // Granted at once; the result reaches the activity on the next main-loop turn.
+        // Answered at once; the result reaches the activity on the next main-loop turn.
         public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode) =>
-            Looper.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => Permission.Granted).ToArray()));
+            Looper.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => CheckSelfPermission(activity, p)).ToArray()));
 
-        public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => false;
+        // A refused permission was refused before, so Android would explain it.
+        public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => Refused.Contains(permission);
 
         public interface IOnRequestPermissionsResultCallback
         {

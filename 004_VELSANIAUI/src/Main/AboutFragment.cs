@@ -21,10 +21,5 @@ namespace VELSANIA.UI.Main
             view.FindViewById<TextView>(Resource.Id.aboutvalue).Text = string.Format(Strings.About_Version, CoreManager.Instance.Machine.PhoneInformation[PhoneInfo.APPVERSION], CoreManager.Instance.ServerSettings.ServerName);
             return view;
         }
-
-        public override AndroidX.Fragment.App.Fragment GetLeftMenuFragment()
-        {
-            return new LeftMenu.LeftMenuFragment(PluginsHost);
-        }
     }
 }

@@ -812,7 +812,7 @@ namespace VELSANIA.UI.Main
 
         public virtual AndroidX.Fragment.App.Fragment GetLeftMenuFragment()
         {
-            return null;
+            return new LeftMenu.LeftMenuFragment(PluginsHost);
         }
 
         public virtual  AndroidX.Fragment.App.Fragment GetRightMenuFragment()

@@ -3,14 +3,16 @@
 // commands on standard input.
 using System;
 using System.IO;
+using System.Linq;
 using Android.App;
 using VELSANIA.Core;
+using VELSANIA.UI.Main;
 
 namespace VELSANIA.Host
 {
     public static class Program
     {
-        private const string HELP = "commands: screen | tap ID [N] | type ID TEXT | done ID TEXT | pick N [LISTID] | back | left | right | scan TEXT | boot | wait MS | quit";
+        private const string HELP = "commands: screen | tap ID [N] | type ID TEXT | done ID TEXT | pick N [LISTID] | back | left | right | scan TEXT | boot | open SCREEN | wait MS | quit";
 
         /// <summary>Starts the app; --data DIR keeps its databases in DIR.</summary>
         public static int Main(string[] args)
@@ -49,6 +51,17 @@ namespace VELSANIA.Host
             return 0;
         }
 
+        /// <summary>Opens a screen of the app (a sliding fragment, by its class name) as the content.</summary>
+        private static void Open(string name)
+        {
+            var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+                .First(t => typeof(ISlidingFragment).IsAssignableFrom(t) && (t.Name == name || t.FullName == name));
+            var create = type.GetMethod("NewInstance", Type.EmptyTypes);
+            var fragment = (ISlidingFragment)(create != null ? create.Invoke(null, null) : Activator.CreateInstance(type));
+            ((BaseActivity)AndroidHost.CurrentActivity).SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
+            AndroidHost.Pump();
+        }
+
         /// <summary>Runs one command; false to quit.</summary>
         private static bool Run(string[] words)
         {
@@ -79,6 +92,9 @@ namespace VELSANIA.Host
                     break;
                 case "boot":
                     Console.WriteLine(AndroidHost.SendBootCompleted() + " receiver(s)");
+                    break;
+                case "open":
+                    Open(Arg(1));
                     break;
                 case "wait":
                     AndroidHost.Wait(int.Parse(Arg(1)));

@@ -84,11 +84,6 @@ namespace VELSANIA.UI.Main.Settings
             mShowValues.ForEach(show => show());
         }
 
-        public override AndroidX.Fragment.App.Fragment GetLeftMenuFragment()
-        {
-            return new LeftMenu.LeftMenuFragment(PluginsHost);
-        }
-
         public override AndroidX.Fragment.App.Fragment GetRightMenuFragment()
         {
             return new SettingRightMenuFragment(this);
