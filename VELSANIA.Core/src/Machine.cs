@@ -227,18 +227,6 @@ namespace VELSANIA.Core
                 : error;
         }
 
-        /// <summary>Cancels a connection that is under way.</summary>
-        public void CancelConnect()
-        {
-            lock (mLock)
-            {
-                mConnectId++;
-            }
-            SetState(SystemCoreState.Disconnected, null, true);
-            SetState(SystemCoreState.INITIALIZING, null, true);
-            SetState(SystemCoreState.SYSTEM_UNAUTHENTICATED);
-        }
-
         /// <summary>Logs out: ends the session and returns to the login.</summary>
         public void Disconnect()
         {

@@ -27,5 +27,17 @@ namespace VELSANIA.Tests
             core.Initialize(ApplicationInfo.ApplicationModeType.DebugApp, new[] { "en" }, "debug");
             return core;
         }
+
+        /// <summary>Starts the core and logs in, as the app does at its login.</summary>
+        public static CoreManager Connect(string uri, string user = "farmer", string password = "farm123")
+        {
+            var core = Start();
+            using (var states = new StateRecorder(core.Machine))
+            {
+                core.Machine.Connect(uri, user, password);
+                states.WaitFor(VELSANIA.Core.States.SystemCoreState.Connected);
+            }
+            return core;
+        }
     }
 }

@@ -18,17 +18,6 @@ namespace VELSANIA.Tests
 {
     public class LayerTests
     {
-        private static CoreManager ConnectTo(string uri)
-        {
-            var core = TestCore.Start();
-            using (var states = new StateRecorder(core.Machine))
-            {
-                core.Machine.Connect(uri, "farmer", "farm123");
-                states.WaitFor(SystemCoreState.Connected);
-            }
-            return core;
-        }
-
         private static LayerEventArgs GetData(LayerDetailController controller)
         {
             LayerEventArgs result = null;
@@ -63,7 +52,7 @@ namespace VELSANIA.Tests
             {
                 using (var server = new TestServer(c.change))
                 {
-                    var plugin = ConnectTo(server.Uri).PluginHost.GetLayerPlugin();
+                    var plugin = TestCore.Connect(server.Uri).PluginHost.GetLayerPlugin();
                     Assert.Equal(c.state, plugin.GetPluginSupportedState());
                     Assert.Equal(c.state, plugin.SupportedState);
                 }
@@ -75,7 +64,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer())
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 var controller = new LayerMainController();
                 KeyInfoEventArgs result = null;
                 var done = new ManualResetEventSlim();
@@ -95,7 +84,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer(data => data["plugins"][0]["version"] = locationKvVersion))
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 var controller = new LayerDetailController("Production");
                 controller.Settings.ShowPen = false;
                 controller.Settings.Update();
@@ -122,7 +111,7 @@ namespace VELSANIA.Tests
                 var count = 0;
                 controller.OnLayerData += (s, e) => Interlocked.Increment(ref count);
                 controller.StartDataPoll();
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 var end = DateTime.Now.AddSeconds(10);
                 while (Volatile.Read(ref count) < 2 && DateTime.Now < end)
                 {
@@ -158,7 +147,7 @@ namespace VELSANIA.Tests
         [Fact]
         public void DemoModeAnswersFromTheDemoData()
         {
-            ConnectTo("demo");
+            TestCore.Connect("demo");
             var controller = new LayerDetailController("Production");
             var data = GetData(controller).LayerTableData;
             Assert.Equal("10250", Cell(data, "H1", "LayerProdCategory/EggsTotal"));

@@ -18,17 +18,6 @@ namespace VELSANIA.Tests
 {
     public class ManualRegTests
     {
-        private static CoreManager ConnectTo(string uri)
-        {
-            var core = TestCore.Start();
-            using (var states = new StateRecorder(core.Machine))
-            {
-                core.Machine.Connect(uri, "farmer", "farm123");
-                states.WaitFor(SystemCoreState.Connected);
-            }
-            return core;
-        }
-
         private static ManualRegEventArgs GetData(ManualRegDetailController controller)
         {
             ManualRegEventArgs result = null;
@@ -68,7 +57,7 @@ namespace VELSANIA.Tests
             {
                 using (var server = new TestServer(c.change))
                 {
-                    var plugin = ConnectTo(server.Uri).PluginHost.GetManualRegPlugin();
+                    var plugin = TestCore.Connect(server.Uri).PluginHost.GetManualRegPlugin();
                     Assert.Equal(c.state, plugin.GetPluginSupportedState());
                     Assert.Equal(c.state, plugin.SupportedState);
                 }
@@ -82,7 +71,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer())
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 var controller = new ManualRegDetailController();
                 controller.Settings.ShowPen = showPen;
                 controller.Settings.Update();
@@ -114,7 +103,7 @@ namespace VELSANIA.Tests
                 var count = 0;
                 controller.OnManualRegData += (s, e) => Interlocked.Increment(ref count);
                 controller.StartDataPoll();
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 var end = DateTime.Now.AddSeconds(10);
                 while (Volatile.Read(ref count) < 2 && DateTime.Now < end)
                 {
@@ -136,7 +125,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer())
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 var editor = new ManualRegKeyValueEditorController { CurrentKeyValue = KeyValueSelection.KeyValue2 };
                 KeyInfoEventArgs keyInfos = null;
                 var done = new ManualResetEventSlim();
@@ -186,7 +175,7 @@ namespace VELSANIA.Tests
         [Fact]
         public void DemoModeAnswersFromTheDemoData()
         {
-            ConnectTo("demo");
+            TestCore.Connect("demo");
             var args = GetData(new ManualRegDetailController());
             Assert.Equal(new[] { "EggsTotal=10250", "LayerGroupDeadFemale=3" }, Cells(args.ManualRegTableData, "H1"));
             Assert.Equal(new[] { "House status=Empty", "Day number=12" }, ReadOnly(args, "H2"));

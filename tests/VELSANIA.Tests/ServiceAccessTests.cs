@@ -16,17 +16,6 @@ namespace VELSANIA.Tests
 {
     public class ServiceAccessTests
     {
-        private static CoreManager ConnectTo(string uri, string user = "farmer", string password = "farm123")
-        {
-            var core = TestCore.Start();
-            using (var states = new StateRecorder(core.Machine))
-            {
-                core.Machine.Connect(uri, user, password);
-                states.WaitFor(SystemCoreState.Connected);
-            }
-            return core;
-        }
-
         private static JToken ServerController(string id)
         {
             var items = CoreManager.Instance.Machine.CreateRequest("wa/api/controllers").Request().ParseAsJsToken()["items"];
@@ -112,7 +101,7 @@ namespace VELSANIA.Tests
             {
                 using (var server = new TestServer(c.change))
                 {
-                    var plugin = ConnectTo(server.Uri, c.user, c.user == "guest" ? "guest" : "farm123").PluginHost.GetServiceAccessPluginPlugin();
+                    var plugin = TestCore.Connect(server.Uri, c.user, c.user == "guest" ? "guest" : "farm123").PluginHost.GetServiceAccessPluginPlugin();
                     Assert.Equal(c.state, plugin.GetPluginSupportedState());
                     Assert.Equal(c.state, plugin.SupportedState);
                 }
@@ -124,7 +113,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer())
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
 
                 var result = GetAllControllers();
 
@@ -146,7 +135,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer())
             {
-                ConnectTo(server.Uri, user, password);
+                TestCore.Connect(server.Uri, user, password);
                 var controller = new ServiceAccessController();
                 var screens = new Screens(controller);
                 controller.StartDataPoll();
@@ -166,7 +155,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer(data => data["controllers"][0]["serviceaccess"]["active"] = true))
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 var controller = new ServiceAccessController();
                 var screens = new Screens(controller);
                 controller.StartDataPoll();
@@ -190,7 +179,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer(data => data["controllers"][0]["serviceaccess"]["active"] = !activate))
             {
-                ConnectTo(server.Uri, user, password);
+                TestCore.Connect(server.Uri, user, password);
                 var controller = new ServiceAccessController("c1");
 
                 var result = Activate(controller, activate);
@@ -206,7 +195,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer())
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 var controller = new ServiceAccessController();
                 var screens = new Screens(controller);
                 controller.StartDataPoll();
@@ -230,7 +219,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer())
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 GetAllControllers();
 
                 Assert.Equal(width, new ServiceAccessController(controllerId).GetWebViewWidth(controllerId).GetAwaiter().GetResult());
@@ -257,7 +246,7 @@ namespace VELSANIA.Tests
         [Fact]
         public void DemoModeAnswersTheControllersAndTheDemoScreenshot()
         {
-            ConnectTo("demo");
+            TestCore.Connect("demo");
             Assert.Equal(new[] { ("demo-1", "DOL 2400 Demo AlarmUnit", "North farm/House 1"), ("demo-2", "Climate Demo", "North farm/House 2") },
                 GetAllControllers().Controllers.Select(c => (c.Id, c.Name, c.LocationName)));
 

@@ -19,17 +19,6 @@ namespace VELSANIA.Tests
 {
     public class SurveyTests
     {
-        private static CoreManager ConnectTo(string uri)
-        {
-            var core = TestCore.Start();
-            using (var states = new StateRecorder(core.Machine))
-            {
-                core.Machine.Connect(uri, "farmer", "farm123");
-                states.WaitFor(SystemCoreState.Connected);
-            }
-            return core;
-        }
-
         /// <summary>Runs call and returns the event args that the handler receives.</summary>
         private static T Raised<T>(Action<Action<object, T>> add, Action<Action<object, T>> remove, Action call)
         {
@@ -74,7 +63,7 @@ namespace VELSANIA.Tests
             {
                 using (var server = new TestServer(c.change))
                 {
-                    var plugin = ConnectTo(server.Uri).PluginHost.GetSurveyPlugin();
+                    var plugin = TestCore.Connect(server.Uri).PluginHost.GetSurveyPlugin();
                     Assert.Equal(c.state, plugin.GetPluginSupportedState());
                     Assert.Equal(c.state, plugin.SupportedState);
                 }
@@ -88,7 +77,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer(data => data["plugins"][0]["version"] = locationKvVersion))
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 var survey = new SurveyController();
                 survey.Settings.ShowPen = showPen;
                 survey.Settings.Update();
@@ -135,7 +124,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer())
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 var survey = new SurveyController();
                 var dashboard = new DashboardController();
                 IKeyInfoController controller = table == "Summary" ? survey.Summary : table == "Detail" ? (IKeyInfoController)survey.Detail : dashboard;
@@ -162,7 +151,7 @@ namespace VELSANIA.Tests
         {
             using (var server = new TestServer())
             {
-                ConnectTo(server.Uri);
+                TestCore.Connect(server.Uri);
                 DashboardDatabase.ClearAll();
                 var first = GetDashboardData(new DashboardController());
                 Assert.Equal(new[] { "H1", "P1" }, first.Where(k => k.KeyInfo == "ClimateCategory/Temperature").Select(k => k.LocationGuid).OrderBy(l => l));
@@ -205,7 +194,7 @@ namespace VELSANIA.Tests
         [Fact]
         public void DemoModeAnswersFromTheDemoData()
         {
-            var plugin = ConnectTo("demo").PluginHost.GetSurveyPlugin();
+            var plugin = TestCore.Connect("demo").PluginHost.GetSurveyPlugin();
             Assert.Equal(PluginSupportedState.FullySupported, plugin.SupportedState);
 
             var data = GetData(new SurveyController().Detail);

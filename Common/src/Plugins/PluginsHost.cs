@@ -140,41 +140,5 @@ namespace Common.Plugins
         {
             return GetUIPlugins().FirstOrDefault();
         }
-
-        /// <summary>
-        /// Runs the wizard pages of the UI plugins that have one, plugin after plugin; the last
-        /// page's next, or exit, raises WizardCompleted.
-        /// </summary>
-        public void StartWizard(object param)
-        {
-            var wizards = GetUIPlugins().Where(p => p.HasWizard && p.WizardPageCount > 0).ToList();
-            var total = wizards.Sum(p => p.WizardPageCount);
-            Action<int, int> start = null;
-            start = (index, fromPage) =>
-            {
-                if (index < 0)
-                {
-                    return;
-                }
-                if (index >= wizards.Count)
-                {
-                    WizardCompleted?.Invoke();
-                    return;
-                }
-                var info = new WizardInfo
-                {
-                    FromPage = fromPage,
-                    FirstWizardPage = 1 + wizards.Take(index).Sum(p => p.WizardPageCount),
-                    TotalPagesCount = total
-                };
-                var last = info.FirstWizardPage + wizards[index].WizardPageCount - 1;
-                wizards[index].OnWizardStarts(this, info,
-                    () => start(index - 1, info.FirstWizardPage),
-                    () => start(index + 1, last),
-                    () => WizardCompleted?.Invoke(),
-                    param);
-            };
-            start(0, 0);
-        }
     }
 }

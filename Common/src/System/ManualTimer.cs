@@ -59,11 +59,6 @@ namespace Common.System
             mIsOneShot = isOneShot;
         }
 
-        public bool IsRunning
-        {
-            get { lock (mLock) { return mTimer != null; } }
-        }
-
         public void Start(WorkItem work, int interval, bool isExecuteNow)
         {
             lock (mLock)

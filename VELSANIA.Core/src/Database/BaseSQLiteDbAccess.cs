@@ -28,16 +28,6 @@ namespace VELSANIA.Core.Database
             mConnection.CreateTable<TableVersionTable>();
         }
 
-        public string DatabasePath
-        {
-            get { return mConnection.DatabasePath; }
-        }
-
-        public void Close()
-        {
-            mConnection.Close();
-        }
-
         /// <summary>
         /// Creates the table, or brings an older one to GetTableVersion() with its pre scripts, a
         /// new table and its post scripts. A table found without a stored version counts as
