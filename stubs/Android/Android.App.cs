@@ -337,11 +337,14 @@ namespace Android.App
         public int Color { get; set; }
         public string TickerText { get; set; }
         public PendingIntent ContentIntent { get; set; }
+        public Android.Net.Uri Sound { get; set; }
         public string ChannelId { get; internal set; }
         internal string ContentTitle { get; set; }
         internal string ContentText { get; set; }
+        internal string BigText { get; set; }
 
-        public override string ToString() => ContentTitle + ": " + ContentText;
+        // The expanded text when it has one.
+        public override string ToString() => ContentTitle + ": " + (BigText ?? ContentText)?.Replace("\n", " / ");
     }
 
     // Records posted notifications by id so the host can list them.

@@ -193,6 +193,32 @@ namespace Android.App
             return seen;
         }
 
+        /// <summary>Taps the posted notification with this id: its content intent starts; false when
+        /// no such notification is posted.</summary>
+        public static bool TapNotification(int id)
+        {
+            Notification notification;
+            lock (NotificationManager.Instance.Posted)
+                if (!NotificationManager.Instance.Posted.TryGetValue(id, out notification))
+                    return false;
+            if (notification.ContentIntent != null)
+                Launch(notification.ContentIntent.Intent);
+            Pump();
+            return true;
+        }
+
+        /// <summary>The user swipes the app away from the recent apps: its activities finish and its
+        /// running services get OnTaskRemoved.</summary>
+        public static void RemoveTask()
+        {
+            var rootIntent = sActivities.FirstOrDefault()?.Intent;
+            foreach (var activity in sActivities.AsEnumerable().Reverse().ToList())
+                Finish(activity);
+            foreach (var service in sServices.Values.ToList())
+                service.OnTaskRemoved(rootIntent);
+            Pump();
+        }
+
         /// <summary>Sends BOOT_COMPLETED to the app's [BroadcastReceiver]s whose [IntentFilter] lists
         /// it; returns how many received it.</summary>
         public static int SendBootCompleted()

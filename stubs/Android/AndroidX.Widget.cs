@@ -266,7 +266,18 @@ namespace AndroidX.Core.App
             public Builder SetContentTitle(string title) { mNotification.ContentTitle = title; return this; }
             public Builder SetContentText(string text) { mNotification.ContentText = text; return this; }
             public Builder SetColor(int argb) { mNotification.Color = argb; return this; }
+            public Builder SetSound(Android.Net.Uri sound) { mNotification.Sound = sound; return this; }
+            public Builder SetStyle(Style style) { mNotification.BigText = (style as BigTextStyle)?.Text; return this; }
             public Android.App.Notification Build() => mNotification;
+        }
+
+        public abstract class Style : Java.Lang.Object { }
+
+        // The expanded notification's text.
+        public class BigTextStyle : Style
+        {
+            internal string Text { get; private set; }
+            public BigTextStyle BigText(string text) { Text = text; return this; }
         }
     }
 }

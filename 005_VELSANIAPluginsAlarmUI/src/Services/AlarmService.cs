@@ -15,8 +15,6 @@ using Common.Util;
 using VELSANIA.Core;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Setting;
-using VELSANIA.Core.Notification;
-using VELSANIA.Core.Notification.DTO;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.States;
 
@@ -223,9 +221,10 @@ namespace VELSANIA.Plugins.Alarm.UI.Services
                     mAlarmController.OnAlarmData += HandleOnAlarmData;
                 }
             }
-            else if (arg.CurrentState.Name == SystemCoreState.Connecting)
+            // A lost connection shows the "not connected" notification, as Connecting does.
+            else if (arg.CurrentState.Name == SystemCoreState.Connecting || arg.CurrentState.Name == SystemCoreState.NetworkUnavailable)
             {
-                NotifyConnection(arg.CurrentState.Name);
+                NotifyConnection(SystemCoreState.Connecting);
             }
             else if (arg.CurrentState.Name == SystemCoreState.ExitFromProduct)
             {
