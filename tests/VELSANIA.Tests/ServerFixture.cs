@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Core;
@@ -23,7 +24,8 @@ namespace VELSANIA.Tests
             DataFile = Path.Combine(TestCore.NewDataFolder(), "farm.json");
             File.WriteAllText(DataFile, data.ToString());
             mApp = FarmServer.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", DataFile, "--Logging:LogLevel:Default=Warning" });
-            mApp.StartAsync().GetAwaiter().GetResult();
+            // Off the test thread: the app's main loop may be its synchronization context.
+            Task.Run(() => mApp.StartAsync()).GetAwaiter().GetResult();
             Uri = mApp.Urls.First();
         }
 
@@ -42,7 +44,7 @@ namespace VELSANIA.Tests
 
         public void Dispose()
         {
-            mApp.StopAsync().GetAwaiter().GetResult();
+            Task.Run(() => mApp.StopAsync()).GetAwaiter().GetResult();
         }
     }
 

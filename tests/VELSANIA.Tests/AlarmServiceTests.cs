@@ -1,0 +1,180 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.App;
+using Firebase.Messaging;
+using Newtonsoft.Json.Linq;
+using VELSANIA.Core;
+using VELSANIA.Core.Main.Profile.Controller;
+using VELSANIA.Core.Main.Profile.Model;
+using Xunit;
+
+namespace VELSANIA.Tests
+{
+    /// <summary>The alarm service's notifications, push registration and the reconnect on boot, in the running app.</summary>
+    public class AlarmServiceTests
+    {
+        private const string CONNECTED = "Notification 1: BigFarmNet Layer: Connected to Sample farm";
+        private const string ONE_ALARM = "Notification 2: 1 new alarm: High temperature / House 1 is above 30 °C";
+
+        /// <summary>The app started anew: swiped away first, so its alarm service starts again with this run's settings.</summary>
+        private static void StartApp()
+        {
+            AndroidHost.RemoveTask();
+            TestApp.Start();
+        }
+
+        private static void LogIn(TestServer server)
+        {
+            AndroidHost.TypeText("login_txt_server", server.Uri);
+            AndroidHost.TypeText("login_txt_username", "farmer");
+            AndroidHost.TypeText("login_txt_password", "farm123");
+            AndroidHost.Tap("login_btn_login");
+        }
+
+        private static string WaitUntil(Func<string, bool> shows, string what)
+        {
+            var end = DateTime.Now.AddSeconds(15);
+            while (true)
+            {
+                var screen = AndroidHost.DumpScreen();
+                if (shows(screen))
+                {
+                    return screen;
+                }
+                if (DateTime.Now > end)
+                {
+                    throw new TimeoutException(what + " not shown:\n" + screen);
+                }
+                AndroidHost.Wait(100);
+            }
+        }
+
+        private static string WaitFor(string text)
+        {
+            return WaitUntil(screen => screen.Contains(text), text);
+        }
+
+        private static void LogOut()
+        {
+            CoreManager.Instance.Machine.Disconnect();
+            WaitFor("#login_btn_login");
+        }
+
+        [Fact]
+        public void ConnectionNotificationShowsTheConnectionAndItsLoss()
+        {
+            using (var server = new TestServer())
+            {
+                StartApp();
+                var settings = CoreManager.Instance.AppSettings;
+                settings.PingRateInterval = 300;
+                settings.Update();
+                LogIn(server);
+                WaitFor(CONNECTED);
+
+                server.Dispose();
+                WaitFor("Notification 1: BigFarmNet Layer: Not connected to the farm");
+
+                LogOut();
+                settings.Reset(nameof(settings.PingRateInterval));
+            }
+        }
+
+        [Fact]
+        public void NewAlarmsPostTheAlarmNotificationAndNoAlarmsClearIt()
+        {
+            using (var server = new TestServer())
+            {
+                StartApp();
+                var settings = CoreManager.Instance.AppSettings;
+                settings.RefreshRateInterval = 300;
+                settings.Update();
+                LogIn(server);
+                WaitFor(ONE_ALARM);
+
+                server.Change(data => ((JArray)data["alarms"]).Add(new JObject
+                {
+                    ["id"] = "A2", ["displayName"] = "Water", ["description"] = "No water in house 2",
+                    ["location"] = "H2", ["generationTime"] = "2026-12-14T06:10:00"
+                }));
+                WaitFor("Notification 2: 1 new alarm: Water / 2 alarms in total");
+
+                // No plugin of the app handles alarms: the tap brings the running app forward.
+                var activity = AndroidHost.CurrentActivity;
+                Assert.True(AndroidHost.TapNotification(2));
+                Assert.Same(activity, AndroidHost.CurrentActivity);
+
+                server.Change(data => data["alarms"] = new JArray());
+                WaitUntil(screen => !screen.Contains("Notification 2"), "no alarm notification");
+
+                LogOut();
+                settings.Reset(nameof(settings.RefreshRateInterval));
+            }
+        }
+
+        [Fact]
+        public void LanguageChangeRedrawsTheNotifications()
+        {
+            using (var server = new TestServer())
+            {
+                StartApp();
+                LogIn(server);
+                WaitFor(ONE_ALARM);
+                int settingsRow = CoreManager.Instance.PluginHost.GetUIPlugins().Count();
+                AndroidHost.OpenDrawer(true);
+                AndroidHost.PickRow(settingsRow, "LeftMenu_ListView");
+                AndroidHost.Tap("Setting_Language");
+                AndroidHost.PickRow(Array.IndexOf(CoreManager.Instance.Locales, "de"), "Setting_List");
+
+                WaitFor("Notification 1: BigFarmNet Layer: Verbunden mit Sample farm");
+                WaitFor("Notification 2: 1 neuer Alarm: High temperature / House 1 is above 30 °C");
+
+                AndroidHost.Tap("Setting_Language");
+                AndroidHost.PickRow(Array.IndexOf(CoreManager.Instance.Locales, "en"), "Setting_List");
+                WaitFor(CONNECTED);
+                LogOut();
+            }
+        }
+
+        [Fact]
+        public void LoginRegistersTheDeviceTokenWithTheServer()
+        {
+            using (var server = new TestServer())
+            {
+                StartApp();
+                LogIn(server);
+                WaitFor(CONNECTED);
+                JToken device = null;
+                WaitUntil(screen => (device = JObject.Parse(File.ReadAllText(server.DataFile))["pushDevices"]?.FirstOrDefault()) != null, "push registration");
+
+                Assert.Equal((string)FirebaseMessaging.Instance.GetToken().Result, (string)device["token"]);
+                Assert.Equal(CoreManager.Instance.AppSettings.DeviceId, (string)device["deviceId"]);
+                Assert.Equal("farmer", (string)device["user"]);
+                LogOut();
+            }
+        }
+
+        [Fact]
+        public void BootReconnectsTheLoggedInProfile()
+        {
+            using (var server = new TestServer())
+            {
+                StartApp();
+                // The phone went down while logged in with the selected profile.
+                var profiles = new ServerProfileController();
+                var profile = new ServerProfileTable { DisplayName = "Farm", Uri = server.Uri, Username = "farmer", Password = "farm123", SaveAuth = true };
+                profiles.Add(profile);
+                profiles.SetSelectedProfile(profile);
+                CoreManager.Instance.AppSettings.IsLoggedIn = true;
+                CoreManager.Instance.AppSettings.Update();
+
+                Assert.Equal(1, AndroidHost.SendBootCompleted());
+
+                WaitUntil(screen => screen.Contains(CONNECTED) && !screen.Contains("#login_btn_login"), "the app connected");
+                LogOut();
+                profiles.Delete(profile);
+            }
+        }
+    }
+}
