@@ -32,6 +32,8 @@ namespace VELSANIA
 			public const int btn_check_previous = 2131099655;
 			public const int ic_check = 2131099656;
 			public const int ic_error = 2131099657;
+			public const int ic_location_house = 2131099673;
+			public const int ic_location_pen = 2131099674;
 			public const int ic_menu_add = 2131099658;
 			public const int ic_menu_keyvalues_select = 2131099659;
 			public const int ic_menu_refresh = 2131099660;

@@ -28,6 +28,8 @@ namespace VELSANIA.UI
 			public static int btn_check_previous = 2131099655;
 			public static int ic_check = 2131099656;
 			public static int ic_error = 2131099657;
+			public static int ic_location_house = 2131099673;
+			public static int ic_location_pen = 2131099674;
 			public static int ic_menu_add = 2131099658;
 			public static int ic_menu_reset = 2131099661;
 			public static int ic_menu_save = 2131099662;

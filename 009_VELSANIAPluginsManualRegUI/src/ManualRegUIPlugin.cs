@@ -4,7 +4,6 @@ using Common.Helper;
 using Common.Plugins;
 using VELSANIA.UI.Main;
 using VELSANIA.UI.Plugins;
-using VELSANIA.Plugins.ManualReg.UI.Fragment;
 using VELSANIA.Plugins.ManualReg.Core.Resources.Strings;
 using VELSANIA.Plugins.Common.KeyValues.UI.Helper;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;

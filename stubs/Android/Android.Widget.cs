@@ -363,6 +363,7 @@ namespace Android.Widget
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
         public virtual int GetItemViewType(int position) => 0;
+        public virtual int ViewTypeCount => 1;
 
         public void RegisterDataSetObserver(DataSetObserver observer) => mObservers.Add(observer);
         public void UnregisterDataSetObserver(DataSetObserver observer) => mObservers.Remove(observer);

@@ -295,6 +295,11 @@ namespace VELSANIA.UI.Main.RightMenu
             get { return Resource.Layout.right_menu_locations_list_row; }
         }
 
+        public RightMenuRowToggleInfo<T> GetItem(int rowIndex)
+        {
+            return Items[rowIndex];
+        }
+
         public override int GetItemViewType(int rowIndex)
         {
             return (int)RightMenuViewType.MenuLocationRow;
