@@ -103,11 +103,6 @@ namespace VELSANIA.Plugins.ManualReg.UI
 			mController.OnManualRegData -= HandleOnManualRegData;
 		}
 
-		public override AndroidX.Fragment.App.Fragment GetLeftMenuFragment()
-		{
-			return new VELSANIA.UI.Main.LeftMenu.LeftMenuFragment(PluginsHost);
-		}
-
 		public override AndroidX.Fragment.App.Fragment GetRightMenuFragment()
 		{
 			var rightMenu = new ManualRegMainRightMenuFragment(this);
