@@ -71,9 +71,9 @@ namespace VELSANIA.Tests
                 AndroidHost.Tap("ProfileSelector_Menu_Add");
                 AndroidHost.TypeText("profile_editor_txt_displayname", "Barn");
                 AndroidHost.TypeText("profile_editor_txt_server", "http://127.0.0.1:1");
-                app.WaitFor("[icon ic_error]", 5000);
+                app.WaitFor("[icon ic_error]");
                 AndroidHost.TypeText("profile_editor_txt_server", server.Uri);
-                app.WaitFor("[icon ic_check]", 5000);
+                app.WaitFor("[icon ic_check]");
                 AndroidHost.Tap("profile_editor_chk_saveauthentication");
                 AndroidHost.TypeText("profile_editor_txt_username", "farmer");
                 AndroidHost.TypeText("profile_editor_txt_password", "farm123");
