@@ -7,6 +7,7 @@ namespace VELSANIA
 	{
 		public partial class Color
 		{
+			public const int default_title_indicator_text_color = 2131034123;
 			public const int notificationiconconnectedbackgroundcolor = 2131034112;
 			public const int notificationicondisconnectedbackgroundcolor = 2131034113;
 			public const int rich_object_edit_row_required_done_background = 2131034114;

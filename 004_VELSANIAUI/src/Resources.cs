@@ -5,6 +5,11 @@ namespace VELSANIA.UI
 	public partial class Resource
 	{
 		
+		public partial class Color
+		{
+			public static int default_title_indicator_text_color = 2131034123;
+		}
+		
 		public partial class Styleable
 		{
 			

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using VELSANIA.Core;
 using VELSANIA.Plugins.ServiceAccess.Core.Model;
 
-namespace VELSANIA.Plugins.ServiceAccess.Core
+namespace VELSANIA.Plugins.ServiceAccess.Core.Controller
 {
     /// <summary>
     /// Event Args for the list of controllers with service access.

@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
-using VELSANIA.Core.Utilities.Extensions;
 using VELSANIA.Plugins.ServiceAccess.Core.Model;
 using Java.Lang;
 using Android.App;

@@ -226,7 +226,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                             Console.WriteLine("****** {2} loading hash={0}, filepath={1} - not found, downloading", mHash, filename, threadId);
 
                             //perform download
-                            Directory.CreateDirectory(Path.GetDirectoryName(filename));
+                            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(filename));
                             var client = InitWebClient(request);                            
                             var downloaded = client.DownloadData(request.Url.ToString());
                             var memoryStream = new MemoryStream(downloaded);
@@ -311,8 +311,8 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
         private static bool IsInsideFolder(string path, string folder)
         {
             // A trailing separator is added so "/a/bc" does not count as inside "/a/b".
-            var fullFolder = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            return Path.GetFullPath(path).StartsWith(fullFolder, StringComparison.Ordinal);
+            var fullFolder = System.IO.Path.GetFullPath(folder).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+            return System.IO.Path.GetFullPath(path).StartsWith(fullFolder, StringComparison.Ordinal);
         }
 
         private string GetMimeType(string file)

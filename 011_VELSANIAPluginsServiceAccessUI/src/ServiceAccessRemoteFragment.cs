@@ -14,9 +14,10 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
     using VELSANIA.Plugins.ServiceAccess.Core.Resources.Strings;
     using VELSANIA.UI;
     using VELSANIA.UI.Main;
-    using Common.Util;
+    using global::Common.Util;
     using Android.Graphics;
     using Android.Graphics.Drawables;
+    using Android.Content;
     using Android.Content.Res;
     using Android.App;
     using Android.Util;
@@ -608,8 +609,10 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             }
 
             // mIsTouchDown makes the loading handler show the spinner for this refresh. It is
-            // cleared once a new image is shown.
+            // cleared once a new image is shown. Polling starts again, as only its timer fetches
+            // the image requested here.
             mIsTouchDown = true;
+            mController.StartDataPoll();
             LoadRemoteScreen();
         }
 

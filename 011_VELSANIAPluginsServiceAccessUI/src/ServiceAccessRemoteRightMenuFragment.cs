@@ -9,7 +9,7 @@ using VELSANIA.Plugins.ServiceAccess.Core.Resources.Strings;
 using VELSANIA.UI.Common.Controls;
 using VELSANIA.UI.Main;
 using VELSANIA.UI.Main.RightMenu;
-using Resource = Resource;
+using VELSANIA.UI;
 
 namespace VELSANIA.Plugins.ServiceAccess.UI
 {

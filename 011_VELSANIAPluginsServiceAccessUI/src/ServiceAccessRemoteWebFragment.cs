@@ -491,7 +491,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             // In landscape the height is fixed and the width derived from it, for example a height
             // of 600 at 1.6 gives a width of 960. In portrait the width is fixed, for example a
             // width of 800 at 5:3 gives a height of 480.
-            if (orientation == Orientation.Landscape)
+            if (orientation == Android.Content.Res.Orientation.Landscape)
             {
                 WVLP.Width = (int)(layoutHeight * aspectRatio);
                 WVLP.Height = layoutHeight;
@@ -732,7 +732,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
             // Landscape hides the toolbar to give the page more height. The resize that follows
             // still uses the old cached layout size.
-            if (Resources.Configuration.Orientation == Orientation.Landscape)
+            if (Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape)
             {
                 ((BaseSlidingActivity)ParentActivity).HideToolbar();
             }

@@ -111,14 +111,14 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                     // MAC address.
                     details.Initialize(item.Id, item.Name, item.LocationName, "");
 
-                    ((BaseSlidingActivity)ParentActivity).SwitchContent(details, BaseSlidingActivity.EChangeFragmentType.AddWithoutBack);
+                    ((BaseSlidingActivity)ParentActivity).SwitchContent(details, BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
                 }
                 else
                 {
                     ServiceAccessRemoteWebFragment details = new ServiceAccessRemoteWebFragment();
                     details.Initialize(item.Id, item.Name, item.LocationName, item.MacAddress);
 
-                    ((BaseSlidingActivity)ParentActivity).SwitchContent(details, BaseSlidingActivity.EChangeFragmentType.AddWithoutBack);
+                    ((BaseSlidingActivity)ParentActivity).SwitchContent(details, BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
                 }
             }
         }

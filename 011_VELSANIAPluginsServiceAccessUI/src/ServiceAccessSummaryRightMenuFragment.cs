@@ -167,12 +167,12 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
             public override int GetHeaderViewType()
             {
-                return (int)RightMenuHolder.EHolderTypes.Header;
+                return (int)ServiceAccessSummaryRightMenuViewType.Header;
             }
 
             public override int GetItemViewType(int position)
             {
-                return (int)RightMenuHolder.EHolderTypes.Toggle;
+                return (int)ServiceAccessSummaryRightMenuViewType.MenuToggleRow;
             }
         }
 
@@ -183,12 +183,12 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
         {
             public override int GetHeaderViewType()
             {
-                return (int)RightMenuHolder.EHolderTypes.Header;
+                return (int)ServiceAccessSummaryRightMenuViewType.Header;
             }
 
             public override int GetItemViewType(int position)
             {
-                return (int)RightMenuHolder.EHolderTypes.Normal;
+                return (int)ServiceAccessSummaryRightMenuViewType.MenuRow;
             }
         }
     }
