@@ -1,9 +1,16 @@
-// Stand-in for Mono.Android's Android.Webkit: a WebView that renders nothing. LoadUrl asks the client's
-// ShouldInterceptRequest off the main thread (as Android does) and reports back through the client
-// callbacks on the main loop; without an intercepted response the page stays empty for now.
+// Stand-in for Mono.Android's Android.Webkit: a WebView that renders nothing and runs no script. It
+// loads a page and its scripts, style sheets and images over HTTP (or from the client's
+// ShouldInterceptRequest) and calls its WebViewClient and WebChromeClient in Android's order.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Runtime.ExceptionServices;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.Content;
 using Android.Graphics;
@@ -36,8 +43,13 @@ namespace Android.Webkit
 
     public class WebView : View
     {
+        static readonly HttpClient sHttp = new HttpClient(new HttpClientHandler { UseProxy = false, AllowAutoRedirect = true });
+        static readonly Regex sSubresource = new Regex(@"<(?:script|img)\b[^>]*\bsrc=""([^""]+)""|<link\b[^>]*\bhref=""([^""]+)""", RegexOptions.IgnoreCase);
+
         WebViewClient mClient = new WebViewClient();
         WebChromeClient mChromeClient = new WebChromeClient();
+        // Credentials the client gave for a host, sent again without asking.
+        readonly Dictionary<string, string> mAuth = new Dictionary<string, string>();
         int mLoad;
 
         public WebView(Context context) : base(context) { }
@@ -45,7 +57,7 @@ namespace Android.Webkit
 
         public WebSettings Settings { get; } = new WebSettings();
         public string Url { get; private set; }
-        // The page content as loaded (intercepted response or data), for checks.
+        // The page content as loaded (intercepted or downloaded response, or data).
         public string Content { get; private set; }
 
         public static void SetWebContentsDebuggingEnabled(bool enabled) { }
@@ -55,55 +67,167 @@ namespace Android.Webkit
 
         public void LoadUrl(string url) => LoadUrl(url, null);
 
+        // As Android: the main frame is asked of ShouldInterceptRequest off the main thread, else
+        // loaded over HTTP (an auth challenge goes to OnReceivedHttpAuthRequest); then, on the main
+        // loop, OnPageStarted and the progress; then each script, style sheet and image of the page
+        // the same way; then OnPageFinished. Failures go to OnReceivedError / OnReceivedHttpError.
         public void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders)
         {
             int load = ++mLoad;
             Url = url;
-            var request = new WebResourceRequest(url, additionalHttpHeaders);
-            mClient.OnPageStarted(this, url, null);
+            if (!url.StartsWith("http", StringComparison.OrdinalIgnoreCase))
+            {
+                Show(load, url, string.Empty);
+                return;
+            }
             Task.Run(() =>
             {
-                WebResourceResponse response = null;
-                WebResourceError error = null;
-                try { response = mClient.ShouldInterceptRequest(this, request); }
-                catch (Exception e) { error = new WebResourceError(ClientError.Unknown, e.Message); }
-                string content = null;
-                if (response?.Data != null)
-                    using (var reader = new StreamReader(response.Data))
-                        content = reader.ReadToEnd();
+                try
+                {
+                    Load(load, url, additionalHttpHeaders);
+                }
+                catch (Exception e)
+                {
+                    // An exception in a client callback ends the app, as on the phone.
+                    Looper.Post(() => ExceptionDispatchInfo.Capture(e).Throw());
+                }
+            });
+        }
+
+        void Load(int load, string url, IDictionary<string, string> additionalHttpHeaders)
+        {
+            var request = new WebResourceRequest(url, additionalHttpHeaders, true);
+            var (response, error, content) = Fetch(request);
+            var started = new ManualResetEventSlim();
+            Looper.Post(() =>
+            {
+                if (load == mLoad)
+                {
+                    mClient.OnPageStarted(this, url, null);
+                    mChromeClient.OnProgressChanged(this, 10);
+                    Content = content ?? string.Empty;
+                    Report(request, response, error);
+                }
+                started.Set();
+            });
+            started.Wait();
+            foreach (Match m in sSubresource.Matches(content ?? string.Empty))
+            {
+                if (load != mLoad)
+                    return;
+                var sub = new WebResourceRequest(new System.Uri(new System.Uri(url), m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToString(), null, false);
+                var (subResponse, subError, _) = Fetch(sub);
                 Looper.Post(() =>
                 {
-                    if (load != mLoad)
-                        return;
-                    if (error != null)
-                        mClient.OnReceivedError(this, request, error);
-                    else if (response != null && response.StatusCode >= 400)
-                        mClient.OnReceivedHttpError(this, request, response);
-                    else
-                        Content = content;
-                    Finish(url);
+                    if (load == mLoad)
+                        Report(sub, subResponse, subError);
                 });
-            });
+            }
+            Looper.Post(() => Finish(load, url));
         }
 
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
         {
-            ++mLoad;
             Url = baseUrl ?? "about:blank";
-            Content = data;
-            mClient.OnPageStarted(this, Url, null);
-            Looper.Post(() => Finish(Url));
+            Show(++mLoad, Url, data);
         }
 
-        void Finish(string url)
+        void Show(int load, string url, string data)
         {
+            mClient.OnPageStarted(this, url, null);
+            Content = data;
+            Looper.Post(() => Finish(load, url));
+        }
+
+        void Finish(int load, string url)
+        {
+            if (load != mLoad)
+                return;
             mChromeClient.OnProgressChanged(this, 100);
             mClient.OnPageFinished(this, url);
         }
 
+        void Report(IWebResourceRequest request, WebResourceResponse response, WebResourceError error)
+        {
+            if (error != null)
+                mClient.OnReceivedError(this, request, error);
+            else if (response.StatusCode >= 400)
+                mClient.OnReceivedHttpError(this, request, response);
+        }
+
+        // One request: the client's response, else the network's (runs off the main thread).
+        (WebResourceResponse, WebResourceError, string) Fetch(WebResourceRequest request)
+        {
+            try
+            {
+                var response = mClient.ShouldInterceptRequest(this, request) ?? Download(request);
+                string content = null;
+                if (response.Data != null)
+                    using (var reader = new StreamReader(response.Data))
+                        content = reader.ReadToEnd();
+                return (response, null, content);
+            }
+            catch (HttpRequestException e)
+            {
+                var code = e.InnerException is System.Net.Sockets.SocketException s && s.SocketErrorCode == System.Net.Sockets.SocketError.HostNotFound ? ClientError.HostLookup : ClientError.Connect;
+                return (null, new WebResourceError(code, e.Message), null);
+            }
+            catch (TaskCanceledException e)
+            {
+                return (null, new WebResourceError(ClientError.Timeout, e.Message), null);
+            }
+        }
+
+        WebResourceResponse Download(WebResourceRequest request)
+        {
+            var uri = new System.Uri(request.Url.ToString());
+            string authorization = null;
+            while (true)
+            {
+                var message = new HttpRequestMessage(HttpMethod.Get, uri);
+                foreach (var header in request.RequestHeaders)
+                    message.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                lock (mAuth)
+                    mAuth.TryGetValue(uri.Authority, out authorization);
+                if (authorization != null)
+                    message.Headers.TryAddWithoutValidation("Authorization", authorization);
+                var reply = sHttp.Send(message);
+                var challenge = reply.Headers.WwwAuthenticate.FirstOrDefault(h => h.Scheme == "Basic");
+                if (reply.StatusCode == HttpStatusCode.Unauthorized && challenge != null && authorization == null)
+                {
+                    var handler = new HttpAuthHandler();
+                    var asked = new ManualResetEventSlim();
+                    Looper.Post(() =>
+                    {
+                        mClient.OnReceivedHttpAuthRequest(this, handler, uri.Host, RealmOf(challenge.Parameter));
+                        asked.Set();
+                    });
+                    asked.Wait();
+                    if (handler.Credentials != null)
+                    {
+                        lock (mAuth)
+                            mAuth[uri.Authority] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(handler.Credentials));
+                        continue;
+                    }
+                }
+                var headers = reply.Headers.Concat(reply.Content.Headers).ToDictionary(h => h.Key.ToLowerInvariant(), h => string.Join(",", h.Value));
+                return new WebResourceResponse(reply.Content.Headers.ContentType?.MediaType, "utf-8", (int)reply.StatusCode, reply.ReasonPhrase, headers, reply.Content.ReadAsStream());
+            }
+        }
+
+        static string RealmOf(string parameter) => Regex.Match(parameter ?? string.Empty, "realm=\"?([^\"]*)").Groups[1].Value;
+
         public void ClearHistory() { }
 
-        internal override string DumpText => Url;
+        // The page as a user reads it: its text without head, scripts and tags.
+        internal override string DumpText
+        {
+            get
+            {
+                var text = Regex.Replace(Content ?? string.Empty, "<(head|script|style)\\b.*?</\\1>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+                return Regex.Replace(WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", " ")), "\\s+", " ").Trim();
+            }
+        }
     }
 
     public class WebViewClient : Java.Lang.Object
@@ -132,15 +256,16 @@ namespace Android.Webkit
 
     internal sealed class WebResourceRequest : Java.Lang.Object, IWebResourceRequest
     {
-        public WebResourceRequest(string url, IDictionary<string, string> headers)
+        public WebResourceRequest(string url, IDictionary<string, string> headers, bool isForMainFrame)
         {
             Url = Android.Net.Uri.Parse(url);
             RequestHeaders = new Dictionary<string, string>(headers ?? new Dictionary<string, string>());
+            IsForMainFrame = isForMainFrame;
         }
 
         public Android.Net.Uri Url { get; }
         public string Method => "GET";
-        public bool IsForMainFrame => true;
+        public bool IsForMainFrame { get; }
         public IDictionary<string, string> RequestHeaders { get; }
     }
 
@@ -175,8 +300,9 @@ namespace Android.Webkit
 
     public class HttpAuthHandler : Java.Lang.Object
     {
-        public virtual void Proceed(string username, string password) { }
-        public virtual void Cancel() { }
+        internal string Credentials { get; private set; }
+        public virtual void Proceed(string username, string password) => Credentials = username + ":" + password;
+        public virtual void Cancel() => Credentials = null;
     }
 
     public class SslErrorHandler : Java.Lang.Object

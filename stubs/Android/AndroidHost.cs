@@ -39,6 +39,14 @@ namespace Android.App
         /// its Resources folder (holding layout/ and values/).</summary>
         public static void RegisterResources(Type resourceType, string resourceFolder) => ResourceIdManager.Register(resourceType, resourceFolder);
 
+        /// <summary>Makes the folder the app's own files folder, which Xamarin.Android gives as
+        /// Environment.SpecialFolder.Personal (here HOME/Documents, so HOME is set to the folder).</summary>
+        public static void SetFilesFolder(string folder)
+        {
+            Directory.CreateDirectory(Path.Combine(folder, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", folder);
+        }
+
         /// <summary>Makes the calling thread the main thread, creates the Application (the given type,
         /// else the [Application] subclass in the app's assemblies, else a plain one), calls its
         /// OnCreate and pumps the main loop.</summary>

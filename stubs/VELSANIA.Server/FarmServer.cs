@@ -75,6 +75,7 @@ namespace VELSANIA.Server
             MapSession(app);
             MapKeyValues(app);
             MapServiceAccess(app);
+            MapServiceAccessWeb(app);
             MapAlarms(app);
             MapPush(app);
         }
@@ -84,6 +85,8 @@ namespace VELSANIA.Server
         partial void MapKeyValues(WebApplication app);
 
         partial void MapServiceAccess(WebApplication app);
+
+        partial void MapServiceAccessWeb(WebApplication app);
 
         partial void MapAlarms(WebApplication app);
 
@@ -133,11 +136,11 @@ namespace VELSANIA.Server
             return header.StartsWith("Bearer ") ? header.Substring(7) : string.Empty;
         }
 
-        /// <summary>Answers for the signed-in user of the request, or 401.</summary>
+        /// <summary>Answers for the signed-in user of the request (with the rights the data now gives), or 401.</summary>
         private IResult Authorized(HttpRequest request, Func<JToken, IResult> answer)
         {
             JToken user;
-            return mSessions.TryGetValue(Token(request), out user) ? answer(user) : Results.Unauthorized();
+            return mSessions.TryGetValue(Token(request), out user) ? answer(mData["users"].FirstOrDefault(u => (string)u["name"] == (string)user["name"]) ?? user) : Results.Unauthorized();
         }
 
         private static async Task<JToken> ReadBody(HttpRequest request)

@@ -20,6 +20,7 @@ namespace VELSANIA.Host
             {
                 CoreManager.Instance.DataFolder = Path.GetFullPath(args[data + 1]);
             }
+            AndroidHost.SetFilesFolder(CoreManager.Instance.DataFolder);
             AndroidHost.RegisterResources(typeof(Resource), Path.Combine(AppContext.BaseDirectory, "Resources"));
             AndroidHost.StartApplication();
             AndroidHost.StartActivity();
