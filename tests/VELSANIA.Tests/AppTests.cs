@@ -12,6 +12,7 @@ namespace VELSANIA.Tests
         public static string Start()
         {
             CoreManager.Instance.DataFolder = TestCore.DataFolder;
+            AndroidHost.SetFilesFolder(TestCore.DataFolder);
             AndroidHost.RegisterResources(typeof(Resource), Path.Combine(AppContext.BaseDirectory, "Resources"));
             AndroidHost.StartApplication();
             AndroidHost.StartActivity();

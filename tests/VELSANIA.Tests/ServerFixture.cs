@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Core;
@@ -42,7 +43,7 @@ namespace VELSANIA.Tests
 
         public void Dispose()
         {
-            mApp.StopAsync().GetAwaiter().GetResult();
+            Task.Run(() => mApp.StopAsync()).GetAwaiter().GetResult();
         }
     }
 
