@@ -208,7 +208,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                         mIsMsgBoxShowed = false;
                     };
 
-                    this.ParentActivity.CreateAndShowAlert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Error_Title, VELSANIA.Plugins.ServiceAccess.Core.Resources.Strings.ServiceAccessStrings.ServiceAccess_Summary_Lbl_ConnectionError, VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Ok, handler);
+                    // The fragment may have left its activity by the time this runs (a logout on a
+                    // remote screen pops back to this screen, whose reload then fails).
+                    this.ParentActivity?.CreateAndShowAlert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Error_Title, VELSANIA.Plugins.ServiceAccess.Core.Resources.Strings.ServiceAccessStrings.ServiceAccess_Summary_Lbl_ConnectionError, VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Ok, handler);
                         this.mNoControllerText.Text = VELSANIA.Plugins.ServiceAccess.Core.Resources.Strings.ServiceAccessStrings.ServiceAccess_Summary_Lbl_ConnectionError;
                         this.mNoControllerText.Visibility = ViewStates.Visible;
                         this.mListView.Visibility = ViewStates.Gone;
