@@ -113,6 +113,7 @@ namespace VELSANIA.Tests
                     Assert.Contains(SystemCoreState.LoggingOff, states.Names);
                 }
                 core.Machine.OnUserInactivity -= inactive.Set;
+                core.AppSettings.Reset("AutoLogoutRate");
             }
         }
 

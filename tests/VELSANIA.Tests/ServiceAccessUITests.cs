@@ -52,13 +52,25 @@ namespace VELSANIA.Tests
             return "#android:message \"" + message + "\"";
         }
 
+        /// <summary>Closes the app: what it posted runs, then its activities finish.</summary>
+        private static void CloseApp()
+        {
+            AndroidHost.Pump();
+            for (int i = 0; i < 100 && AndroidHost.CurrentActivity != null; i++)
+            {
+                AndroidHost.CurrentActivity.Finish();
+                AndroidHost.Pump();
+            }
+        }
+
         /// <summary>
-        /// Starts the app with a selected server profile for the user, logs in through the login
+        /// Starts the app (after closing the one an earlier test left) with a selected server profile for the user, logs in through the login
         /// screen, opens ServiceAccess from the left menu and runs the job on the screen it shows;
-        /// then logs out and removes the profile.
+        /// then logs out, closes the app and removes the profile.
         /// </summary>
         private static void InServiceAccess(string server, string user, string password, Action<string> job)
         {
+            CloseApp();
             TestApp.Start();
             var profiles = new ServerProfileController();
             var profile = new ServerProfileTable { DisplayName = "Farm", Uri = server, Username = user, Password = password, SaveAuth = true };
@@ -81,10 +93,7 @@ namespace VELSANIA.Tests
             {
                 CoreManager.Instance.Machine.Disconnect();
                 AndroidHost.Wait(500);
-                for (int i = 0; i < 10 && AndroidHost.DumpScreen().Contains("\nDialog"); i++)
-                {
-                    AndroidHost.Back();
-                }
+                CloseApp();
                 profiles.Delete(profile);
             }
         }
