@@ -111,14 +111,14 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                     // MAC address.
                     details.Initialize(item.Id, item.Name, item.LocationName, "");
 
-                    ((BaseSlidingActivity)ParentActivity).SwitchContent(details, BaseSlidingActivity.EChangeFragmentType.AddWithoutBack);
+                    ((BaseSlidingActivity)ParentActivity).SwitchContent(details, BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
                 }
                 else
                 {
                     ServiceAccessRemoteWebFragment details = new ServiceAccessRemoteWebFragment();
                     details.Initialize(item.Id, item.Name, item.LocationName, item.MacAddress);
 
-                    ((BaseSlidingActivity)ParentActivity).SwitchContent(details, BaseSlidingActivity.EChangeFragmentType.AddWithoutBack);
+                    ((BaseSlidingActivity)ParentActivity).SwitchContent(details, BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
                 }
             }
         }
@@ -208,7 +208,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                         mIsMsgBoxShowed = false;
                     };
 
-                    this.ParentActivity.CreateAndShowAlert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Error_Title, VELSANIA.Plugins.ServiceAccess.Core.Resources.Strings.ServiceAccessStrings.ServiceAccess_Summary_Lbl_ConnectionError, VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Ok, handler);
+                    // The fragment may have left its activity by the time this runs (a logout on a
+                    // remote screen pops back to this screen, whose reload then fails).
+                    this.ParentActivity?.CreateAndShowAlert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Error_Title, VELSANIA.Plugins.ServiceAccess.Core.Resources.Strings.ServiceAccessStrings.ServiceAccess_Summary_Lbl_ConnectionError, VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Ok, handler);
                         this.mNoControllerText.Text = VELSANIA.Plugins.ServiceAccess.Core.Resources.Strings.ServiceAccessStrings.ServiceAccess_Summary_Lbl_ConnectionError;
                         this.mNoControllerText.Visibility = ViewStates.Visible;
                         this.mListView.Visibility = ViewStates.Gone;

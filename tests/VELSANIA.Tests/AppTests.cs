@@ -17,6 +17,7 @@ namespace VELSANIA.Tests
         public TestApp()
         {
             CoreManager.Instance.DataFolder = TestCore.DataFolder;
+            AndroidHost.SetFilesFolder(TestCore.DataFolder);
             AndroidHost.RegisterResources(typeof(Resource), Path.Combine(AppContext.BaseDirectory, "Resources"));
             Application = AndroidHost.StartApplication();
             Activity = AndroidHost.StartActivity();
