@@ -81,6 +81,10 @@ namespace VELSANIA.UI.Main.Login
         {
             RunOnUiThread(() =>
             {
+                if (Activity == null)
+                {
+                    return;
+                }
                 switch (e.CurrentState.Name)
                 {
                     case SystemCoreState.Connected:
