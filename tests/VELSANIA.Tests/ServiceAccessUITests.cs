@@ -182,6 +182,7 @@ namespace VELSANIA.Tests
                     });
                     AndroidHost.Tap("ServiceAccessRemote_RemoteView");
                     Screen("#ServiceAccessRemote_RemoteView [bitmap 5x3]", 3000);
+                    WaitForServer(() => ServerController("c1")["touch"] != null);
                     Assert.Equal(new JObject { ["x"] = 0, ["y"] = 0, ["width"] = 8, ["height"] = 6 }, ServerController("c1")["touch"]);
 
                     server.Change(data => data["users"][0]["write"] = false);
