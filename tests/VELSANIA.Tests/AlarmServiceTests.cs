@@ -92,6 +92,10 @@ namespace VELSANIA.Tests
                 settings.Update();
                 LogIn(server);
                 WaitFor(ONE_ALARM);
+                // One alarm: the tap opens the alarm plugin's detail of it.
+                Assert.True(AndroidHost.TapNotification(2));
+                WaitFor("#AlarmDetail_Txt_Description \"House 1 is above 30 °C\"");
+                WaitFor("#AlarmDetail_Txt_Location \"House 1\"");
 
                 server.Change(data => ((JArray)data["alarms"]).Add(new JObject
                 {
@@ -100,10 +104,10 @@ namespace VELSANIA.Tests
                 }));
                 WaitFor("Notification 2: 1 new alarm: Water / 2 alarms in total");
 
-                // No plugin of the app handles alarms: the tap brings the running app forward.
-                var activity = AndroidHost.CurrentActivity;
+                // Several: the summary of the active alarms.
                 Assert.True(AndroidHost.TapNotification(2));
-                Assert.Same(activity, AndroidHost.CurrentActivity);
+                WaitFor("#AlarmSummary_Txt_AlarmCount \"2 alarms in total\"");
+                WaitFor("#AlarmSummaryListRow_Txt_Name \"Water\"");
 
                 server.Change(data => data["alarms"] = new JArray());
                 WaitUntil(screen => !screen.Contains("Notification 2"), "no alarm notification");

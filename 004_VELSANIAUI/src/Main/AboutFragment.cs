@@ -11,6 +11,7 @@ namespace VELSANIA.UI.Main
     {
         public AboutFragment()
         {
+            HasTitle = true;
             TitleBarTitle = Strings.LeftMenu_About;
         }
 

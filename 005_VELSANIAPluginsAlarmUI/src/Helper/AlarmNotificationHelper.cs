@@ -39,21 +39,27 @@ namespace VELSANIA.Plugins.Alarm.UI.Helper
 		}
 
 		/// <summary>
-		/// No plugin of the app handles alarms, so the extras carry no AlarmIntent.PLUGIN_NAME and
-		/// BaseActivity only comes forward.
+		/// Names the alarm plugin, which BaseActivity hands the tap to, and the screen it opens.
 		/// </summary>
+		private Intent GetAlarmIntent(int alarmType)
+		{
+			return GetLaunchIntent()
+				.PutExtra(AlarmIntent.PLUGIN_NAME, AlarmUIPlugin.NAME)
+				.PutExtra(AlarmIntent.ALARM_TYPE, alarmType);
+		}
+
 		public Intent GetAlarmSummaryIntent()
 		{
-			return GetLaunchIntent().PutExtra(AlarmIntent.ALARM_TYPE, AlarmIntent.ALARM_SUMMARY);
+			return GetAlarmIntent(AlarmIntent.ALARM_SUMMARY);
 		}
 
 		public Intent GetAlarmDetailIntent(AlarmDetailView alarm)
 		{
-			return GetLaunchIntent()
-				.PutExtra(AlarmIntent.ALARM_TYPE, AlarmIntent.ALARM_DETAIL)
+			return GetAlarmIntent(AlarmIntent.ALARM_DETAIL)
 				.PutExtra(AlarmIntent.ALARM_NAME, alarm.DisplayName)
 				.PutExtra(AlarmIntent.ALARM_DESCRIPTION, alarm.Description)
 				.PutExtra(AlarmIntent.ALARM_LOCATION_ID, alarm.Location)
+				.PutExtra(AlarmIntent.ALARM_LOCATION, alarm.LocationName)
 				.PutExtra(AlarmIntent.ALARM_TIME, alarm.GenerationTime.Ticks);
 		}
 

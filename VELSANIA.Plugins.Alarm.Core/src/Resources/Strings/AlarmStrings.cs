@@ -10,6 +10,8 @@ namespace VELSANIA.Plugins.Alarm.Core.Resources.Strings
 
         public static CultureInfo Culture { get; set; }
 
+        public static string Alarm_Plugin_DisplayName => sResourceManager.GetString("Alarm_Plugin_DisplayName", Culture);
+
         public static string AlarmService_Connected_ContentText => sResourceManager.GetString("AlarmService_Connected_ContentText", Culture);
 
         public static string AlarmService_Disconnected_ContentText => sResourceManager.GetString("AlarmService_Disconnected_ContentText", Culture);
