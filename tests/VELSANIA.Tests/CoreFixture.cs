@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Threading;
+using Common.Plugins;
+using Newtonsoft.Json.Linq;
 using VELSANIA.Core;
 using Xunit;
 
@@ -38,6 +41,30 @@ namespace VELSANIA.Tests
                 states.WaitFor(VELSANIA.Core.States.SystemCoreState.Connected);
             }
             return core;
+        }
+
+        /// <summary>Runs call and returns the event args that the handler receives.</summary>
+        public static T Raised<T>(Action<Action<object, T>> add, Action<Action<object, T>> remove, Action call)
+        {
+            var result = default(T);
+            var done = new ManualResetEventSlim();
+            Action<object, T> handler = (s, e) => { result = e; done.Set(); };
+            add(handler);
+            call();
+            Assert.True(done.Wait(10000));
+            remove(handler);
+            return result;
+        }
+
+        /// <summary>Logs in to a server with this change and checks the plugin's supported state, as it answers it and as the login set it.</summary>
+        public static void AssertSupportedState(Action<JObject> change, PluginSupportedState state, Func<string, IPlugin> pluginAfterLogin)
+        {
+            using (var server = new TestServer(change))
+            {
+                var plugin = pluginAfterLogin(server.Uri);
+                Assert.Equal(state, plugin.GetPluginSupportedState());
+                Assert.Equal(state, plugin.SupportedState);
+            }
         }
     }
 }

@@ -20,14 +20,7 @@ namespace VELSANIA.Tests
     {
         private static LayerEventArgs GetData(LayerDetailController controller)
         {
-            LayerEventArgs result = null;
-            var done = new ManualResetEventSlim();
-            Action<object, LayerEventArgs> handler = (s, e) => { result = e; done.Set(); };
-            controller.OnLayerData += handler;
-            controller.GetData(true);
-            Assert.True(done.Wait(10000));
-            controller.OnLayerData -= handler;
-            return result;
+            return TestCore.Raised<LayerEventArgs>(h => controller.OnLayerData += h, h => controller.OnLayerData -= h, () => controller.GetData(true));
         }
 
         private static string Cell(LayerDataSet data, string location, string key)
@@ -50,12 +43,7 @@ namespace VELSANIA.Tests
             };
             foreach (var c in cases)
             {
-                using (var server = new TestServer(c.change))
-                {
-                    var plugin = TestCore.Connect(server.Uri).PluginHost.GetLayerPlugin();
-                    Assert.Equal(c.state, plugin.GetPluginSupportedState());
-                    Assert.Equal(c.state, plugin.SupportedState);
-                }
+                TestCore.AssertSupportedState(c.change, c.state, uri => TestCore.Connect(uri).PluginHost.GetLayerPlugin());
             }
         }
 

@@ -20,14 +20,7 @@ namespace VELSANIA.Tests
     {
         private static ManualRegEventArgs GetData(ManualRegDetailController controller)
         {
-            ManualRegEventArgs result = null;
-            var done = new ManualResetEventSlim();
-            Action<object, ManualRegEventArgs> handler = (s, e) => { result = e; done.Set(); };
-            controller.OnManualRegData += handler;
-            controller.GetData(true);
-            Assert.True(done.Wait(10000));
-            controller.OnManualRegData -= handler;
-            return result;
+            return TestCore.Raised<ManualRegEventArgs>(h => controller.OnManualRegData += h, h => controller.OnManualRegData -= h, () => controller.GetData(true));
         }
 
         private static string[] Cells(ManualRegDataSet data, string location)
@@ -55,12 +48,7 @@ namespace VELSANIA.Tests
             };
             foreach (var c in cases)
             {
-                using (var server = new TestServer(c.change))
-                {
-                    var plugin = TestCore.Connect(server.Uri).PluginHost.GetManualRegPlugin();
-                    Assert.Equal(c.state, plugin.GetPluginSupportedState());
-                    Assert.Equal(c.state, plugin.SupportedState);
-                }
+                TestCore.AssertSupportedState(c.change, c.state, uri => TestCore.Connect(uri).PluginHost.GetManualRegPlugin());
             }
         }
 

@@ -99,12 +99,7 @@ namespace VELSANIA.Tests
             };
             foreach (var c in cases)
             {
-                using (var server = new TestServer(c.change))
-                {
-                    var plugin = TestCore.Connect(server.Uri, c.user, c.user == "guest" ? "guest" : "farm123").PluginHost.GetServiceAccessPluginPlugin();
-                    Assert.Equal(c.state, plugin.GetPluginSupportedState());
-                    Assert.Equal(c.state, plugin.SupportedState);
-                }
+                TestCore.AssertSupportedState(c.change, c.state, uri => TestCore.Connect(uri, c.user, c.user == "guest" ? "guest" : "farm123").PluginHost.GetServiceAccessPluginPlugin());
             }
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using Common.Helper;
 using Common.Plugins;
 using Newtonsoft.Json.Linq;
@@ -19,22 +18,9 @@ namespace VELSANIA.Tests
 {
     public class SurveyTests
     {
-        /// <summary>Runs call and returns the event args that the handler receives.</summary>
-        private static T Raised<T>(Action<Action<object, T>> add, Action<Action<object, T>> remove, Action call)
-        {
-            var result = default(T);
-            var done = new ManualResetEventSlim();
-            Action<object, T> handler = (s, e) => { result = e; done.Set(); };
-            add(handler);
-            call();
-            Assert.True(done.Wait(10000));
-            remove(handler);
-            return result;
-        }
-
         private static SurveyDataSet GetData(ISurveyController controller)
         {
-            return Raised<SurveyEventArgs>(h => controller.OnSurveyData += h, h => controller.OnSurveyData -= h, () => controller.GetData(true)).SurveyTableData;
+            return TestCore.Raised<SurveyEventArgs>(h => controller.OnSurveyData += h, h => controller.OnSurveyData -= h, () => controller.GetData(true)).SurveyTableData;
         }
 
         private static SurveyCellData Cell(SurveyDataSet data, string location, string key)
@@ -44,7 +30,7 @@ namespace VELSANIA.Tests
 
         private static System.Collections.Generic.List<KeyValueDataSet> GetDashboardData(DashboardController controller)
         {
-            return Raised<DashboardEventArgs>(h => controller.OnKeyValueData += h, h => controller.OnKeyValueData -= h, () => controller.GetData(true)).KeyValueData;
+            return TestCore.Raised<DashboardEventArgs>(h => controller.OnKeyValueData += h, h => controller.OnKeyValueData -= h, () => controller.GetData(true)).KeyValueData;
         }
 
         [Fact]
@@ -61,12 +47,7 @@ namespace VELSANIA.Tests
             };
             foreach (var c in cases)
             {
-                using (var server = new TestServer(c.change))
-                {
-                    var plugin = TestCore.Connect(server.Uri).PluginHost.GetSurveyPlugin();
-                    Assert.Equal(c.state, plugin.GetPluginSupportedState());
-                    Assert.Equal(c.state, plugin.SupportedState);
-                }
+                TestCore.AssertSupportedState(c.change, c.state, uri => TestCore.Connect(uri).PluginHost.GetSurveyPlugin());
             }
         }
 
@@ -130,7 +111,7 @@ namespace VELSANIA.Tests
                 IKeyInfoController controller = table == "Summary" ? survey.Summary : table == "Detail" ? (IKeyInfoController)survey.Detail : dashboard;
                 // The dashboard reads its keys back only once it holds key values.
                 GetDashboardData(dashboard);
-                Func<string[]> readBack = () => Raised<LocalKeyInfoEventArgs>(h => controller.OnLocalKeyInfo += h, h => controller.OnLocalKeyInfo -= h, controller.GetLocalKeyInfo)
+                Func<string[]> readBack = () => TestCore.Raised<LocalKeyInfoEventArgs>(h => controller.OnLocalKeyInfo += h, h => controller.OnLocalKeyInfo -= h, controller.GetLocalKeyInfo)
                     .KeyInfos.Select(k => k.Id).ToArray();
 
                 controller.RemoveAllLocalKeyInfo();

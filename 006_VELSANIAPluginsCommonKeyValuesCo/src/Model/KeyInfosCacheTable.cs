@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VELSANIA.Core.Database;
-using VELSANIA.Core.Database;
 
 namespace VELSANIA.Plugins.Common.KeyValues.Core.Model
 {

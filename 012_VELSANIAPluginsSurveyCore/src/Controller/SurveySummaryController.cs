@@ -108,18 +108,7 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
             this.BeginInvokeOnRequestThread(() =>
             {
                 var args = new LocalKeyInfoEventArgs(this);
-                args.KeyInfos = CoreManager.Instance.ServerDb.DbAccess.GetView<LocalKeyInfosView>(typeof(SurveySummaryLocalKeyInfosTable).Name)
-                    .Select(k => new KeyInfoItem
-                    {
-                        Id = k.Id,
-                        Name = k.Name,
-                        Category = k.Category,
-                        DisplayName = k.DisplayName,
-                        DisplayGroup = k.DisplayGroup,
-                        DisplayCategory = k.DisplayCategory,
-                        KeyValueType = k.KeyValueType,
-                        Advanced = k.Advanced,
-                    }).ToList();
+                args.KeyInfos = CoreManager.Instance.ServerDb.DbAccess.GetView<LocalKeyInfosView>(typeof(SurveySummaryLocalKeyInfosTable).Name).ToList<KeyInfoItem>();
 
                 this.BeginInvokeOnRespondThread(() =>
                 {

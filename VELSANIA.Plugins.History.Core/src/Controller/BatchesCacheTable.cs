@@ -1,6 +1,5 @@
 using System;
 using VELSANIA.Core.Database;
-using VELSANIA.Core.Database;
 
 namespace VELSANIA.Plugins.History.Core.Controller
 {
