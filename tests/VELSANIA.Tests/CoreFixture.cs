@@ -23,8 +23,16 @@ namespace VELSANIA.Tests
         /// <summary>The app's data folder for the whole run: the plugins keep their settings objects, as in the app.</summary>
         public static readonly string DataFolder = NewDataFolder();
 
+        private static bool sStarted;
+
         public static CoreManager Start(string folder = null)
         {
+            // The plugins' settings singletons bind to the first folder the core opens; as in the app, that is the run's own.
+            if (folder != null && !sStarted)
+            {
+                Start();
+            }
+            sStarted = true;
             var core = CoreManager.Instance;
             core.DataFolder = folder ?? DataFolder;
             core.Initialize(ApplicationInfo.ApplicationModeType.DebugApp, new[] { "en" }, "debug");
