@@ -250,9 +250,19 @@ namespace VELSANIA.Core
             settings.Update();
             SetState(SystemCoreState.Logout);
             CoreManager.Instance.PluginHost?.ClearData(PluginClearReason.Logout);
+            // The session ends: the plugins empty their caches in OnDestroyed and are created
+            // again for the next one.
+            CoreManager.Instance.PluginHost?.Destroy();
+            CoreManager.Instance.PluginHost?.Create(null, true);
             SetState(SystemCoreState.Disconnected);
             SetState(SystemCoreState.INITIALIZING);
             SetState(SystemCoreState.SYSTEM_UNAUTHENTICATED);
+        }
+
+        /// <summary>The user leaves the app: the parts take down what they show.</summary>
+        public void ExitFromProduct()
+        {
+            SetState(SystemCoreState.ExitFromProduct);
         }
 
         /// <summary>The connection to the server was lost; the session waits for a new login.</summary>
@@ -346,10 +356,10 @@ namespace VELSANIA.Core
             return IsConnected && AutoLogoutRate > 0 && (mIsInactive || (DateTime.Now - mLastInteraction).TotalMilliseconds >= AutoLogoutRate);
         }
 
-        /// <summary>Starts the inactivity time again; with force even when it has expired.</summary>
+        /// <summary>Starts the inactivity time of a session again; with force even when it has expired or before the session is connected.</summary>
         public void RestartUserInactivityTimer(bool force)
         {
-            if (!force && IsAutoLogoutTimerExpired())
+            if (!force && (IsAutoLogoutTimerExpired() || !IsConnected))
             {
                 return;
             }

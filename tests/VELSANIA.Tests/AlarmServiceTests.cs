@@ -142,6 +142,41 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
+        public void LogoutTakesDownTheNotifications()
+        {
+            using (var server = new TestServer())
+            {
+                using var app = StartApp();
+                LogIn(server);
+                WaitFor(ONE_ALARM);
+                LogOut();
+                WaitUntil(screen => !screen.Contains("Notification "), "no notification");
+            }
+        }
+
+        [Fact]
+        public void BackOnTheLoginAsksToExitAndYesLeavesNoNotification()
+        {
+            using var app = StartApp();
+            AndroidHost.TypeText("login_txt_server", "http://127.0.0.1:1");
+            AndroidHost.TypeText("login_txt_username", "farmer");
+            AndroidHost.Tap("login_btn_login");
+            WaitFor("The server was not found.");
+            AndroidHost.Tap("android:button1");
+            WaitFor("Notification 1: BigFarmNet Layer: Not connected to the farm");
+
+            AndroidHost.Back();
+            WaitFor("Do you want to exit?");
+            AndroidHost.Tap("android:button2");
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("#login_btn_login", screen);
+            Assert.DoesNotContain("Do you want to exit?", screen);
+            AndroidHost.Back();
+            AndroidHost.Tap("android:button1");
+            Assert.DoesNotContain("Notification ", WaitFor("(no activity: the app is closed)"));
+        }
+
+        [Fact]
         public void LoginRegistersTheDeviceTokenWithTheServer()
         {
             using (var server = new TestServer())

@@ -94,6 +94,25 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
+        public void AChosenProfileBringsBackTheLoginFilledFromIt()
+        {
+            var profiles = new ServerProfileController();
+            using (var app = new TestApp())
+            {
+                profiles.GetData().ForEach(profiles.Delete);
+                profiles.Add(new ServerProfileTable { DisplayName = "Barn", Uri = "http://barn:8080", Username = "farmer", Password = "farm123", SaveAuth = true });
+                profiles.Add(new ServerProfileTable { DisplayName = "Demo", Uri = "demo" });
+                profiles.SetSelectedProfile(profiles.GetData().Single(p => p.DisplayName == "Demo"));
+                AndroidHost.Tap("login_lbl_server");
+                app.WaitFor("\"Demo\" [checked]");
+                AndroidHost.Tap("profile_selector_radio_selection", 0);
+                var screen = app.WaitFor("#login_txt_server \"http://barn:8080\"");
+                Assert.Contains("#login_txt_username \"farmer\"", screen);
+                profiles.GetData().ForEach(profiles.Delete);
+            }
+        }
+
+        [Fact]
         public void TheHundredthProfileIsRefused()
         {
             var profiles = new ServerProfileController();

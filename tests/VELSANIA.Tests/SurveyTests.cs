@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Android.App;
 using Common.Helper;
 using Common.Plugins;
 using Newtonsoft.Json.Linq;
@@ -145,6 +146,25 @@ namespace VELSANIA.Tests
                 Assert.Equal(new DateTime(2026, 12, 14, 6, 0, 0), temperature.PreviousTimeStamp);
                 Assert.Null(second.Single(k => k.KeyInfo == "LocationCategory/DayNumber" && k.LocationGuid == "H1").PreviousValue);
                 Assert.Equal(("House 1", ""), (controller.GetLocationName("H1"), controller.GetLocationName("X9")));
+            }
+        }
+
+        [Fact]
+        public void LogoutEndsTheSessionSoTheNextServerSeesNoneOfItsData()
+        {
+            using (var server = new TestServer())
+            using (var app = new TestApp())
+            {
+                app.Login(server.Uri);
+                GetData(new SurveyController().Detail);
+                GetDashboardData(new DashboardController());
+                AndroidHost.OpenDrawer(true);
+                AndroidHost.PickRow(CoreManager.Instance.PluginHost.GetUIPlugins().Count() + 2, "LeftMenu_ListView");
+                app.WaitFor("#login_btn_login");
+                Assert.Equal(0, CoreManager.Instance.ServerDb.DbAccess.GetItemsCount<SurveyDetailKeyValuesCacheTable>());
+
+                app.Login("demo");
+                Assert.All(GetDashboardData(new DashboardController()), k => Assert.Null(k.PreviousValue));
             }
         }
 

@@ -226,10 +226,12 @@ namespace VELSANIA.Plugins.Alarm.UI.Services
             {
                 NotifyConnection(SystemCoreState.Connecting);
             }
-            else if (arg.CurrentState.Name == SystemCoreState.ExitFromProduct)
+            else if (arg.CurrentState.Name == SystemCoreState.ExitFromProduct || arg.CurrentState.Name == SystemCoreState.Logout)
             {
-                // Leaving the product removes every notification, including the connection status.
+                // Leaving the product or logging out removes every notification, including the
+                // connection status, and no alarm is redrawn on a locale change.
                 mNotificationHelper.ClearAllNotifications();
+                mAlarmEventArgs = null;
             }
 
             // In any state other than Connected, alarm data is no longer followed, so a dropped

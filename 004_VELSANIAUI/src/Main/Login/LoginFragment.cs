@@ -6,6 +6,7 @@ using VELSANIA.Core;
 using VELSANIA.Core.Main.Profile.Controller;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.States;
+using VELSANIA.UI.Common.Controls;
 using VELSANIA.UI.Main.Profile;
 
 namespace VELSANIA.UI.Main.Login
@@ -42,8 +43,24 @@ namespace VELSANIA.UI.Main.Login
             view.FindViewById<TextView>(Resource.Id.login_lbl_version).Text = CoreManager.Instance.Machine.PhoneInformation[PhoneInfo.APPVERSION];
             mLogin.Click += (sender, e) => Login();
             view.FindViewById<View>(Resource.Id.login_lbl_server).Click += (sender, e) =>
-                ParentActivity.SwitchContent(ProfileSelectorFragment.NewInstance(), BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
+            {
+                // A chosen profile brings the login back, filled from it in OnResume.
+                var selector = ProfileSelectorFragment.NewInstance();
+                selector.ProfileSelectorSelected += () => ParentActivity.PopBackStack(selector);
+                ParentActivity.SwitchContent(selector, BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
+            };
             return view;
+        }
+
+        /// <summary>Back on the first screen asks before the app closes; Yes leaves the product.</summary>
+        public override bool OnBackPressed()
+        {
+            new ExitAlertDialog(Activity, (sender, e) =>
+            {
+                CoreManager.Instance.Machine.ExitFromProduct();
+                Activity.Finish();
+            }).Show();
+            return true;
         }
 
         public override void OnResume()

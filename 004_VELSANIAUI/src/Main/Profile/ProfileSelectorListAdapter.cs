@@ -73,7 +73,8 @@ public class ProfileSelectorListAdapter : BaseAdapter
 			convertView = LayoutInflater.FromContext(mContext).Inflate(Resource.Layout.profile_selector_list_row, null);
 			var rdoSelected = convertView.FindViewById<RadioButton>(Resource.Id.profile_selector_radio_selection);
 			rdoSelected.CheckedChange += (sender, e) => {
-				if(e.IsChecked)
+				// Binding the selected row checks it too; only another row's check is a choice.
+				if(e.IsChecked && JavaTypeConverter.ToNetObject<int>(convertView.Tag) != mSelectedIndex)
 					NotifyEvent(convertView, OnRadioSelected);
 			};
 			var btnEdit = convertView.FindViewById<ImageButton>(Resource.Id.profile_selector_btn_edit);
