@@ -176,6 +176,7 @@ namespace VELSANIA.Tests
                 AndroidHost.OpenDrawer(true);
                 AndroidHost.Tap("left_menu_text", CoreManager.Instance.PluginHost.GetUIPlugins().Count());
                 var screen = app.WaitFor("\"Refresh rate\"");
+                app.WaitFor("#action_bar_txt_title \"Settings\"");
                 Assert.Contains("\"1 min\"", screen);
                 Assert.Contains("\"Never\"", screen);
 

@@ -21,6 +21,7 @@ namespace VELSANIA.UI.Main.Settings
         public SettingFragment()
         {
             HasRightMenu = true;
+            HasTitle = true;
             TitleBarTitle = Strings.LeftMenu_Settings;
         }
 
