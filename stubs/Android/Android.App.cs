@@ -233,7 +233,15 @@ namespace Android.App
 
         public AlertDialog(Context context) : base(context) { }
 
-        public void SetMessage(string message) => Message = message;
+        // A dialog already shown shows the new message in its message view, as Android does.
+        public void SetMessage(string message)
+        {
+            Message = message;
+            var view = Content.FindViewById<TextView>(Android.Resource.Id.Message);
+            if (view != null)
+                view.Text = message;
+        }
+
         public void SetView(View view) => CustomView = view;
 
         protected override void OnCreate(Bundle savedInstanceState)

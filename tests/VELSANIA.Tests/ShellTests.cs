@@ -160,6 +160,7 @@ namespace VELSANIA.Tests
                 Assert.True(CoreManager.Instance.Machine.IsConnected);
 
                 app.WaitFor("You will be logged out in");
+                app.WaitFor("You will be logged out in 9 seconds.");
                 app.WaitFor("#login_btn_login", 15000);
                 Assert.False(CoreManager.Instance.Machine.IsConnected);
                 CoreManager.Instance.AppSettings.Reset(nameof(CoreManager.Instance.AppSettings.AutoLogoutRate));
