@@ -118,30 +118,6 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
-        public void LanguageChangeRedrawsTheNotifications()
-        {
-            using (var server = new TestServer())
-            {
-                using var app = StartApp();
-                LogIn(server);
-                WaitFor(ONE_ALARM);
-                int settingsRow = CoreManager.Instance.PluginHost.GetUIPlugins().Count();
-                AndroidHost.OpenDrawer(true);
-                AndroidHost.PickRow(settingsRow, "LeftMenu_ListView");
-                AndroidHost.Tap("Setting_Language");
-                AndroidHost.PickRow(Array.IndexOf(CoreManager.Instance.Locales, "de"), "Setting_List");
-
-                WaitFor("Notification 1: BigFarmNet Layer: Verbunden mit Sample farm");
-                WaitFor("Notification 2: 1 neuer Alarm: High temperature / House 1 is above 30 °C");
-
-                AndroidHost.Tap("Setting_Language");
-                AndroidHost.PickRow(Array.IndexOf(CoreManager.Instance.Locales, "en"), "Setting_List");
-                WaitFor(CONNECTED);
-                LogOut();
-            }
-        }
-
-        [Fact]
         public void LoginRegistersTheDeviceTokenWithTheServer()
         {
             using (var server = new TestServer())

@@ -194,6 +194,21 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
+        public void TheLanguageListOffersOnlyEnglish()
+        {
+            using (var server = new TestServer())
+            using (var app = new TestApp())
+            {
+                app.Login(server.Uri);
+                AndroidHost.OpenDrawer(true);
+                AndroidHost.Tap("left_menu_text", CoreManager.Instance.PluginHost.GetUIPlugins().Count());
+                AndroidHost.Tap("Setting_Language");
+                var screen = app.WaitFor("#Setting_List (1 rows)");
+                Assert.Contains("#setting_row_text1 \"en\"", screen);
+            }
+        }
+
+        [Fact]
         public void MenusOpenAndTheBackKeyGoesBack()
         {
             using (var server = new TestServer())
