@@ -178,7 +178,7 @@ namespace VELSANIA.Tests
                 Assert.DoesNotContain("You will be logged out in", app.Screen);
                 Assert.True(CoreManager.Instance.Machine.IsConnected);
 
-                app.WaitFor("You will be logged out in");
+                app.WaitFor("You will be logged out in 9 seconds.");
                 app.WaitFor("#login_btn_login", 15000);
                 Assert.False(CoreManager.Instance.Machine.IsConnected);
                 CoreManager.Instance.AppSettings.Reset(nameof(CoreManager.Instance.AppSettings.AutoLogoutRate));
@@ -195,6 +195,7 @@ namespace VELSANIA.Tests
                 AndroidHost.OpenDrawer(true);
                 AndroidHost.Tap("left_menu_text", CoreManager.Instance.PluginHost.GetUIPlugins().Count());
                 var screen = app.WaitFor("\"Refresh rate\"");
+                app.WaitFor("#action_bar_txt_title \"Settings\"");
                 Assert.Contains("\"1 min\"", screen);
                 Assert.Contains("\"Never\"", screen);
 
@@ -207,6 +208,21 @@ namespace VELSANIA.Tests
                 AndroidHost.Tap("right_menu_row_text");
                 app.WaitFor("\"1 min\"");
                 Assert.Equal(60000, CoreManager.Instance.AppSettings.RefreshRateInterval);
+            }
+        }
+
+        [Fact]
+        public void TheLanguageListOffersOnlyEnglish()
+        {
+            using (var server = new TestServer())
+            using (var app = new TestApp())
+            {
+                app.Login(server.Uri);
+                AndroidHost.OpenDrawer(true);
+                AndroidHost.Tap("left_menu_text", CoreManager.Instance.PluginHost.GetUIPlugins().Count());
+                AndroidHost.Tap("Setting_Language");
+                var screen = app.WaitFor("#Setting_List (1 rows)");
+                Assert.Contains("#setting_row_text1 \"en\"", screen);
             }
         }
 
