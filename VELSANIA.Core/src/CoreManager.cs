@@ -37,8 +37,6 @@ namespace VELSANIA.Core
         /// <summary>Where the demo mode's data files are.</summary>
         public string MockDataPath { get; set; }
 
-        public ApplicationInfo.ApplicationModeType ApplicationMode { get; private set; }
-
         public string[] Locales { get; private set; }
 
         public string BuildType { get; private set; }
@@ -65,7 +63,6 @@ namespace VELSANIA.Core
         /// </summary>
         public void Initialize(ApplicationInfo.ApplicationModeType mode, string[] locales, string buildType)
         {
-            ApplicationMode = mode;
             Locales = locales;
             BuildType = buildType;
             AppDb = new SQLiteDatabase(DataFolder, "app.db");

@@ -176,7 +176,7 @@ namespace VELSANIA.Tests
             var owner = new Requester();
             var param = new BackgroundThreadRequestParam();
             var command = new AnsweredCommand { Answer = "{\"name\":\"barn\"}" };
-            param.AddCommand(Common.System.RefreshType.Automatically, "Answered", command);
+            param.AddCommand(Common.Data.RefreshType.Automatically, "Answered", command);
             string requestThread = null, respondThread = null;
             var done = new ManualResetEventSlim();
 
@@ -202,7 +202,7 @@ namespace VELSANIA.Tests
             var owner = new Requester();
             var param = new BackgroundThreadRequestParam();
             var command = new AnsweredCommand();
-            param.AddCommand(Common.System.RefreshType.Automatically, "Unanswered", command);
+            param.AddCommand(Common.Data.RefreshType.Automatically, "Unanswered", command);
             var started = new ManualResetEventSlim();
             var finished = new ManualResetEventSlim();
             var queuedRan = false;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Common.System;
+using Common.Data;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.Main.Session.Model;

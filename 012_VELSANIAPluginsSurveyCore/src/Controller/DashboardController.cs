@@ -271,7 +271,7 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
         {
             string locationName = string.Empty;
 
-            var cacheData = CoreManager.Instance.ServerDb.DbAccess.Query<LocationsCacheTable>(new LocationsCacheTable().GetQueryWithLocationIds(locationId));
+            var cacheData = CoreManager.Instance.ServerDb.DbAccess.Query<LocationsCacheTable>(new LocationsCacheTable().GetQueryWithLocationIds(locationId), locationId.Split(',').Select(id => (object)id.Trim()).ToArray());
             if (cacheData != null)
             {
                 var locationItem = cacheData.FirstOrDefault();

@@ -213,8 +213,8 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
         {
             var param = new BackgroundThreadRequestParam();
             VELSANIA.Core.Main.Security.Controller.SecurityAccessController.AddCommand(param);
-            param.AddCommand(global::Common.System.RefreshType.AllDaysTruncatedDays, "GetSurveyDetailKeyValuesCommand", new GetSurveyDetailKeyValuesCommand());
-            param.AddCommand(global::Common.System.RefreshType.AllDaysTruncatedDays, "GetCamerasCommand", new GetCamerasCommand(typeof(SurveyDetailLocalKeyInfosTable).Name));
+            param.AddCommand(global::Common.Data.RefreshType.AllDaysTruncatedDays, "GetSurveyDetailKeyValuesCommand", new GetSurveyDetailKeyValuesCommand());
+            param.AddCommand(global::Common.Data.RefreshType.AllDaysTruncatedDays, "GetCamerasCommand", new GetCamerasCommand(typeof(SurveyDetailLocalKeyInfosTable).Name));
             param.Extra = refresh;
             this.BeginInvokeOnRequestThread<BackgroundThreadRequestParam>(GetDataAction, CancelAction, param);
         }

@@ -1,3 +1,4 @@
+using Common.Data;
 using Common.System;
 using VELSANIA.Core;
 using VELSANIA.Core.Helpers;

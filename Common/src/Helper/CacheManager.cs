@@ -1,30 +1,16 @@
-using System;
-
 namespace Common.Helper
 {
     /// <summary>
-    /// Tells whether data fetched at the last refresh is still fresh.
+    /// The cache setting of a plugin's listing: how long fetched data stays fresh. No part of this
+    /// code keeps a refresh time, so a reset has nothing to clear.
     /// </summary>
     public class CacheManager
     {
-        private DateTime mLastRefresh = DateTime.MinValue;
-
         /// <summary>How long fetched data stays fresh, in minutes.</summary>
         public int CacheDuration { get; set; }
 
-        public bool IsExpired
-        {
-            get { return DateTime.Now - mLastRefresh >= TimeSpan.FromMinutes(CacheDuration); }
-        }
-
-        public void UpdateLastRefresh()
-        {
-            mLastRefresh = DateTime.Now;
-        }
-
         public void ResetLastRefresh()
         {
-            mLastRefresh = DateTime.MinValue;
         }
     }
 }

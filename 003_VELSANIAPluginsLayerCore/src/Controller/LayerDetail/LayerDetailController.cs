@@ -273,7 +273,7 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
             var keyInfos = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<KeyInfosCacheTable>();
             if (mKeyInfoLevel == KeyInfoLevel.Basic)
             {
-                // Normal level excludes advanced key infos; both levels keep only None or Actual
+                // Basic level excludes advanced key infos; both levels keep only None or Actual
                 // value types in the layer production category.
                 return keyInfos.Where(k => (k.Category == "LayerProdCategory" &&
                                             k.DisplayGroup == mDisplayGroup &&

@@ -1,4 +1,4 @@
-using Common.System;
+using Common.Data;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Core.DataProvider.Entity;
 

@@ -25,11 +25,10 @@ namespace VELSANIA.Core.Main.Session.Model
 
         public string Type { get; set; }
 
-        /// <summary>The query of the locations with the given guids, comma separated.</summary>
+        /// <summary>The query of the locations with the given guids, comma separated; it takes the guids as its arguments.</summary>
         public string GetQueryWithLocationIds(string locationIds)
         {
-            var ids = string.Join(",", locationIds.Split(',').Select(id => "'" + id.Trim().Replace("'", "''") + "'"));
-            return "SELECT * FROM LocationsCacheTable WHERE Guid IN (" + ids + ") ORDER BY Id";
+            return "SELECT * FROM LocationsCacheTable WHERE Guid IN (" + string.Join(",", locationIds.Split(',').Select(id => "?")) + ") ORDER BY Id";
         }
     }
 
@@ -58,15 +57,11 @@ namespace VELSANIA.Core.Main.Session.Model
 
         public string Category { get; set; }
 
-        public string CategoryIcon { get; set; }
-
         /// <summary>The guid of the alarm's location.</summary>
         public string Location { get; set; }
 
         public string LocationName { get; set; }
 
         public DateTime GenerationTime { get; set; }
-
-        public bool IsAcknowledged { get; set; }
     }
 }

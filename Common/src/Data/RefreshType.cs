@@ -1,4 +1,4 @@
-namespace Common.System
+namespace Common.Data
 {
     /// <summary>How a command's data is refreshed.</summary>
     public enum RefreshType
