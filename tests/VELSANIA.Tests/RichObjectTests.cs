@@ -64,6 +64,18 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
+        public void BooleanRowTextFollowsItsSwitch()
+        {
+            using (var app = OpenExample())
+            {
+                AndroidHost.Tap("list_edit_row_boolean_switch");
+                app.WaitFor("#list_edit_row_boolean_desc \"False\"");
+                AndroidHost.Tap("list_edit_row_boolean_switch");
+                app.WaitFor("#list_edit_row_boolean_desc \"True\"");
+            }
+        }
+
+        [Fact]
         public void ValueOutOfRangeIsRefusedAndReadOnlyRowsDoNotOpen()
         {
             using (var app = OpenExample())

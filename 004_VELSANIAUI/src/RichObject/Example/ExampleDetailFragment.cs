@@ -53,12 +53,14 @@ namespace VELSANIA.UI.RichObject.Example
         {
             base.OnResume();
             mAdapter.ItemClick += HandleItemClick;
+            mAdapter.BooleanItemChanged += HandleBooleanItemChanged;
         }
 
         public override void OnPause()
         {
             base.OnPause();
             mAdapter.ItemClick -= HandleItemClick;
+            mAdapter.BooleanItemChanged -= HandleBooleanItemChanged;
         }
 
         private void HandleItemClick(object sender, RichedObjectDetailAdapterClickEventArgs e)
@@ -68,6 +70,11 @@ namespace VELSANIA.UI.RichObject.Example
             {
                 EditKeyValueRow(e.Position, section, row);
             }
+        }
+
+        private void HandleBooleanItemChanged(int position)
+        {
+            mAdapter.NotifyItemChanged(position);
         }
 
         private IRichedObjectDetailItem Group(int section)
