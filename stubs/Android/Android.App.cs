@@ -58,7 +58,6 @@ namespace Android.App
 
         public virtual void OnTrimMemory(TrimMemory level) { }
         public virtual void OnConfigurationChanged(Configuration newConfig) { }
-        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
 
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) => keyCode == Keycode.Back;
 

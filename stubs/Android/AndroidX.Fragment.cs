@@ -1,7 +1,7 @@
 // Stand-in for AndroidX Fragment, Lifecycle and Activity.Result: fragments get Android's lifecycle
 // calls in Android's order as their activity moves; FragmentManager runs transactions on the next
 // main-loop turn (or at once through ExecutePendingTransactions / PopBackStackImmediate) and keeps the
-// back stack; a DialogFragment shows its dialog while started; every permission is granted.
+// back stack; a DialogFragment shows its dialog while started; every permission is granted (to a fragment's own request: unless the user refused it).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -123,6 +123,10 @@ namespace AndroidX.Fragment.App
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
 
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
+
+        // Answered at once; the result reaches the fragment on the next main-loop turn.
+        public void RequestPermissions(string[] permissions, int requestCode) =>
+            Looper.Post(() => OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => AndroidX.Core.Content.ContextCompat.CheckSelfPermission(Context, p)).ToArray()));
 
         public ActivityResultLauncher RegisterForActivityResult(ActivityResultContract contract, IActivityResultCallback callback) =>
             new ActivityResultLauncher(contract, callback);

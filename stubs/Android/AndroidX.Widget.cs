@@ -242,10 +242,6 @@ namespace AndroidX.Core.App
     {
         protected ActivityCompat() { }
 
-        // Answered at once; the result reaches the activity on the next main-loop turn.
-        public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode) =>
-            Looper.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => CheckSelfPermission(activity, p)).ToArray()));
-
         // A refused permission was refused before, so Android would explain it.
         public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => Refused.Contains(permission);
 

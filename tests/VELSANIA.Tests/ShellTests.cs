@@ -126,6 +126,28 @@ namespace VELSANIA.Tests
                 app.WaitFor("#profile_editor_txt_server \"http://farm.example:8080\"");
             }
         }
+
+        [Fact]
+        public void QrScanWithTheCameraRefusedShowsTheToast()
+        {
+            AndroidHost.RefusePermission(Android.Manifest.Permission.Camera);
+            try
+            {
+                using (var app = new TestApp())
+                {
+                    new ServerProfileController().GetData().ForEach(p => new ServerProfileController().Delete(p));
+                    AndroidHost.Tap("login_lbl_server");
+                    AndroidHost.Tap("android:button3");
+                    AndroidHost.Tap("ProfileSelector_Menu_Add");
+                    AndroidHost.Tap("profile_qr_scan");
+                    app.WaitFor("Toast: The camera is needed to scan the QR code.");
+                }
+            }
+            finally
+            {
+                AndroidHost.RefusePermission(Android.Manifest.Permission.Camera, false);
+            }
+        }
     
         [Fact]
         public void ConnectionLossShowsTheLogoutDialogThenTheLogin()

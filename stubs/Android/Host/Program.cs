@@ -12,7 +12,7 @@ namespace VELSANIA.Host
 {
     public static class Program
     {
-        private const string HELP = "commands: screen | tap ID [N] | type ID TEXT | done ID TEXT | pick N [LISTID] | back | left | right | scan TEXT | notification ID | boot | open SCREEN | wait MS | quit";
+        private const string HELP = "commands: screen | tap ID [N] | type ID TEXT | done ID TEXT | pick N [LISTID] | back | left | right | scan TEXT | refuse PERMISSION | allow PERMISSION | notification ID | boot | open SCREEN | wait MS | quit";
 
         /// <summary>Starts the app; --data DIR keeps its databases in DIR.</summary>
         public static int Main(string[] args)
@@ -90,6 +90,10 @@ namespace VELSANIA.Host
                     break;
                 case "scan":
                     Console.WriteLine(AndroidHost.ScanQr(string.Join(" ", words, 1, words.Length - 1)) ? "scanned" : "! no camera is running");
+                    break;
+                case "refuse":
+                case "allow":
+                    AndroidHost.RefusePermission(Arg(1), words[0] == "refuse");
                     break;
                 case "notification":
                     Console.WriteLine(AndroidHost.TapNotification(int.Parse(Arg(1))) ? "tapped" : "! no such notification");

@@ -516,11 +516,11 @@ namespace VELSANIA.UI.Main.Profile
 			if(ContextCompat.CheckSelfPermission(Context, Manifest.Permission.Camera) == Permission.Granted)
 				return;
 
-			ActivityCompat.RequestPermissions(Activity, new string[]{Manifest.Permission.Camera}, REQUEST_CAMERA_PERMISSION);
+			RequestPermissions(new string[]{Manifest.Permission.Camera}, REQUEST_CAMERA_PERMISSION);
 			return;
 		}
 
-		public void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+		public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
 		{
 			if(requestCode != REQUEST_CAMERA_PERMISSION)
 				return;
