@@ -329,20 +329,17 @@ namespace Android.App
 
     public class NotificationChannel : Java.Lang.Object
     {
-        public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; Importance = importance; }
+        public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; }
         public string Id { get; }
         public string Name { get; }
-        public NotificationImportance Importance { get; }
         public string Description { get; set; }
     }
 
     public class Notification : Java.Lang.Object
     {
         public NotificationFlags Flags { get; set; }
-        public long When { get; set; }
         public int Icon { get; set; }
         public int Color { get; set; }
-        public string TickerText { get; set; }
         public PendingIntent ContentIntent { get; set; }
         public Android.Net.Uri Sound { get; set; }
         public string ChannelId { get; internal set; }
@@ -393,7 +390,6 @@ namespace Android.App
     public sealed class ActivityAttribute : Attribute
     {
         public string Label { get; set; }
-        public string Name { get; set; }
         public string Theme { get; set; }
         public bool MainLauncher { get; set; }
         public LaunchMode LaunchMode { get; set; }
@@ -403,19 +399,11 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationAttribute : Attribute
     {
-        public string Label { get; set; }
-        public string Name { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
-        public bool AllowBackup { get; set; }
-        public bool UsesCleartextTraffic { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
-        public string Name { get; set; }
-        public bool Exported { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -423,8 +411,6 @@ namespace Android.App
     {
         public string Name { get; set; }
         public string Label { get; set; }
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -432,15 +418,5 @@ namespace Android.App
     {
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class MetaDataAttribute : Attribute
-    {
-        public MetaDataAttribute(string name) { Name = name; }
-        public string Name { get; }
-        public string Value { get; set; }
-        public string Resource { get; set; }
     }
 }

@@ -19,7 +19,6 @@ namespace Android.Content
         public const string InputMethodService = "input_method";
         public const string WindowService = "window";
         public const string LayoutInflaterService = "layout_inflater";
-        public const string ActivityService = "activity";
 
         static readonly Dictionary<string, SharedPreferences> sPreferences = new Dictionary<string, SharedPreferences>();
 
@@ -38,13 +37,12 @@ namespace Android.Content
                 case InputMethodService: return InputMethodManager.Instance;
                 case WindowService: return WindowManager.Instance;
                 case LayoutInflaterService: return LayoutInflater.From(this);
-                case ActivityService: return ActivityManager.Instance;
                 default: return null;
             }
         }
 
         public virtual void StartActivity(Intent intent) => AndroidHost.Launch(intent);
-        public virtual ComponentName StartService(Intent service) => AndroidHost.StartService(this, service);
+        public virtual void StartService(Intent service) => AndroidHost.StartService(service);
 
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
         {
@@ -63,12 +61,6 @@ namespace Android.Content
     public class ContextWrapper : Context
     {
         public virtual Context BaseContext => this;
-    }
-
-    public class ComponentName : Java.Lang.Object
-    {
-        public ComponentName(Context context, Type type) { ClassName = type.FullName; }
-        public string ClassName { get; }
     }
 
     public sealed class ContentResolver : Java.Lang.Object
@@ -103,7 +95,6 @@ namespace Android.Content
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
-        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
 
         // Like Android, a copy of the extras, or null when there are none.
         public Bundle Extras => mExtras == null ? null : new Bundle(mExtras);
@@ -113,11 +104,6 @@ namespace Android.Content
         public Intent PutExtra(string name, int value) { ExtrasToFill.PutInt(name, value); return this; }
         public Intent PutExtra(string name, long value) { ExtrasToFill.PutLong(name, value); return this; }
         public Intent PutExtra(string name, bool value) { ExtrasToFill.PutBoolean(name, value); return this; }
-        public Intent PutExtras(Bundle extras) { foreach (var key in extras.KeySet()) ExtrasToFill.PutObject(key, extras.GetObject(key)); return this; }
-        public string GetStringExtra(string name) => mExtras?.GetString(name);
-        public int GetIntExtra(string name, int defaultValue) => mExtras == null ? defaultValue : mExtras.GetInt(name, defaultValue);
-        public bool GetBooleanExtra(string name, bool defaultValue) => mExtras == null ? defaultValue : mExtras.GetBoolean(name, defaultValue);
-        public bool HasExtra(string name) => mExtras != null && mExtras.ContainsKey(name);
 
         public override string ToString() => "Intent { act=" + Action + " dat=" + Data + " cmp=" + ComponentType?.Name + " }";
     }
@@ -314,6 +300,5 @@ namespace Android.Database
     public abstract class DataSetObserver : Java.Lang.Object
     {
         public virtual void OnChanged() { }
-        public virtual void OnInvalidated() { }
     }
 }

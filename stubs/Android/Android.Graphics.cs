@@ -18,7 +18,6 @@ namespace Android.Graphics
         public byte R => (byte)(mArgb >> 16);
         public byte G => (byte)(mArgb >> 8);
         public byte B => (byte)mArgb;
-        public int ToArgb() => mArgb;
 
         public static Color Argb(int a, int r, int g, int b) => new Color(r, g, b, a);
 
@@ -58,11 +57,6 @@ namespace Android.Graphics
         void Add(string kind, Paint paint, string text, params float[] values) => Ops.Add(new Op(kind, values, text, paint?.Color ?? Color.Black));
 
         public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) => Add("line", paint, null, startX, startY, stopX, stopY);
-        public void DrawLines(float[] pts, Paint paint)
-        {
-            for (int i = 0; i + 3 < pts.Length; i += 4)
-                DrawLine(pts[i], pts[i + 1], pts[i + 2], pts[i + 3], paint);
-        }
         public void DrawCircle(float cx, float cy, float radius, Paint paint) => Add("circle", paint, null, cx, cy, radius);
         public void DrawOval(float left, float top, float right, float bottom, Paint paint) => Add("oval", paint, null, left, top, right, bottom);
         public void DrawRect(float left, float top, float right, float bottom, Paint paint) => Add("rect", paint, null, left, top, right, bottom);

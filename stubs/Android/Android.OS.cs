@@ -16,8 +16,6 @@ namespace Android.OS
         public bool ContainsKey(string key) => mMap.ContainsKey(key);
         public void Remove(string key) => mMap.Remove(key);
         public int Size() => mMap.Count;
-        public bool IsEmpty => mMap.Count == 0;
-        public ICollection<string> KeySet() => mMap.Keys;
 
         T Get<T>(string key, T defaultValue) => mMap.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
 
@@ -74,7 +72,6 @@ namespace Android.OS
     public class Handler : Java.Lang.Object
     {
         public Handler() { }
-        public Handler(Looper looper) { }
 
         public bool Post(Action action) { Looper.Post(action); return true; }
         public bool Post(Java.Lang.IRunnable runnable) { Looper.Post(runnable.Run); return true; }
@@ -86,9 +83,6 @@ namespace Android.OS
     public sealed class Looper : Java.Lang.Object
     {
         static readonly List<(long Due, Action Action)> sQueue = new List<(long, Action)>();
-
-        public static Looper MainLooper { get; } = new Looper();
-        public static Looper MyLooper() => IsMainThread ? MainLooper : null;
 
         internal static Thread MainThread = Thread.CurrentThread;
         internal static bool IsMainThread => Thread.CurrentThread == MainThread;

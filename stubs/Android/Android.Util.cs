@@ -138,6 +138,7 @@ namespace Android.Text.Format
 
 namespace Android.Text.Style
 {
+    // Kept so that the namespace a using line of the app names exists.
     public class ForegroundColorSpan : Java.Lang.Object
     {
         public ForegroundColorSpan(Android.Graphics.Color color) { ForegroundColor = color; }

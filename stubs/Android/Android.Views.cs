@@ -162,7 +162,6 @@ namespace Android.Views
         public void SetBackgroundColor(Color color) => BackgroundResource = 0;
 
         public void Invalidate() { }
-        public void RequestLayout() { }
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) => SetMeasuredDimension(0, 0);

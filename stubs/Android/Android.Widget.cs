@@ -374,7 +374,6 @@ namespace Android.Widget
         public void RegisterDataSetObserver(DataSetObserver observer) => mObservers.Add(observer);
         public void UnregisterDataSetObserver(DataSetObserver observer) => mObservers.Remove(observer);
         public virtual void NotifyDataSetChanged() => mObservers.ToList().ForEach(o => o.OnChanged());
-        public virtual void NotifyDataSetInvalidated() => mObservers.ToList().ForEach(o => o.OnInvalidated());
     }
 
     // Rows of a layout whose text view (textViewResourceId) shows each item's ToString().
@@ -410,12 +409,8 @@ namespace Android.Widget
     {
         int GroupCount { get; }
         int GetChildrenCount(int groupPosition);
-        long GetGroupId(int groupPosition);
-        long GetChildId(int groupPosition, int childPosition);
         View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
         View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
-        void RegisterDataSetObserver(DataSetObserver observer);
-        void UnregisterDataSetObserver(DataSetObserver observer);
     }
 
     public abstract class AdapterView : ViewGroup
@@ -477,7 +472,6 @@ namespace Android.Widget
             readonly AdapterView mOwner;
             public Observer(AdapterView owner) { mOwner = owner; }
             public override void OnChanged() => mOwner.RequestRows();
-            public override void OnInvalidated() => mOwner.RequestRows();
         }
 
         public class ItemClickEventArgs : EventArgs
@@ -573,97 +567,14 @@ namespace Android.Widget
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
-    // Group rows followed by the child rows of expanded groups; tapping a group row toggles it.
+    // The list that the app's NestedExpandableListView derives from; no screen of the app gives it
+    // groups, so it has neither an adapter nor an expanded group.
     public class ExpandableListView : ListView
     {
-        IExpandableListAdapter mExpandable;
-        readonly HashSet<int> mExpanded = new HashSet<int>();
-        readonly List<(int Group, int Child)> mRows = new List<(int, int)>();
-
-        public ExpandableListView(Context context) : base(context) { }
         public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public IExpandableListAdapter ExpandableListAdapter => mExpandable;
+        public IExpandableListAdapter ExpandableListAdapter => null;
 
-        public void SetAdapter(IExpandableListAdapter adapter)
-        {
-            mExpandable?.UnregisterDataSetObserver(RowsObserver);
-            mExpandable = adapter;
-            mExpandable?.RegisterDataSetObserver(RowsObserver);
-            RemoveAllViews();
-            mRows.Clear();
-            RequestRows();
-        }
-
-        public bool IsGroupExpanded(int groupPosition) => mExpanded.Contains(groupPosition);
-        public bool ExpandGroup(int groupPosition) { RequestRows(); return mExpanded.Add(groupPosition); }
-        public bool CollapseGroup(int groupPosition) { RequestRows(); return mExpanded.Remove(groupPosition); }
-
-        public event EventHandler<GroupClickEventArgs> GroupClick;
-        public event EventHandler<ChildClickEventArgs> ChildClick;
-
-        internal override void LayoutRows()
-        {
-            if (mExpandable == null)
-            {
-                base.LayoutRows();
-                return;
-            }
-            var rows = new List<(int, int)>();
-            var views = new List<View>();
-            for (int g = 0; g < mExpandable.GroupCount; g++)
-            {
-                rows.Add((g, -1));
-                bool expanded = mExpanded.Contains(g);
-                views.Add(mExpandable.GetGroupView(g, expanded, Reusable(views.Count, true), this));
-                int children = expanded ? mExpandable.GetChildrenCount(g) : 0;
-                for (int c = 0; c < children; c++)
-                {
-                    rows.Add((g, c));
-                    views.Add(mExpandable.GetChildView(g, c, c == children - 1, Reusable(views.Count, false), this));
-                }
-            }
-            mRows.Clear();
-            mRows.AddRange(rows);
-            SetRows(views);
-        }
-
-        View Reusable(int index, bool group) => index < mRows.Count && (mRows[index].Child < 0) == group ? GetChildAt(index) : null;
-
-        internal override void TapRow(View row)
-        {
-            var (group, child) = mRows[IndexOfChild(row)];
-            if (child < 0)
-            {
-                var e = new GroupClickEventArgs(this, row, group, mExpandable.GetGroupId(group));
-                GroupClick?.Invoke(this, e);
-                if (!e.Handled && !mExpanded.Remove(group))
-                    mExpanded.Add(group);
-                RequestRows();
-            }
-            else
-                ChildClick?.Invoke(this, new ChildClickEventArgs(this, row, group, child, mExpandable.GetChildId(group, child)));
-        }
-
-        public class GroupClickEventArgs : EventArgs
-        {
-            public GroupClickEventArgs(ExpandableListView parent, View clickedView, int groupPosition, long id) { Parent = parent; ClickedView = clickedView; GroupPosition = groupPosition; Id = id; }
-            public bool Handled { get; set; }
-            public ExpandableListView Parent { get; }
-            public View ClickedView { get; }
-            public int GroupPosition { get; }
-            public long Id { get; }
-        }
-
-        public class ChildClickEventArgs : EventArgs
-        {
-            public ChildClickEventArgs(ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id) { Parent = parent; ClickedView = clickedView; GroupPosition = groupPosition; ChildPosition = childPosition; Id = id; }
-            public bool Handled { get; set; }
-            public ExpandableListView Parent { get; }
-            public View ClickedView { get; }
-            public int GroupPosition { get; }
-            public int ChildPosition { get; }
-            public long Id { get; }
-        }
+        public bool IsGroupExpanded(int groupPosition) => false;
     }
 }

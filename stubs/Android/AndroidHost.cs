@@ -163,7 +163,7 @@ namespace Android.App
             Pump();
         }
 
-        /// <summary>Picks row N of a list (ListView, ExpandableListView, RecyclerView; on a ViewPager
+        /// <summary>Picks row N of a list (ListView, RecyclerView; on a ViewPager
         /// it selects page N): the list with this id name, else the first list on the top window.</summary>
         public static void PickRow(int row, string listIdName = null)
         {
@@ -315,11 +315,11 @@ namespace Android.App
             activity.ContentView.RemoveAllViews();
         }
 
-        internal static ComponentName StartService(Context context, Intent intent)
+        internal static void StartService(Intent intent)
         {
             var type = intent.ComponentType;
             if (type == null || !typeof(Service).IsAssignableFrom(type))
-                return null;
+                return;
             Looper.Post(() =>
             {
                 if (!sServices.TryGetValue(type, out var service))
@@ -329,7 +329,6 @@ namespace Android.App
                 }
                 service.OnStartCommand(intent, 0, ++sStartId);
             });
-            return new ComponentName(context, type);
         }
 
         internal static bool StopService(Type type)

@@ -30,10 +30,10 @@ namespace AndroidX.Activity.Result
 
     public class ActivityResultLauncher : Java.Lang.Object
     {
-        readonly ActivityResultContract mContract;
+        readonly ActivityResultContracts.RequestMultiplePermissions mContract;
         readonly IActivityResultCallback mCallback;
 
-        internal ActivityResultLauncher(ActivityResultContract contract, IActivityResultCallback callback)
+        internal ActivityResultLauncher(ActivityResultContracts.RequestMultiplePermissions contract, IActivityResultCallback callback)
         {
             mContract = contract;
             mCallback = callback;
@@ -50,17 +50,12 @@ namespace AndroidX.Activity.Result
 
 namespace AndroidX.Activity.Result.Contract
 {
-    public abstract class ActivityResultContract : Java.Lang.Object
-    {
-        internal abstract Java.Lang.Object Answer(Java.Lang.Object input);
-    }
-
     public static class ActivityResultContracts
     {
         // Every requested permission is granted.
-        public class RequestMultiplePermissions : ActivityResultContract
+        public class RequestMultiplePermissions : Java.Lang.Object
         {
-            internal override Java.Lang.Object Answer(Java.Lang.Object input)
+            internal Java.Lang.Object Answer(Java.Lang.Object input)
             {
                 var result = new JavaDictionary();
                 if ((input as Java.Lang.ValueObject)?.Value is string[] permissions)
@@ -87,7 +82,7 @@ namespace AndroidX.Fragment.App
         internal FragmentManager Manager;
         internal int ContainerId;
         internal string FragmentTag;
-        internal bool Added, Removing;
+        internal bool Added;
 
         public Fragment() { }
         protected Fragment(IntPtr javaReference, JniHandleOwnership transfer) { }
@@ -102,7 +97,6 @@ namespace AndroidX.Fragment.App
         public string Tag => FragmentTag;
         public int Id => ContainerId;
         public bool IsAdded => Manager != null && Added;
-        public bool IsRemoving => Removing;
         public bool IsResumed => State >= Resumed;
         public bool IsVisible => IsAdded && View != null && View.Visibility == ViewStates.Visible;
 
@@ -128,7 +122,7 @@ namespace AndroidX.Fragment.App
         public void RequestPermissions(string[] permissions, int requestCode) =>
             Looper.Post(() => OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => AndroidX.Core.Content.ContextCompat.CheckSelfPermission(Context, p)).ToArray()));
 
-        public ActivityResultLauncher RegisterForActivityResult(ActivityResultContract contract, IActivityResultCallback callback) =>
+        public ActivityResultLauncher RegisterForActivityResult(ActivityResultContracts.RequestMultiplePermissions contract, IActivityResultCallback callback) =>
             new ActivityResultLauncher(contract, callback);
 
         // Moves the fragment one step at a time, setting the state before each callback as AndroidX does.
@@ -224,7 +218,6 @@ namespace AndroidX.Fragment.App
         }
 
         public virtual void Dismiss() => DismissInternal(false);
-        public virtual void DismissAllowingStateLoss() => DismissInternal(false);
 
         public virtual void OnCancel(IDialogInterface dialog) { }
 
@@ -395,7 +388,6 @@ namespace AndroidX.Fragment.App
 
         public Fragment FindFragmentByTag(string tag) =>
             tag == null ? null : mAdded.LastOrDefault(f => f.FragmentTag == tag) ?? mActive.LastOrDefault(f => f.FragmentTag == tag);
-        public Fragment FindFragmentById(int id) => mAdded.LastOrDefault(f => f.ContainerId == id) ?? mActive.LastOrDefault(f => f.ContainerId == id);
 
         public void PutFragment(Bundle bundle, string key, Fragment fragment) => bundle.PutObject(key, fragment);
         public Fragment GetFragment(Bundle bundle, string key) => bundle.GetObject(key) as Fragment;
@@ -437,8 +429,6 @@ namespace AndroidX.Fragment.App
             if (mResults.Remove(requestKey, out var result))
                 listener.OnFragmentResult(requestKey, result);
         }
-
-        public void ClearFragmentResultListener(string requestKey) => mResultListeners.Remove(requestKey);
 
         internal int Commit(FragmentTransaction transaction)
         {
@@ -488,7 +478,6 @@ namespace AndroidX.Fragment.App
                 throw new InvalidOperationException("Fragment already added: " + fragment.GetType().Name);
             fragment.Manager = this;
             fragment.Added = true;
-            fragment.Removing = false;
             mAdded.Add(fragment);
             if (!mActive.Contains(fragment))
                 mActive.Add(fragment);
@@ -501,7 +490,6 @@ namespace AndroidX.Fragment.App
             if (!mAdded.Remove(fragment))
                 return;
             fragment.Added = false;
-            fragment.Removing = true;
             fragment.MoveToState(keep ? Math.Min(mState, Fragment.Created) : Fragment.Initializing);
             if (keep)
                 return;
@@ -573,6 +561,5 @@ namespace AndroidX.Fragment.App
 
         public int Commit() => mManager.Commit(this);
         public int CommitAllowingStateLoss() => mManager.Commit(this);
-        public void CommitNow() => mManager.Execute(this, -1);
     }
 }

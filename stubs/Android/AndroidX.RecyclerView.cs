@@ -33,8 +33,6 @@ namespace AndroidX.RecyclerView.Widget
             RequestItems();
         }
 
-        public Adapter GetAdapter() => mAdapter;
-
         public void SetLayoutManager(LayoutManager layout)
         {
             mLayout = layout;
@@ -199,7 +197,8 @@ namespace AndroidX.RecyclerView.Widget
 
 namespace AndroidX.RecyclerView.Widget.Helper
 {
-    // Drag and swipe support; the stand-in has no gestures, so it only holds its callback.
+    // Drag and swipe support; the stand-in has no gestures, so it only holds its callback. Kept so
+    // that the namespace a using line of the app names exists.
     public class ItemTouchHelper : RecyclerView.ItemDecoration
     {
         public ItemTouchHelper(Java.Lang.Object callback) { }

@@ -76,7 +76,7 @@ namespace AndroidX.DrawerLayout.Widget
     // screen. Opening and closing happen at once (no animation).
     public class DrawerLayout : ViewGroup
     {
-        public const int LockModeUnlocked = 0, LockModeLockedClosed = 1, LockModeLockedOpen = 2;
+        public const int LockModeLockedClosed = 1;
 
         readonly HashSet<View> mOpen = new HashSet<View>();
         readonly List<IDrawerListener> mListeners = new List<IDrawerListener>();
@@ -114,8 +114,6 @@ namespace AndroidX.DrawerLayout.Widget
         {
             if (lockMode == LockModeLockedClosed)
                 CloseDrawer(drawerView);
-            else if (lockMode == LockModeLockedOpen)
-                OpenDrawer(drawerView);
         }
 
         internal bool Shows(View child) => child.LayoutGravity == 0 || mOpen.Contains(child);
@@ -174,7 +172,6 @@ namespace AndroidX.ViewPager.Widget
         }
 
         public void AddOnPageChangeListener(IOnPageChangeListener listener) => mListeners.Add(listener);
-        public void RemoveOnPageChangeListener(IOnPageChangeListener listener) => mListeners.Remove(listener);
 
         internal void DataSetChanged()
         {
@@ -261,8 +258,9 @@ namespace AndroidX.Core.App
 
             public Builder SetContentIntent(Android.App.PendingIntent intent) { mNotification.ContentIntent = intent; return this; }
             public Builder SetSmallIcon(int icon) { mNotification.Icon = icon; return this; }
-            public Builder SetTicker(string tickerText) { mNotification.TickerText = tickerText; return this; }
-            public Builder SetWhen(long when) { mNotification.When = when; return this; }
+            // Ticker and time are only drawn on a phone.
+            public Builder SetTicker(string tickerText) => this;
+            public Builder SetWhen(long when) => this;
             public Builder SetContentTitle(string title) { mNotification.ContentTitle = title; return this; }
             public Builder SetContentText(string text) { mNotification.ContentText = text; return this; }
             public Builder SetColor(int argb) { mNotification.Color = argb; return this; }
