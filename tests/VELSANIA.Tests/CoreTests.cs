@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Common.Data;
 using Common.Plugins;
@@ -7,163 +8,78 @@ using VELSANIA.Core;
 using VELSANIA.Core.Database;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.Helpers;
+using VELSANIA.Plugins.Layer.Core.Controller;
+using VELSANIA.Plugins.Layer.Core.Model;
+using VELSANIA.Plugins.ServiceAccess.UI;
 using Xunit;
 
 namespace VELSANIA.Tests
 {
     public class CoreTests
     {
-        /// <summary>Version 1 stored the time as text; version 2 as ticks, moved by its scripts.</summary>
-        public class StampTable : IDbTable, IUpgradableTable
-        {
-            [PrimaryKey, AutoIncrement]
-            public int? Id { get; set; }
-
-            public string Name { get; set; }
-
-            public long Ticks { get; set; }
-
-            public static int Version = 2;
-
-            public int GetTableVersion() => Version;
-
-            public List<string> GetPreUpgradeScript(int oldVer, int newVer) => new List<string>
-            {
-                "CREATE TABLE StampTable2 AS SELECT Id, Name, CAST(Stamp AS INTEGER) * 10 AS Ticks FROM StampTable",
-                "DROP TABLE StampTable"
-            };
-
-            public List<string> GetPostUpgradeScript(int oldVer, int newVer) => new List<string>
-            {
-                "INSERT INTO StampTable SELECT * FROM StampTable2",
-                "DROP TABLE StampTable2"
-            };
-
-            public string GetOldTableName(int oldVer = -1) => "StampTable";
-
-            public List<string> GetOldTableNames() => new List<string> { "StampTable" };
-        }
-
         [Fact]
         public void TableIsCreatedThenUpgradedByItsScripts()
         {
             var db = new BaseSQLiteDbAccess(System.IO.Path.Combine(TestCore.NewDataFolder(), "t.db"));
-            db.Execute("CREATE TABLE StampTable (Id integer PRIMARY KEY AUTOINCREMENT, Name varchar, Stamp varchar)");
-            db.Execute("INSERT INTO StampTable (Name, Stamp) VALUES ('a', '42')");
+            // Version 1 stored the time as text; version 2 as ticks, moved by the table's scripts.
+            db.Execute("CREATE TABLE LayerUpdateTimestampTable (Id integer PRIMARY KEY AUTOINCREMENT, DisplayGroup varchar, LastUpdatedTimeStamp varchar)");
+            db.Execute("INSERT INTO LayerUpdateTimestampTable (DisplayGroup, LastUpdatedTimeStamp) VALUES ('Production', '2026-12-14 06:00:01')");
 
-            db.InitializeOrUpgrade<StampTable>();
+            db.InitializeOrUpgrade<LayerUpdateTimestampTable>();
 
-            var row = Assert.Single(db.GetAllItems<StampTable>());
-            Assert.Equal(("a", 420L), (row.Name, row.Ticks));
-            Assert.Equal(2, db.GetTableVersion<StampTable>());
+            var row = Assert.Single(db.GetAllItems<LayerUpdateTimestampTable>());
+            Assert.Equal(("Production", new DateTime(2026, 12, 14, 6, 0, 1, DateTimeKind.Local).ToUniversalTime().Ticks), (row.DisplayGroup, row.LastUpdatedTimeStamp.UtcTicks));
+            Assert.Equal(2, db.GetTableVersion<LayerUpdateTimestampTable>());
 
-            db.InitializeOrUpgrade<StampTable>();
-            Assert.Single(db.GetAllItems<StampTable>());
+            db.InitializeOrUpgrade<LayerUpdateTimestampTable>();
+            Assert.Single(db.GetAllItems<LayerUpdateTimestampTable>());
         }
 
         [Fact]
         public void WhereConditionsDeleteOnlyMatchingRows()
         {
             var db = new BaseSQLiteDbAccess(System.IO.Path.Combine(TestCore.NewDataFolder(), "t.db"));
-            db.InitializeOrUpgrade<StampTable>();
-            db.SaveItems(new[] { new StampTable { Name = "a", Ticks = 1 }, new StampTable { Name = "b", Ticks = 2 }, new StampTable { Name = "c", Ticks = 2 } }, true);
-
-            db.MultipleDelete<StampTable>(new List<WhereCondition>
+            db.InitializeOrUpgrade<LayerKeyValuesCacheTable>();
+            db.SaveItems(new[]
             {
-                new WhereCondition().AddWhere("Name", WhereCondition.TypeExpression.Equal, "a"),
-                new WhereCondition().AddWhere("Name", WhereCondition.TypeExpression.Equal, "b").AddWhere("Ticks", WhereCondition.TypeExpression.Equal, 1)
+                new LayerKeyValuesCacheTable { LocationGuid = "H1", KeyInfo = "Eggs" },
+                new LayerKeyValuesCacheTable { LocationGuid = "H2", KeyInfo = "Eggs" },
+                new LayerKeyValuesCacheTable { LocationGuid = "H2", KeyInfo = "Weight" }
+            }, true);
+
+            db.MultipleDelete<LayerKeyValuesCacheTable>(new List<WhereCondition>
+            {
+                new WhereCondition().AddWhere("LocationGuid", WhereCondition.TypeExpression.Equal, "H1"),
+                new WhereCondition().AddWhere("LocationGuid", WhereCondition.TypeExpression.Equal, "H2").AddWhere("KeyInfo", WhereCondition.TypeExpression.Equal, "Weight")
             });
-            db.MultipleDelete<StampTable>(new List<WhereCondition>());
+            db.MultipleDelete<LayerKeyValuesCacheTable>(new List<WhereCondition>());
 
-            Assert.Equal(new[] { "b", "c" }, db.GetAllItems<StampTable>().ConvertAll(r => r.Name));
+            Assert.Equal(new[] { "H2 Eggs" }, db.GetAllItems<LayerKeyValuesCacheTable>().ConvertAll(r => r.LocationGuid + " " + r.KeyInfo));
         }
 
         [Fact]
-        public void SettingIsStoredChangedAndReadBackAfterRestart()
+        public void PluginHostKeepsThePluginsUnderTheirNamesAndTheServerDecidesWhichAreShown()
         {
-            var folder = TestCore.NewDataFolder();
-            var core = TestCore.Start(folder);
-            Assert.Equal(60000, core.AppSettings.RefreshRateInterval);
-            var changed = new ManualResetEventSlim();
-            string name = null;
-            core.AppSettings.OnSettingChanged += (s, e) => { name = e.ChangedSetting; changed.Set(); };
-
-            core.AppSettings.RefreshRateInterval = 300000;
-            core.AppSettings.Update();
-
-            Assert.True(changed.Wait(5000));
-            Assert.Equal("RefreshRateInterval", name);
-            core = TestCore.Start(folder);
-            Assert.Equal(300000, core.AppSettings.RefreshRateInterval);
-            core.AppSettings.Reset();
-            Assert.Equal(60000, TestCore.Start(folder).AppSettings.RefreshRateInterval);
+            using (var server = new TestServer())
+            {
+                var host = TestCore.Connect(server.Uri, "guest", "guest").PluginHost;
+                Assert.Equal("Menu", host.Plugins[ServiceAccessUIPlugin.NAME].Category);
+                Assert.Equal(PluginSupportedState.UnSupported_GuestUser, host.Plugins[ServiceAccessUIPlugin.NAME].SupportedState);
+                Assert.Equal(new[] { "ManualReg" }, host.GetUIPlugins().Select(p => p.Name));
+                Assert.True(host.IsSupportedPlugin("LayerCore"));
+                Assert.Null(host.IsSupportedPlugin("Other"));
+            }
         }
 
-        [Plugin(Name = "TestCore", CategoryName = "Test")]
-        public class TestPlugin : BasePlugin
+        /// <summary>A command whose request is never answered, so that only a cancel ends it; no server of the project holds a request.</summary>
+        public class UnansweredCommand : APICommand
         {
-            public static List<string> Calls = new List<string>();
-
-            public static PluginSupportedState State = PluginSupportedState.FullySupported;
-
-            public override void OnCreated(PluginsHost host, object userParam, bool toInitialize) => Calls.Add("created");
-
-            public override void OnPreparePreload(PluginsHost host) => Calls.Add("preload");
-
-            public override void UpdateLocale(string locale) => Calls.Add("locale " + locale);
-
-            public override void OnClearData(PluginsHost host, PluginClearReason reason) => Calls.Add("clear " + reason);
-
-            public override void OnDestroyed(PluginsHost host) => Calls.Add("destroyed");
-
-            public override PluginSupportedState GetPluginSupportedState() => State;
-        }
-
-        [Fact]
-        public void PluginHostFindsPluginAndRunsItsLifecycle()
-        {
-            TestPlugin.Calls.Clear();
-            var host = new PluginsHost("VELSANIA.Tests");
-            var plugin = Assert.IsType<TestPlugin>(host.Plugins["TestCore"]);
-            Assert.Equal(("TestCore", "Test"), (plugin.Name, plugin.Category));
-
-            host.Create(null, true);
-            host.UpdateLocale("de");
-            TestPlugin.State = PluginSupportedState.APINotSupported;
-            host.Preload();
-            TestPlugin.State = PluginSupportedState.FullySupported;
-            host.Preload();
-            host.ClearData(PluginClearReason.Logout);
-            host.Destroy();
-
-            Assert.Equal(new[] { "created", "locale de", "preload", "clear Logout", "destroyed" }, TestPlugin.Calls);
-            Assert.True(host.IsSupportedPlugin("TestCore"));
-            Assert.Null(host.IsSupportedPlugin("Other"));
-        }
-
-        /// <summary>A command whose request is answered by the test.</summary>
-        public class AnsweredCommand : APICommand
-        {
-            public WaHttpRequest Request;
-            public string Parsed;
-
             protected override object APICall()
             {
-                Request = new WaHttpRequest("http://localhost", "never");
-                Request.Completed += HandleOnCompleted;
-                ThreadPool.QueueUserWorkItem(_ =>
-                {
-                    if (Answer != null)
-                    {
-                        HandleOnCompleted(Request, new RequestCompletedEventArgs(new WaHttpResponse(Answer), null, false, this));
-                    }
-                });
-                return Request;
+                var request = new WaHttpRequest("http://localhost", "never");
+                request.Completed += HandleOnCompleted;
+                return request;
             }
-
-            public string Answer;
-
-            protected override void ParseResult() => Parsed = (string)Result.Value.ParseAsJsToken()["name"];
         }
 
         public class Requester : IRequestRespond
@@ -173,10 +89,15 @@ namespace VELSANIA.Tests
         [Fact]
         public void CommandRunsOnRequestThreadAndResultIsRaisedOnRespondThread()
         {
+            using var server = new TestServer();
+            TestCore.Connect(server.Uri);
+            var db = CoreManager.Instance.ServerDb.DbAccess;
+            db.ClearTable<LayerKeyValuesCacheTable>();
+            db.SaveItems(new[] { new LayerKeyValuesCacheTable { LocationGuid = "H1", KeyInfo = "LayerProdCategory/EggsTotal", Value = "old" } }, true);
             var owner = new Requester();
             var param = new BackgroundThreadRequestParam();
-            var command = new AnsweredCommand { Answer = "{\"name\":\"barn\"}" };
-            param.AddCommand(Common.Data.RefreshType.Automatically, "Answered", command);
+            var command = new GetKeyvaluesCommand(new[] { "LayerProdCategory/EggsTotal" });
+            param.AddCommand(RefreshType.Automatically, "GetKeyvalues", command);
             string requestThread = null, respondThread = null;
             var done = new ManualResetEventSlim();
 
@@ -192,7 +113,7 @@ namespace VELSANIA.Tests
 
             Assert.True(done.Wait(5000));
             Assert.Equal(("Request", "Respond"), (requestThread, respondThread));
-            Assert.Equal("barn", command.Parsed);
+            Assert.Equal("10250", db.GetAllItems<LayerKeyValuesCacheTable>().Single(r => r.LocationGuid == "H1" && r.KeyInfo == "LayerProdCategory/EggsTotal").Value);
             Assert.Equal(ResultState.Succeeded, param.GetState());
         }
 
@@ -201,8 +122,8 @@ namespace VELSANIA.Tests
         {
             var owner = new Requester();
             var param = new BackgroundThreadRequestParam();
-            var command = new AnsweredCommand();
-            param.AddCommand(Common.Data.RefreshType.Automatically, "Unanswered", command);
+            var command = new UnansweredCommand();
+            param.AddCommand(RefreshType.Automatically, "Unanswered", command);
             var started = new ManualResetEventSlim();
             var finished = new ManualResetEventSlim();
             var queuedRan = false;

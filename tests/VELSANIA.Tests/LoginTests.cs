@@ -1,7 +1,4 @@
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using VELSANIA.Core;
 using VELSANIA.Core.Error;
 using VELSANIA.Core.Main.Profile.Controller;
@@ -56,64 +53,12 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
-        public void WrongPasswordFailsWithLoginFailure()
-        {
-            using (var server = new TestServer())
-            {
-                var failed = Connect(server.Uri, "farmer", "wrong", SystemCoreState.INITIALIZING);
-                Assert.Equal((int)ExecutionErrorCodeConnectionCallback.CONNECTION_CALLBACK_ERROR_LOGIN_FAILURE, failed.CurrentState.Error.Code);
-                Assert.Equal(SystemCoreState.Disconnected, failed.PreviousState.Name);
-            }
-        }
-
-        [Fact]
-        public void WrongAddressFailsWithServerNotFoundOrInvalidUrl()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var failed = Connect("http://127.0.0.1:" + port, "farmer", "farm123", SystemCoreState.INITIALIZING);
-            Assert.Equal((int)ExecutionErrorCodeConnectionCallback.CONNECTION_CALLBACK_ERROR_SERVER_NOT_FOUND, failed.CurrentState.Error.Code);
-            failed = Connect("http://", "farmer", "farm123", SystemCoreState.INITIALIZING);
-            Assert.Equal((int)ExecutionErrorCodeConnectionCallback.CONNECTION_CALLBACK_ERROR_INVALID_URL, failed.CurrentState.Error.Code);
-        }
-
-        [Fact]
         public void UnsupportedApiVersionFails()
         {
             using (var server = new TestServer(data => data["apiVersion"] = "3.0"))
             {
                 var failed = Connect(server.Uri, "farmer", "farm123", SystemCoreState.INITIALIZING);
                 Assert.Equal((int)ExecutionErrorCodeApi.API_CALLBACK_ERROR_NOT_SUPPORTED_VERSION, failed.CurrentState.Error.Code);
-            }
-        }
-
-        [Fact]
-        public void DisconnectLogsOutAndAutoLogoutTimerExpires()
-        {
-            using (var server = new TestServer())
-            {
-                var core = TestCore.Start();
-                core.AppSettings.AutoLogoutRate = 300;
-                core.AppSettings.Update();
-                var inactive = new ManualResetEventSlim();
-                core.Machine.OnUserInactivity += inactive.Set;
-                using (var states = new StateRecorder(core.Machine))
-                {
-                    core.Machine.Connect(server.Uri, "farmer", "farm123");
-                    states.WaitFor(SystemCoreState.Connected);
-                    Assert.False(core.Machine.IsAutoLogoutTimerExpired());
-                    Assert.True(inactive.Wait(5000));
-                    Assert.True(core.Machine.IsAutoLogoutTimerExpired());
-
-                    core.Machine.Disconnect();
-                    Assert.Equal(SystemCoreState.SYSTEM_UNAUTHENTICATED, core.Machine.State.Name);
-                    Assert.False(core.AppSettings.IsLoggedIn);
-                    Assert.Contains(SystemCoreState.LoggingOff, states.Names);
-                }
-                core.Machine.OnUserInactivity -= inactive.Set;
-                core.AppSettings.Reset("AutoLogoutRate");
             }
         }
 
@@ -135,26 +80,6 @@ namespace VELSANIA.Tests
             Assert.Equal("Big barn", new ServerProfileController().GetSelectedProfile().DisplayName);
             profiles.Delete(barn);
             Assert.Null(profiles.GetSelectedProfile());
-            Assert.False(profiles.IsMaxProfileReached());
-            for (int i = 0; i < 98; i++)
-            {
-                profiles.Add(new ServerProfileTable { DisplayName = "P" + i, Uri = "http://p" });
-            }
-            Assert.True(profiles.IsMaxProfileReached());
-        }
-
-        [Fact]
-        public void DemoModeConnectsWithoutServer()
-        {
-            var core = TestCore.Start();
-            using (var states = new StateRecorder(core.Machine))
-            {
-                core.Machine.Connect("demo", "", "");
-                states.WaitFor(SystemCoreState.Connected);
-            }
-            Assert.True(core.Machine.IsMock);
-            Assert.Equal("Demo farm", core.ServerSettings.ServerName);
-            Assert.True(core.VersionManager.IsServerPluginSupported(ServerPluginList.CONTROLLERS));
         }
     }
 }

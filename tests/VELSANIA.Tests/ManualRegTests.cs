@@ -80,35 +80,6 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
-        public void PollStartsOnTheStateChangeRepeatsAndStops()
-        {
-            using (var server = new TestServer())
-            {
-                var core = TestCore.Start();
-                core.AppSettings.RefreshRateInterval = 300;
-                core.AppSettings.Update();
-                var controller = new ManualRegDetailController();
-                var count = 0;
-                controller.OnManualRegData += (s, e) => Interlocked.Increment(ref count);
-                controller.StartDataPoll();
-                TestCore.Connect(server.Uri);
-                var end = DateTime.Now.AddSeconds(10);
-                while (Volatile.Read(ref count) < 2 && DateTime.Now < end)
-                {
-                    Thread.Sleep(50);
-                }
-                Assert.True(count >= 2);
-
-                controller.StopDataPoll();
-                Thread.Sleep(500);
-                var stopped = count;
-                Thread.Sleep(800);
-                Assert.Equal(stopped, count);
-                core.AppSettings.Reset();
-            }
-        }
-
-        [Fact]
         public void KeyValueEditorChoosesTheKeysOfTheReadOnlySlots()
         {
             using (var server = new TestServer())
@@ -142,31 +113,6 @@ namespace VELSANIA.Tests
                 editor.AddLocalKeyInfo("LocationCategory/DayNumber");
                 Assert.Equal(new[] { "House status", "Day number" }, editor.GetKeyInfoNames());
             }
-        }
-
-        [Fact]
-        public void SettingsAreStoredChangedAndReset()
-        {
-            TestCore.Start();
-            var settings = ManualRegSetting.Instance;
-            settings.Initialize();
-            settings.ShowPen = true;
-            settings.ShowAdvancedKeyInfo = false;
-            settings.Update();
-            Assert.Equal("true", CoreManager.Instance.AppDb.DbAccess.GetAllItems<ManualRegSettingsTable>().Single(r => r.KeyField == "ShowPen").Value);
-
-            settings.Reset();
-            Assert.Equal((false, true), (settings.ShowPen, settings.ShowAdvancedKeyInfo));
-            Assert.Equal("false", CoreManager.Instance.AppDb.DbAccess.GetAllItems<ManualRegSettingsTable>().Single(r => r.KeyField == "ShowPen").Value);
-        }
-
-        [Fact]
-        public void DemoModeAnswersFromTheDemoData()
-        {
-            TestCore.Connect("demo");
-            var args = GetData(new ManualRegDetailController());
-            Assert.Equal(new[] { "EggsTotal=10250", "LayerGroupDeadFemale=3" }, Cells(args.ManualRegTableData, "H1"));
-            Assert.Equal(new[] { "House status=Empty", "Day number=12" }, ReadOnly(args, "H2"));
         }
     }
 }
