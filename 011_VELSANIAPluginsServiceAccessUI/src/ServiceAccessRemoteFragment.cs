@@ -851,6 +851,8 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
         public override void OnPause()
         {
             base.OnPause();
+            mController.StopDataPoll();
+            mController.CancelAllRequest();
             if (IsActivated)
             {
                 // The gateway session is always deactivated on pause, but IsActivated stays true,
@@ -858,8 +860,6 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                 TriggerActivate(false);
             }
 
-            mController.StopDataPoll();
-            mController.CancelAllRequest();
             mController.OnRemoteScreen -= HandleOnRemoteScreen;
             mController.OnRemoteScreenLoading -= HandleOnRemoteScreenLoading;
             mController.OnActivateServiceAccess -= HandleOnActivateServiceAccess;

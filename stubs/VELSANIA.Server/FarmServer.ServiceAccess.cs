@@ -45,7 +45,8 @@ namespace VELSANIA.Server
                     {
                         return Results.NotFound();
                     }
-                    if (!((bool?)user["write"] ?? true))
+                    // Only an activation asks for write access; a deactivation is always taken.
+                    if ((bool)body["active"] && !((bool?)user["write"] ?? true))
                     {
                         return Results.StatusCode(StatusCodes.Status403Forbidden);
                     }

@@ -210,6 +210,72 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
+        public void LeavingAnActivatedRemoteScreenDeactivatesTheController()
+        {
+            using (var server = new TestServer())
+            {
+                InServiceAccess(server.Uri, "farmer", "farm123", screen =>
+                {
+                    AndroidHost.PickRow(1, "ServiceAccess_List");
+                    Screen("[bitmap 5x3]");
+                    Activate("farm123");
+                    WaitForServer(() => (bool)ServerController("c1")["active"]);
+                    // The screen refreshed after the activation's answer shows that the app has it too.
+                    server.Change(data =>
+                    {
+                        data["controllers"][0]["screen"] = NEW_SCREEN;
+                        data["controllers"][0]["serviceaccess"]["active"] = true;
+                    });
+                    Screen("[bitmap 8x6]");
+
+                    AndroidHost.Back();
+
+                    WaitForServer(() => !(bool)ServerController("c1")["active"]);
+                });
+            }
+        }
+
+        [Fact]
+        public void ActivationWithoutWriteAccessKeepsThePermissionAlert()
+        {
+            using (var server = new TestServer(data => data["users"][0]["write"] = false))
+            {
+                InServiceAccess(server.Uri, "farmer", "farm123", screen =>
+                {
+                    AndroidHost.PickRow(1, "ServiceAccess_List");
+                    Screen("[bitmap 5x3]");
+                    AndroidHost.OpenDrawer(false);
+                    AndroidHost.PickRow(1, "RightMenu_ListView");
+
+                    Screen(Alert(ServiceAccessStrings.ServiceAccess_Remote_Dlg_NoPermission));
+                    // The switch goes off again, which sends a deactivation; its answer changes no alert.
+                    AndroidHost.Wait(2000);
+                    Assert.Equal(new[] { ServiceAccessStrings.ServiceAccess_Remote_Dlg_NoPermission }, Texts(AndroidHost.DumpScreen(), "android:message"));
+                });
+            }
+        }
+
+        [Fact]
+        public void ActivationAfterALoginWithoutASavedProfileGivesTheWrongPasswordAlert()
+        {
+            using (var server = new TestServer())
+            {
+                InServiceAccess(server.Uri, "farmer", "farm123", screen =>
+                {
+                    // The login was typed in: no server profile is selected.
+                    new ServerProfileController().SetSelectedProfile(null);
+                    AndroidHost.PickRow(1, "ServiceAccess_List");
+                    Screen("[bitmap 5x3]");
+
+                    Activate("farm123");
+
+                    Screen(Alert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_InvalidPassword));
+                    Assert.False((bool)ServerController("c1")["active"]);
+                });
+            }
+        }
+
+        [Fact]
         public void WebRemoteLoadsThePageThroughItsCacheAndReloadsItMirrored()
         {
             using (var server = new TestServer())
