@@ -674,7 +674,8 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             if (e.ScreenShot == null || e.HasError)
             {
                 mIsOffline = true;
-                RecycleBitmap();
+                // Recycled on the UI thread, like OnPause, so the two never recycle it at once.
+                RunOnUiThread(RecycleBitmap, "");
                 ShowNoImageLabel();
                 return;
             }
