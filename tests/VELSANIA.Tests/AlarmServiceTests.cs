@@ -24,41 +24,10 @@ namespace VELSANIA.Tests
             return new TestApp();
         }
 
-        private static void LogIn(TestServer server)
-        {
-            AndroidHost.TypeText("login_txt_server", server.Uri);
-            AndroidHost.TypeText("login_txt_username", "farmer");
-            AndroidHost.TypeText("login_txt_password", "farm123");
-            AndroidHost.Tap("login_btn_login");
-        }
-
-        private static string WaitUntil(Func<string, bool> shows, string what)
-        {
-            var end = DateTime.Now.AddSeconds(15);
-            while (true)
-            {
-                var screen = AndroidHost.DumpScreen();
-                if (shows(screen))
-                {
-                    return screen;
-                }
-                if (DateTime.Now > end)
-                {
-                    throw new TimeoutException(what + " not shown:\n" + screen);
-                }
-                AndroidHost.Wait(100);
-            }
-        }
-
-        private static string WaitFor(string text)
-        {
-            return WaitUntil(screen => screen.Contains(text), text);
-        }
-
         private static void LogOut()
         {
             CoreManager.Instance.Machine.Disconnect();
-            WaitFor("#login_btn_login");
+            TestApp.WaitFor("#login_btn_login");
         }
 
         [Fact]
@@ -70,11 +39,11 @@ namespace VELSANIA.Tests
                 var settings = CoreManager.Instance.AppSettings;
                 settings.PingRateInterval = 300;
                 settings.Update();
-                LogIn(server);
-                WaitFor(CONNECTED);
+                TestApp.Login(server.Uri);
+                TestApp.WaitFor(CONNECTED);
 
                 server.Dispose();
-                WaitFor("Notification 1: BigFarmNet Layer: Not connected to the farm");
+                TestApp.WaitFor("Notification 1: BigFarmNet Layer: Not connected to the farm");
 
                 LogOut();
                 settings.Reset(nameof(settings.PingRateInterval));
@@ -90,27 +59,27 @@ namespace VELSANIA.Tests
                 var settings = CoreManager.Instance.AppSettings;
                 settings.RefreshRateInterval = 300;
                 settings.Update();
-                LogIn(server);
-                WaitFor(ONE_ALARM);
+                TestApp.Login(server.Uri);
+                TestApp.WaitFor(ONE_ALARM);
                 // One alarm: the tap opens the alarm plugin's detail of it.
                 Assert.True(AndroidHost.TapNotification(2));
-                WaitFor("#AlarmDetail_Txt_Description \"House 1 is above 30 °C\"");
-                WaitFor("#AlarmDetail_Txt_Location \"House 1\"");
+                TestApp.WaitFor("#AlarmDetail_Txt_Description \"House 1 is above 30 °C\"");
+                TestApp.WaitFor("#AlarmDetail_Txt_Location \"House 1\"");
 
                 server.Change(data => ((JArray)data["alarms"]).Add(new JObject
                 {
                     ["id"] = "A2", ["displayName"] = "Water", ["description"] = "No water in house 2",
                     ["location"] = "H2", ["generationTime"] = "2026-12-14T06:10:00"
                 }));
-                WaitFor("Notification 2: 1 new alarm: Water / 2 alarms in total");
+                TestApp.WaitFor("Notification 2: 1 new alarm: Water / 2 alarms in total");
 
                 // Several: the summary of the active alarms.
                 Assert.True(AndroidHost.TapNotification(2));
-                WaitFor("#AlarmSummary_Txt_AlarmCount \"2 alarms in total\"");
-                WaitFor("#AlarmSummaryListRow_Txt_Name \"Water\"");
+                TestApp.WaitFor("#AlarmSummary_Txt_AlarmCount \"2 alarms in total\"");
+                TestApp.WaitFor("#AlarmSummaryListRow_Txt_Name \"Water\"");
 
                 server.Change(data => data["alarms"] = new JArray());
-                WaitUntil(screen => !screen.Contains("Notification 2"), "no alarm notification");
+                TestApp.WaitUntil(screen => !screen.Contains("Notification 2"), "no alarm notification");
 
                 LogOut();
                 settings.Reset(nameof(settings.RefreshRateInterval));
@@ -123,10 +92,10 @@ namespace VELSANIA.Tests
             using (var server = new TestServer())
             {
                 using var app = StartApp();
-                LogIn(server);
-                WaitFor(ONE_ALARM);
+                TestApp.Login(server.Uri);
+                TestApp.WaitFor(ONE_ALARM);
                 LogOut();
-                WaitUntil(screen => !screen.Contains("Notification "), "no notification");
+                TestApp.WaitUntil(screen => !screen.Contains("Notification "), "no notification");
             }
         }
 
@@ -137,19 +106,19 @@ namespace VELSANIA.Tests
             AndroidHost.TypeText("login_txt_server", "http://127.0.0.1:1");
             AndroidHost.TypeText("login_txt_username", "farmer");
             AndroidHost.Tap("login_btn_login");
-            WaitFor("The server was not found.");
+            TestApp.WaitFor("The server was not found.");
             AndroidHost.Tap("android:button1");
-            WaitFor("Notification 1: BigFarmNet Layer: Not connected to the farm");
+            TestApp.WaitFor("Notification 1: BigFarmNet Layer: Not connected to the farm");
 
             AndroidHost.Back();
-            WaitFor("Do you want to exit?");
+            TestApp.WaitFor("Do you want to exit?");
             AndroidHost.Tap("android:button2");
             var screen = AndroidHost.DumpScreen();
             Assert.Contains("#login_btn_login", screen);
             Assert.DoesNotContain("Do you want to exit?", screen);
             AndroidHost.Back();
             AndroidHost.Tap("android:button1");
-            Assert.DoesNotContain("Notification ", WaitFor("(no activity: the app is closed)"));
+            Assert.DoesNotContain("Notification ", TestApp.WaitFor("(no activity: the app is closed)"));
         }
 
         [Fact]
@@ -158,10 +127,10 @@ namespace VELSANIA.Tests
             using (var server = new TestServer())
             {
                 using var app = StartApp();
-                LogIn(server);
-                WaitFor(CONNECTED);
+                TestApp.Login(server.Uri);
+                TestApp.WaitFor(CONNECTED);
                 JToken device = null;
-                WaitUntil(screen => (device = JObject.Parse(File.ReadAllText(server.DataFile))["pushDevices"]?.FirstOrDefault()) != null, "push registration");
+                TestApp.WaitUntil(screen => (device = JObject.Parse(File.ReadAllText(server.DataFile))["pushDevices"]?.FirstOrDefault()) != null, "push registration");
 
                 Assert.Equal((string)FirebaseMessaging.Instance.GetToken().Result, (string)device["token"]);
                 Assert.Equal(CoreManager.Instance.AppSettings.DeviceId, (string)device["deviceId"]);
@@ -186,7 +155,7 @@ namespace VELSANIA.Tests
 
                 Assert.Equal(1, AndroidHost.SendBootCompleted());
 
-                WaitUntil(screen => screen.Contains(CONNECTED) && !screen.Contains("#login_btn_login"), "the app connected");
+                TestApp.WaitUntil(screen => screen.Contains(CONNECTED) && !screen.Contains("#login_btn_login"), "the app connected");
                 LogOut();
                 profiles.Delete(profile);
             }

@@ -1,9 +1,9 @@
 using System;
 using System.IO;
-using System.Threading;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Android.App;
 using VELSANIA.Core;
-using VELSANIA.Core.States;
 using Xunit;
 
 namespace VELSANIA.Tests
@@ -32,26 +32,41 @@ namespace VELSANIA.Tests
             get { return AndroidHost.DumpScreen(); }
         }
 
-        /// <summary>Runs the app until the screen shows the text (or the time is up) and returns the screen.</summary>
-        public string WaitFor(string text, int timeout = 10000)
+        /// <summary>Runs the app until the screen shows what is awaited (or the time is up) and returns the screen.</summary>
+        public static string WaitUntil(Func<string, bool> shown, string what, int timeout = 10000)
         {
             var end = DateTime.Now.AddMilliseconds(timeout);
             string screen;
-            while (!(screen = Screen).Contains(text) && DateTime.Now < end)
+            while (!shown(screen = AndroidHost.DumpScreen()))
             {
+                if (DateTime.Now > end)
+                {
+                    Assert.Fail(what + " not shown:\n" + screen);
+                }
                 AndroidHost.Wait(50);
             }
-            Assert.Contains(text, screen);
             return screen;
         }
 
-        public string Login(string server, string user = "farmer", string password = "farm123")
+        public static string WaitFor(string text, int timeout = 10000)
+        {
+            return WaitUntil(screen => screen.Contains(text), text, timeout);
+        }
+
+        /// <summary>The texts of the views with this id name on the screen.</summary>
+        public static string[] Texts(string screen, string id)
+        {
+            return Regex.Matches(screen, "#" + id + " \"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        /// <summary>Logs in through the login screen and returns the first screen after it.</summary>
+        public static string Login(string server, string user = "farmer", string password = "farm123")
         {
             AndroidHost.TypeText("login_txt_server", server);
             AndroidHost.TypeText("login_txt_username", user);
             AndroidHost.TypeText("login_txt_password", password);
             AndroidHost.Tap("login_btn_login");
-            return WaitFor("#action_bar_indicator_image");
+            return WaitUntil(screen => !screen.Contains("#login_btn_login") && screen.Contains("#action_bar_txt_title"), "the first screen after the login");
         }
 
         public void Dispose()

@@ -15,8 +15,8 @@ namespace VELSANIA.Tests
         /// <summary>Logs in; the app then shows its first plugin, ManualReg.</summary>
         private static string LogIn(TestApp app, string server)
         {
-            app.Login(server);
-            return app.WaitFor("#ManualRegMainRow_Value_Text");
+            TestApp.Login(server);
+            return TestApp.WaitFor("#ManualRegMainRow_Value_Text");
         }
 
         /// <summary>The page's title and its rows as "name=value".</summary>
@@ -27,11 +27,6 @@ namespace VELSANIA.Tests
                 .Concat(rows.Select(m => m.Groups[1].Value + "=" + m.Groups[2].Value)).ToArray();
         }
 
-        private static string[] Texts(string screen, string id)
-        {
-            return Regex.Matches(screen, "#" + id + " \"(.*)\"").Select(m => m.Groups[1].Value).ToArray();
-        }
-
         [Fact]
         public void LeftMenuOpensAPagePerLocationWithItsValuesAndTheLastUpdate()
         {
@@ -40,12 +35,12 @@ namespace VELSANIA.Tests
             {
                 LogIn(app, server.Uri);
                 AndroidHost.OpenDrawer(true);
-                Assert.Equal("Manual Registrations", Texts(app.Screen, "left_menu_text")[0]);
+                Assert.Equal("Manual Registrations", TestApp.Texts(app.Screen, "left_menu_text")[0]);
                 AndroidHost.PickRow(0, "LeftMenu_ListView");
 
-                var screen = app.WaitFor("#ManualRegMainRow_Value_Text");
+                var screen = TestApp.WaitFor("#ManualRegMainRow_Value_Text");
                 Assert.Equal(new[] { "North farm/House 1", "House status=Production", "Day number=230", "Eggs total=10250 pcs", "Dead hens=3 pcs" }, Page(screen));
-                var updated = DateTime.Parse(Texts(screen, "ManualReg_Lbl_LastUpdated")[0], CultureInfo.CurrentCulture);
+                var updated = DateTime.Parse(TestApp.Texts(screen, "ManualReg_Lbl_LastUpdated")[0], CultureInfo.CurrentCulture);
                 Assert.True(Math.Abs((DateTime.Now - updated).TotalMinutes) < 2);
 
                 AndroidHost.PickRow(1, "ManualReg_Pager");
@@ -61,25 +56,25 @@ namespace VELSANIA.Tests
             {
                 LogIn(app, server.Uri);
                 AndroidHost.OpenDrawer(false);
-                Assert.Equal(new[] { "North farm/House 1", "North farm/House 2" }, Texts(app.Screen, "RightMenuListRow_Txt_Location"));
+                Assert.Equal(new[] { "North farm/House 1", "North farm/House 2" }, TestApp.Texts(app.Screen, "RightMenuListRow_Txt_Location"));
                 AndroidHost.Tap("RightMenuListRow_Txt_Location", 1);
                 Assert.Equal("North farm/House 2", Page(app.Screen)[0]);
                 AndroidHost.OpenDrawer(false);
                 Assert.Matches("\"North farm/House 2\"\\s+ImageView #RightMenuListRow_Img_Location", app.Screen);
 
                 AndroidHost.Tap("right_menu_row_text", 0);
-                Assert.Equal(new[] { "House status", "Day number" }, Texts(app.Screen, "setting_row_text1"));
+                Assert.Equal(new[] { "House status", "Day number" }, TestApp.Texts(app.Screen, "setting_row_text1"));
                 AndroidHost.PickRow(1);
-                var keys = Texts(app.WaitFor("#label"), "label");
+                var keys = TestApp.Texts(TestApp.WaitFor("#label"), "label");
                 AndroidHost.PickRow(Array.IndexOf(keys, "Temperature"), "KeyInfo_Lv_List");
-                Assert.Equal(new[] { "North farm/House 2", "House status=Empty", "Temperature=---", "Eggs total=9875 pcs" }, Page(app.WaitFor("\"Temperature\"")));
+                Assert.Equal(new[] { "North farm/House 2", "House status=Empty", "Temperature=---", "Eggs total=9875 pcs" }, Page(TestApp.WaitFor("\"Temperature\"")));
                 AndroidHost.PickRow(0, "ManualReg_Pager");
                 Assert.Contains("Temperature=21.5", Page(app.Screen));
 
                 server.Change(data => data["keyValues"][0]["value"] = "10300");
                 AndroidHost.OpenDrawer(false);
                 AndroidHost.Tap("right_menu_row_text", 1);
-                Assert.Contains("Eggs total=10300 pcs", Page(app.WaitFor("10300")));
+                Assert.Contains("Eggs total=10300 pcs", Page(TestApp.WaitFor("10300")));
 
                 new ManualRegKeyValueEditorController { CurrentKeyValue = KeyValueSelection.KeyValue2 }.AddLocalKeyInfo("LocationCategory/DayNumber");
             }
@@ -100,11 +95,11 @@ namespace VELSANIA.Tests
 
                 AndroidHost.PickRow(4, "ManualRegMain_List");
                 var screen = app.Screen;
-                Assert.Equal(new[] { "Dead hens" }, Texts(screen, "ManualRegEdit_TextView_Title"));
-                Assert.Equal(new[] { "3" }, Texts(screen, "ManualRegEdit_EditText_ItemValue"));
+                Assert.Equal(new[] { "Dead hens" }, TestApp.Texts(screen, "ManualRegEdit_TextView_Title"));
+                Assert.Equal(new[] { "3" }, TestApp.Texts(screen, "ManualRegEdit_EditText_ItemValue"));
 
                 AndroidHost.Back();
-                Assert.Contains("Dead hens=3 pcs", Page(app.WaitFor("#ManualRegMainRow_Value_Text")));
+                Assert.Contains("Dead hens=3 pcs", Page(TestApp.WaitFor("#ManualRegMainRow_Value_Text")));
             }
         }
 
@@ -119,9 +114,9 @@ namespace VELSANIA.Tests
                 LogIn(app, server.Uri);
                 server.Dispose();
 
-                Assert.Contains("Eggs total=10250 pcs", Page(app.WaitFor("The connection to the server was lost.")));
+                Assert.Contains("Eggs total=10250 pcs", Page(TestApp.WaitFor("The connection to the server was lost.")));
                 AndroidHost.Tap("android:button1");
-                Assert.DoesNotContain("#ManualReg_Pager", app.WaitFor("#login_btn_login"));
+                Assert.DoesNotContain("#ManualReg_Pager", TestApp.WaitFor("#login_btn_login"));
                 CoreManager.Instance.AppSettings.Reset(nameof(CoreManager.Instance.AppSettings.PingRateInterval));
             }
         }
@@ -137,7 +132,7 @@ namespace VELSANIA.Tests
                 AndroidHost.OpenDrawer(false);
                 AndroidHost.Tap("right_menu_row_text", 1);
 
-                var screen = app.WaitFor("Unable to Manual Registrations Data at this moment");
+                var screen = TestApp.WaitFor("Unable to Manual Registrations Data at this moment");
                 Assert.Contains("Dialog \"Error\"", screen);
                 Assert.Contains("Eggs total=10250 pcs", Page(screen));
                 AndroidHost.Tap("android:button1");

@@ -4,7 +4,6 @@ using System.Threading;
 using Common.Plugins;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Core;
-using VELSANIA.Core.States;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.ManualReg.Core;

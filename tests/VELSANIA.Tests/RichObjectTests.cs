@@ -17,7 +17,7 @@ namespace VELSANIA.Tests
         {
             var app = new TestApp();
             ((BaseActivity)AndroidHost.CurrentActivity).SwitchContent(ExampleDetailFragment.NewInstance(), BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
-            app.WaitFor("\"Target weight\"");
+            TestApp.WaitFor("\"Target weight\"");
             return app;
         }
 
@@ -31,7 +31,7 @@ namespace VELSANIA.Tests
             using (var app = OpenExample())
             {
                 AndroidHost.PickRow(row, "richedobjectactivity_recyclerview");
-                app.WaitFor("#" + (input ?? ok));
+                TestApp.WaitFor("#" + (input ?? ok));
                 if (input != null)
                 {
                     AndroidHost.TypeText(input, value);
@@ -44,7 +44,7 @@ namespace VELSANIA.Tests
                 {
                     AndroidHost.Tap(ok);
                 }
-                Assert.DoesNotContain("Dialog", app.WaitFor(shown));
+                Assert.DoesNotContain("Dialog", TestApp.WaitFor(shown));
             }
         }
 
@@ -54,12 +54,12 @@ namespace VELSANIA.Tests
             using (var app = OpenExample())
             {
                 AndroidHost.PickRow(5, "richedobjectactivity_recyclerview");
-                app.WaitFor("#InputDialog_Date_NextButton");
+                TestApp.WaitFor("#InputDialog_Date_NextButton");
                 AndroidHost.TypeText("InputDialog_Date_DatePickerCalendar", "2024-03-20");
-                app.WaitFor("#InputDialog_Time_TimePicker");
+                TestApp.WaitFor("#InputDialog_Time_TimePicker");
                 AndroidHost.TypeText("InputDialog_Time_TimePicker", "17:45");
                 AndroidHost.Tap("InputDialog_Date_Button1");
-                app.WaitFor("\"03/20/2024 17:45\"");
+                TestApp.WaitFor("\"03/20/2024 17:45\"");
             }
         }
 
@@ -69,9 +69,9 @@ namespace VELSANIA.Tests
             using (var app = OpenExample())
             {
                 AndroidHost.Tap("list_edit_row_boolean_switch");
-                app.WaitFor("#list_edit_row_boolean_desc \"False\"");
+                TestApp.WaitFor("#list_edit_row_boolean_desc \"False\"");
                 AndroidHost.Tap("list_edit_row_boolean_switch");
-                app.WaitFor("#list_edit_row_boolean_desc \"True\"");
+                TestApp.WaitFor("#list_edit_row_boolean_desc \"True\"");
             }
         }
 
@@ -83,10 +83,10 @@ namespace VELSANIA.Tests
                 AndroidHost.PickRow(3, "richedobjectactivity_recyclerview");
                 AndroidHost.TypeText("InputDialog_NumericV2_EditText", "70000");
                 AndroidHost.Tap("InputDialog_NumericV2_Button1");
-                var screen = app.WaitFor("#InputDialog_NumericV2_Error");
+                var screen = TestApp.WaitFor("#InputDialog_NumericV2_Error");
                 Assert.Contains("#InputDialog_NumericV2_Button1", screen);
                 AndroidHost.Tap("InputDialog_NumericV2_Button2");
-                Assert.Contains("\"2.35 kg\"", app.WaitFor("\"Target weight\""));
+                Assert.Contains("\"2.35 kg\"", TestApp.WaitFor("\"Target weight\""));
 
                 AndroidHost.PickRow(8, "richedobjectactivity_recyclerview");
                 AndroidHost.Pump();
@@ -140,7 +140,7 @@ namespace VELSANIA.Tests
                 try
                 {
                     fragment.UseCamera();
-                    app.WaitFor("The camera is needed.");
+                    TestApp.WaitFor("The camera is needed.");
                     AndroidHost.Tap("dialog_permission_button1");
                     Assert.Contains("android.settings.APPLICATION_DETAILS_SETTINGS", app.Screen);
                     Assert.False(fragment.Used);

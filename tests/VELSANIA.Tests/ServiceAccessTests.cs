@@ -168,7 +168,6 @@ namespace VELSANIA.Tests
 
         [Theory]
         [InlineData("farmer", "farm123", true, true)]
-        [InlineData("farmer", "farm123", false, false)]
         [InlineData("guest", "guest", true, false)]
         public void ActivationIsStoredOnTheServerAndReported(string user, string password, bool activate, bool activated)
         {

@@ -20,33 +20,6 @@ namespace VELSANIA.Tests
         // An 8x6 screenshot, for a controller whose screen changed.
         private const string NEW_SCREEN = "iVBORw0KGgoAAAANSUhEUgAAAAgAAAAGCAIAAABxZ0isAAAAEUlEQVR4nGNQaFDAihgGUgIAjSwkASLb7TUAAAAASUVORK5CYII=";
 
-        /// <summary>Runs the app until the screen shows what is awaited.</summary>
-        private static string Screen(Func<string, bool> shown, int timeout = 10000)
-        {
-            string screen = null;
-            for (var end = DateTime.Now.AddMilliseconds(timeout); DateTime.Now < end;)
-            {
-                AndroidHost.Wait(50);
-                screen = AndroidHost.DumpScreen();
-                if (shown(screen))
-                {
-                    return screen;
-                }
-            }
-            Assert.Fail("Not shown:\n" + screen);
-            return null;
-        }
-
-        private static string Screen(string shown, int timeout = 10000)
-        {
-            return Screen(s => s.Contains(shown), timeout);
-        }
-
-        private static string[] Texts(string screen, string id)
-        {
-            return Regex.Matches(screen, "#" + id + " \"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
-        }
-
         private static string Alert(string message)
         {
             return "#android:message \"" + message + "\"";
@@ -78,16 +51,12 @@ namespace VELSANIA.Tests
             profiles.SetSelectedProfile(profile);
             try
             {
-                AndroidHost.TypeText("login_txt_server", server);
-                AndroidHost.TypeText("login_txt_username", user);
-                AndroidHost.TypeText("login_txt_password", password);
-                AndroidHost.Tap("login_btn_login");
-                Screen(s => !s.Contains("#login_btn_login") && s.Contains("#action_bar_txt_title"));
+                TestApp.Login(server, user, password);
                 AndroidHost.OpenDrawer(true);
-                var menu = Texts(AndroidHost.DumpScreen(), "left_menu_text").ToList();
+                var menu = TestApp.Texts(AndroidHost.DumpScreen(), "left_menu_text").ToList();
                 Assert.Contains("Service Access", menu);
                 AndroidHost.PickRow(menu.IndexOf("Service Access"), "LeftMenu_ListView");
-                job(Screen("#ServiceAccess_ControllerName"));
+                job(TestApp.WaitFor("#ServiceAccess_ControllerName"));
             }
             finally
             {
@@ -103,7 +72,7 @@ namespace VELSANIA.Tests
         {
             AndroidHost.OpenDrawer(false);
             AndroidHost.PickRow(1, "RightMenu_ListView");
-            Screen("#ServiceAccessRemote_txt_password");
+            TestApp.WaitFor("#ServiceAccessRemote_txt_password");
             AndroidHost.TypeText("ServiceAccessRemote_txt_password", password);
             AndroidHost.Tap("android:button1");
         }
@@ -132,7 +101,7 @@ namespace VELSANIA.Tests
                 {
                     Assert.Contains("#action_bar_txt_title \"Service Access\"", screen);
                     Assert.Equal(new[] { "North farm/House 1", "Climate 1", "North farm/House 2", "Alarm unit", "North farm/House 1/Pen 1", "Feed 1" },
-                        Texts(screen, "ServiceAccess_ControllerName"));
+                        TestApp.Texts(screen, "ServiceAccess_ControllerName"));
                 });
             }
         }
@@ -150,7 +119,7 @@ namespace VELSANIA.Tests
                     AndroidHost.OpenDrawer(false);
                     AndroidHost.PickRow(3, "RightMenu_ListView");
 
-                    Screen(Alert(ServiceAccessStrings.ServiceAccess_Summary_Lbl_ConnectionError));
+                    TestApp.WaitFor(Alert(ServiceAccessStrings.ServiceAccess_Summary_Lbl_ConnectionError));
                     AndroidHost.Tap("android:button1");
                     Assert.Contains("#ServiceAccess_Txt_NoController \"" + ServiceAccessStrings.ServiceAccess_Summary_Lbl_ConnectionError + "\"", AndroidHost.DumpScreen());
                 });
@@ -166,11 +135,11 @@ namespace VELSANIA.Tests
                 InServiceAccess(server.Uri, "farmer", "farm123", screen =>
                 {
                     AndroidHost.PickRow(1, "ServiceAccess_List");
-                    Assert.Contains("#action_bar_txt_title \"Climate 1\"", Screen("#ServiceAccessRemote_RemoteView [bitmap 5x3]"));
+                    Assert.Contains("#action_bar_txt_title \"Climate 1\"", TestApp.WaitFor("#ServiceAccessRemote_RemoteView [bitmap 5x3]"));
                     server.Change(data => data["controllers"][0]["screen"] = NEW_SCREEN);
                     AndroidHost.OpenDrawer(false);
                     AndroidHost.PickRow(2, "RightMenu_ListView");
-                    Screen("#ServiceAccessRemote_RemoteView [bitmap 8x6]");
+                    TestApp.WaitFor("#ServiceAccessRemote_RemoteView [bitmap 8x6]");
 
                     Activate("farm123");
                     WaitForServer(() => (bool)ServerController("c1")["active"]);
@@ -181,12 +150,12 @@ namespace VELSANIA.Tests
                         data["controllers"][0]["serviceaccess"]["active"] = true;
                     });
                     AndroidHost.Tap("ServiceAccessRemote_RemoteView");
-                    Screen("#ServiceAccessRemote_RemoteView [bitmap 5x3]", 3000);
+                    TestApp.WaitFor("#ServiceAccessRemote_RemoteView [bitmap 5x3]", 3000);
                     WaitForServer(() => ServerController("c1")["touch"] != null);
                     Assert.Equal(new JObject { ["x"] = 0, ["y"] = 0, ["width"] = 8, ["height"] = 6 }, ServerController("c1")["touch"]);
 
                     server.Change(data => data["users"][0]["write"] = false);
-                    Screen(Alert(ServiceAccessStrings.ServiceAccess_Remote_Dlg_PermissionRevoked));
+                    TestApp.WaitFor(Alert(ServiceAccessStrings.ServiceAccess_Remote_Dlg_PermissionRevoked));
                 });
             }
         }
@@ -199,11 +168,11 @@ namespace VELSANIA.Tests
                 InServiceAccess(server.Uri, "farmer", "farm123", screen =>
                 {
                     AndroidHost.PickRow(1, "ServiceAccess_List");
-                    Screen("[bitmap 5x3]");
+                    TestApp.WaitFor("[bitmap 5x3]");
 
                     Activate("wrong");
 
-                    Screen(Alert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_InvalidPassword));
+                    TestApp.WaitFor(Alert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_InvalidPassword));
                     Assert.False((bool)ServerController("c1")["active"]);
                 });
             }
@@ -217,7 +186,7 @@ namespace VELSANIA.Tests
                 InServiceAccess(server.Uri, "farmer", "farm123", screen =>
                 {
                     AndroidHost.PickRow(1, "ServiceAccess_List");
-                    Screen("[bitmap 5x3]");
+                    TestApp.WaitFor("[bitmap 5x3]");
                     Activate("farm123");
                     WaitForServer(() => (bool)ServerController("c1")["active"]);
                     // The screen refreshed after the activation's answer shows that the app has it too.
@@ -226,7 +195,7 @@ namespace VELSANIA.Tests
                         data["controllers"][0]["screen"] = NEW_SCREEN;
                         data["controllers"][0]["serviceaccess"]["active"] = true;
                     });
-                    Screen("[bitmap 8x6]");
+                    TestApp.WaitFor("[bitmap 8x6]");
 
                     AndroidHost.Back();
 
@@ -243,14 +212,14 @@ namespace VELSANIA.Tests
                 InServiceAccess(server.Uri, "farmer", "farm123", screen =>
                 {
                     AndroidHost.PickRow(1, "ServiceAccess_List");
-                    Screen("[bitmap 5x3]");
+                    TestApp.WaitFor("[bitmap 5x3]");
                     AndroidHost.OpenDrawer(false);
                     AndroidHost.PickRow(1, "RightMenu_ListView");
 
-                    Screen(Alert(ServiceAccessStrings.ServiceAccess_Remote_Dlg_NoPermission));
+                    TestApp.WaitFor(Alert(ServiceAccessStrings.ServiceAccess_Remote_Dlg_NoPermission));
                     // The switch goes off again, which sends a deactivation; its answer changes no alert.
                     AndroidHost.Wait(2000);
-                    Assert.Equal(new[] { ServiceAccessStrings.ServiceAccess_Remote_Dlg_NoPermission }, Texts(AndroidHost.DumpScreen(), "android:message"));
+                    Assert.Equal(new[] { ServiceAccessStrings.ServiceAccess_Remote_Dlg_NoPermission }, TestApp.Texts(AndroidHost.DumpScreen(), "android:message"));
                 });
             }
         }
@@ -265,11 +234,11 @@ namespace VELSANIA.Tests
                     // The login was typed in: no server profile is selected.
                     new ServerProfileController().SetSelectedProfile(null);
                     AndroidHost.PickRow(1, "ServiceAccess_List");
-                    Screen("[bitmap 5x3]");
+                    TestApp.WaitFor("[bitmap 5x3]");
 
                     Activate("farm123");
 
-                    Screen(Alert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_InvalidPassword));
+                    TestApp.WaitFor(Alert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_InvalidPassword));
                     Assert.False((bool)ServerController("c1")["active"]);
                 });
             }
@@ -291,7 +260,7 @@ namespace VELSANIA.Tests
                     }
                     Assert.Matches("#ServiceAccessRemote_lblLoadProgress \"\\d+ %\"", AndroidHost.DumpScreen());
 
-                    screen = Screen("#ServiceAccessRemote_WebView \"House 2 controller Service access inactive\"");
+                    screen = TestApp.WaitFor("#ServiceAccessRemote_WebView \"House 2 controller Service access inactive\"");
                     Assert.DoesNotContain("#ServiceAccessRemote_lblLoadProgress", screen);
                     var cache = Path.Combine(TestCore.DataFolder, "Documents", (server.Uri + "/sa/controllers/c2").Replace(":", "").Replace("/", "").Replace(".", ""), "3f2a1b");
                     Assert.Equal("document.title='House 2 controller';", File.ReadAllText(Path.Combine(cache, "js", "app.3f2a1b.js")));
@@ -299,7 +268,7 @@ namespace VELSANIA.Tests
 
                     AndroidHost.OpenDrawer(false);
                     AndroidHost.PickRow(2, "RightMenu_ListView");
-                    Screen("#ServiceAccessRemote_WebView \"House 2 controller Screen mirror\"");
+                    TestApp.WaitFor("#ServiceAccessRemote_WebView \"House 2 controller Screen mirror\"");
                     Assert.Equal("true", CoreManager.Instance.AppDb.DbAccess.GetAllItems<ServiceAccessSettingsTable>().Single(r => r.KeyField == "UseMirrorAccess").Value);
                     ServiceAccessSetting.Instance.Reset();
                 });
@@ -315,7 +284,7 @@ namespace VELSANIA.Tests
                 {
                     AndroidHost.PickRow(3, "ServiceAccess_List");
 
-                    Screen("#ServiceAccessRemote_WebView \"" + Regex.Replace(ServiceAccessStrings.ServiceAccess_Remote_Web_NoPermission, "\\s+", " ") + "\"");
+                    TestApp.WaitFor("#ServiceAccessRemote_WebView \"" + Regex.Replace(ServiceAccessStrings.ServiceAccess_Remote_Web_NoPermission, "\\s+", " ") + "\"");
                 });
             }
         }
@@ -325,14 +294,14 @@ namespace VELSANIA.Tests
         {
             InServiceAccess("demo", "demo", "demo", screen =>
             {
-                Assert.Equal(new[] { "North farm/House 1", "DOL 2400 Demo AlarmUnit", "North farm/House 2", "Climate Demo" }, Texts(screen, "ServiceAccess_ControllerName"));
+                Assert.Equal(new[] { "North farm/House 1", "DOL 2400 Demo AlarmUnit", "North farm/House 2", "Climate Demo" }, TestApp.Texts(screen, "ServiceAccess_ControllerName"));
 
                 AndroidHost.PickRow(1, "ServiceAccess_List");
-                Screen("#ServiceAccessRemote_RemoteView [bitmap 5x3]");
+                TestApp.WaitFor("#ServiceAccessRemote_RemoteView [bitmap 5x3]");
                 AndroidHost.OpenDrawer(false);
                 AndroidHost.PickRow(1, "RightMenu_ListView");
 
-                Screen(Alert(ServiceAccessStrings.ServiceAccess_Error_DemoMode));
+                TestApp.WaitFor(Alert(ServiceAccessStrings.ServiceAccess_Error_DemoMode));
             });
         }
     }

@@ -15,14 +15,14 @@ namespace VELSANIA.Tests
             using (var server = new TestServer())
             using (var app = new TestApp())
             {
-                var screen = app.Login(server.Uri);
+                var screen = TestApp.Login(server.Uri);
                 Assert.DoesNotContain("#login_btn_login", screen);
 
                 AndroidHost.OpenDrawer(true);
-                screen = app.WaitFor("#left_menu_txt_farm_name \"Sample farm\"");
+                screen = TestApp.WaitFor("#left_menu_txt_farm_name \"Sample farm\"");
                 Assert.Contains("#left_menu_text \"Settings\"", screen);
                 AndroidHost.PickRow(CoreManager.Instance.PluginHost.GetUIPlugins().Count() + 2, "LeftMenu_ListView");
-                app.WaitFor("#login_btn_login");
+                TestApp.WaitFor("#login_btn_login");
                 Assert.False(CoreManager.Instance.AppSettings.IsLoggedIn);
             }
         }
@@ -39,7 +39,7 @@ namespace VELSANIA.Tests
                 AndroidHost.TypeText("login_txt_username", "farmer");
                 AndroidHost.TypeText("login_txt_password", "nope");
                 AndroidHost.Tap("login_btn_login");
-                var screen = app.WaitFor(alert);
+                var screen = TestApp.WaitFor(alert);
                 Assert.Contains("#login_btn_login", screen);
                 AndroidHost.Tap("android:button1");
             }
@@ -53,7 +53,7 @@ namespace VELSANIA.Tests
                 AndroidHost.TypeText("login_txt_server", "http://127.0.0.1:1");
                 AndroidHost.TypeText("login_txt_username", "farmer");
                 AndroidHost.Tap("login_btn_login");
-                Assert.Contains("#login_btn_login", app.WaitFor("The server was not found."));
+                Assert.Contains("#login_btn_login", TestApp.WaitFor("The server was not found."));
                 AndroidHost.Tap("android:button1");
             }
         }
@@ -66,28 +66,28 @@ namespace VELSANIA.Tests
             {
                 new ServerProfileController().GetData().ForEach(p => new ServerProfileController().Delete(p));
                 AndroidHost.Tap("login_lbl_server");
-                app.WaitFor("You have no server profiles yet.");
+                TestApp.WaitFor("You have no server profiles yet.");
                 AndroidHost.Tap("android:button3");
                 AndroidHost.Tap("ProfileSelector_Menu_Add");
                 AndroidHost.TypeText("profile_editor_txt_displayname", "Barn");
                 AndroidHost.TypeText("profile_editor_txt_server", "http://127.0.0.1:1");
-                app.WaitFor("[icon ic_error]");
+                TestApp.WaitFor("[icon ic_error]");
                 AndroidHost.TypeText("profile_editor_txt_server", server.Uri);
-                app.WaitFor("[icon ic_check]");
+                TestApp.WaitFor("[icon ic_check]");
                 AndroidHost.Tap("profile_editor_chk_saveauthentication");
                 AndroidHost.TypeText("profile_editor_txt_username", "farmer");
                 AndroidHost.TypeText("profile_editor_txt_password", "farm123");
                 AndroidHost.Tap("ProfileEditor_Menu_Save");
-                app.WaitFor("\"Barn\" [checked]");
+                TestApp.WaitFor("\"Barn\" [checked]");
 
                 AndroidHost.Back();
-                var screen = app.WaitFor("#login_txt_username \"farmer\"");
+                var screen = TestApp.WaitFor("#login_txt_username \"farmer\"");
                 Assert.Contains("#login_txt_server \"" + server.Uri + "\"", screen);
                 AndroidHost.Tap("login_lbl_server");
                 AndroidHost.Tap("profile_selector_btn_delete");
-                app.WaitFor("Delete this profile?");
+                TestApp.WaitFor("Delete this profile?");
                 AndroidHost.Tap("android:button1");
-                app.WaitFor("You have no server profiles yet.");
+                TestApp.WaitFor("You have no server profiles yet.");
                 Assert.Empty(new ServerProfileController().GetData());
                 AndroidHost.Tap("android:button3");
             }
@@ -104,9 +104,9 @@ namespace VELSANIA.Tests
                 profiles.Add(new ServerProfileTable { DisplayName = "Demo", Uri = "demo" });
                 profiles.SetSelectedProfile(profiles.GetData().Single(p => p.DisplayName == "Demo"));
                 AndroidHost.Tap("login_lbl_server");
-                app.WaitFor("\"Demo\" [checked]");
+                TestApp.WaitFor("\"Demo\" [checked]");
                 AndroidHost.Tap("profile_selector_radio_selection", 0);
-                var screen = app.WaitFor("#login_txt_server \"http://barn:8080\"");
+                var screen = TestApp.WaitFor("#login_txt_server \"http://barn:8080\"");
                 Assert.Contains("#login_txt_username \"farmer\"", screen);
                 profiles.GetData().ForEach(profiles.Delete);
             }
@@ -124,7 +124,7 @@ namespace VELSANIA.Tests
                 }
                 AndroidHost.Tap("login_lbl_server");
                 AndroidHost.Tap("ProfileSelector_Menu_Add");
-                app.WaitFor("You can save at most 99 profiles.");
+                TestApp.WaitFor("You can save at most 99 profiles.");
                 AndroidHost.Tap("android:button1");
                 profiles.GetData().ForEach(profiles.Delete);
             }
@@ -140,9 +140,9 @@ namespace VELSANIA.Tests
                 AndroidHost.Tap("android:button3");
                 AndroidHost.Tap("ProfileSelector_Menu_Add");
                 AndroidHost.Tap("profile_qr_scan");
-                app.WaitFor("#cameraView");
+                TestApp.WaitFor("#cameraView");
                 Assert.True(AndroidHost.ScanQr("http://farm.example:8080"));
-                app.WaitFor("#profile_editor_txt_server \"http://farm.example:8080\"");
+                TestApp.WaitFor("#profile_editor_txt_server \"http://farm.example:8080\"");
             }
         }
 
@@ -159,7 +159,7 @@ namespace VELSANIA.Tests
                     AndroidHost.Tap("android:button3");
                     AndroidHost.Tap("ProfileSelector_Menu_Add");
                     AndroidHost.Tap("profile_qr_scan");
-                    app.WaitFor("Toast: The camera is needed to scan the QR code.");
+                    TestApp.WaitFor("Toast: The camera is needed to scan the QR code.");
                 }
             }
             finally
@@ -176,11 +176,11 @@ namespace VELSANIA.Tests
             {
                 CoreManager.Instance.AppSettings.PingRateInterval = 500;
                 CoreManager.Instance.AppSettings.Update();
-                app.Login(server.Uri);
+                TestApp.Login(server.Uri);
                 server.Dispose();
-                app.WaitFor("The connection to the server was lost.");
+                TestApp.WaitFor("The connection to the server was lost.");
                 AndroidHost.Tap("android:button1");
-                app.WaitFor("#login_btn_login");
+                TestApp.WaitFor("#login_btn_login");
                 CoreManager.Instance.AppSettings.Reset(nameof(CoreManager.Instance.AppSettings.PingRateInterval));
             }
         }
@@ -193,15 +193,15 @@ namespace VELSANIA.Tests
             {
                 CoreManager.Instance.AppSettings.AutoLogoutRate = 500;
                 CoreManager.Instance.AppSettings.Update();
-                app.Login(server.Uri);
-                app.WaitFor("You will be logged out in");
+                TestApp.Login(server.Uri);
+                TestApp.WaitFor("You will be logged out in");
                 AndroidHost.Tap("android:button1");
                 AndroidHost.Pump();
                 Assert.DoesNotContain("You will be logged out in", app.Screen);
                 Assert.True(CoreManager.Instance.Machine.IsConnected);
 
-                app.WaitFor("You will be logged out in 9 seconds.");
-                app.WaitFor("#login_btn_login", 15000);
+                TestApp.WaitFor("You will be logged out in 9 seconds.");
+                TestApp.WaitFor("#login_btn_login", 15000);
                 Assert.False(CoreManager.Instance.Machine.IsConnected);
                 CoreManager.Instance.AppSettings.Reset(nameof(CoreManager.Instance.AppSettings.AutoLogoutRate));
             }
@@ -213,22 +213,22 @@ namespace VELSANIA.Tests
             using (var server = new TestServer())
             using (var app = new TestApp())
             {
-                app.Login(server.Uri);
+                TestApp.Login(server.Uri);
                 AndroidHost.OpenDrawer(true);
                 AndroidHost.Tap("left_menu_text", CoreManager.Instance.PluginHost.GetUIPlugins().Count());
-                var screen = app.WaitFor("\"Refresh rate\"");
-                app.WaitFor("#action_bar_txt_title \"Settings\"");
+                var screen = TestApp.WaitFor("\"Refresh rate\"");
+                TestApp.WaitFor("#action_bar_txt_title \"Settings\"");
                 Assert.Contains("\"1 min\"", screen);
                 Assert.Contains("\"Never\"", screen);
 
                 AndroidHost.Tap("Setting_RefreshRate");
                 AndroidHost.PickRow(3, "Setting_List");
-                app.WaitFor("\"5 min\"");
+                TestApp.WaitFor("\"5 min\"");
                 Assert.Equal(300000, CoreManager.Instance.AppSettings.RefreshRateInterval);
 
                 AndroidHost.OpenDrawer(false);
                 AndroidHost.Tap("right_menu_row_text");
-                app.WaitFor("\"1 min\"");
+                TestApp.WaitFor("\"1 min\"");
                 Assert.Equal(60000, CoreManager.Instance.AppSettings.RefreshRateInterval);
             }
         }
@@ -239,11 +239,11 @@ namespace VELSANIA.Tests
             using (var server = new TestServer())
             using (var app = new TestApp())
             {
-                app.Login(server.Uri);
+                TestApp.Login(server.Uri);
                 AndroidHost.OpenDrawer(true);
                 AndroidHost.Tap("left_menu_text", CoreManager.Instance.PluginHost.GetUIPlugins().Count());
                 AndroidHost.Tap("Setting_Language");
-                var screen = app.WaitFor("#Setting_List (1 rows)");
+                var screen = TestApp.WaitFor("#Setting_List (1 rows)");
                 Assert.Contains("#setting_row_text1 \"en\"", screen);
             }
         }
@@ -254,12 +254,12 @@ namespace VELSANIA.Tests
             using (var server = new TestServer())
             using (var app = new TestApp())
             {
-                app.Login(server.Uri);
+                TestApp.Login(server.Uri);
                 AndroidHost.OpenDrawer(true);
                 AndroidHost.Tap("left_menu_text", CoreManager.Instance.PluginHost.GetUIPlugins().Count() + 1);
-                app.WaitFor("#aboutvalue \"Version 4.8.7427, connected to Sample farm\"");
+                TestApp.WaitFor("#aboutvalue \"Version 4.8.7427, connected to Sample farm\"");
                 AndroidHost.Back();
-                app.WaitFor("[left drawer open]");
+                TestApp.WaitFor("[left drawer open]");
                 AndroidHost.Back();
                 Assert.DoesNotContain("[left drawer open]", app.Screen);
             }

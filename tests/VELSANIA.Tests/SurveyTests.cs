@@ -155,15 +155,15 @@ namespace VELSANIA.Tests
             using (var server = new TestServer())
             using (var app = new TestApp())
             {
-                app.Login(server.Uri);
+                TestApp.Login(server.Uri);
                 GetData(new SurveyController().Detail);
                 GetDashboardData(new DashboardController());
                 AndroidHost.OpenDrawer(true);
                 AndroidHost.PickRow(CoreManager.Instance.PluginHost.GetUIPlugins().Count() + 2, "LeftMenu_ListView");
-                app.WaitFor("#login_btn_login");
+                TestApp.WaitFor("#login_btn_login");
                 Assert.Equal(0, CoreManager.Instance.ServerDb.DbAccess.GetItemsCount<SurveyDetailKeyValuesCacheTable>());
 
-                app.Login("demo");
+                TestApp.Login("demo");
                 Assert.All(GetDashboardData(new DashboardController()), k => Assert.Null(k.PreviousValue));
             }
         }
