@@ -230,21 +230,10 @@ namespace VELSANIA.Tests
                 AndroidHost.Tap("right_menu_row_text");
                 TestApp.WaitFor("\"1 min\"");
                 Assert.Equal(60000, CoreManager.Instance.AppSettings.RefreshRateInterval);
-            }
-        }
 
-        [Fact]
-        public void TheLanguageListOffersOnlyEnglish()
-        {
-            using (var server = new TestServer())
-            using (var app = new TestApp())
-            {
-                TestApp.Login(server.Uri);
-                AndroidHost.OpenDrawer(true);
-                AndroidHost.Tap("left_menu_text", CoreManager.Instance.PluginHost.GetUIPlugins().Count());
+                // The language list offers only the languages the app holds texts for.
                 AndroidHost.Tap("Setting_Language");
-                var screen = TestApp.WaitFor("#Setting_List (1 rows)");
-                Assert.Contains("#setting_row_text1 \"en\"", screen);
+                Assert.Contains("#setting_row_text1 \"en\"", TestApp.WaitFor("#Setting_List (1 rows)"));
             }
         }
 
