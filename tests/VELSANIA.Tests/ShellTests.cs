@@ -130,16 +130,22 @@ namespace VELSANIA.Tests
             }
         }
 
+        /// <summary>From the login, with no server profiles, adds one and taps its QR scan button.</summary>
+        private static void TapQrScanOfANewProfile()
+        {
+            new ServerProfileController().GetData().ForEach(p => new ServerProfileController().Delete(p));
+            AndroidHost.Tap("login_lbl_server");
+            AndroidHost.Tap("android:button3");
+            AndroidHost.Tap("ProfileSelector_Menu_Add");
+            AndroidHost.Tap("profile_qr_scan");
+        }
+
         [Fact]
         public void QrScanFillsTheAddressAfterTheCameraPermission()
         {
             using (var app = new TestApp())
             {
-                new ServerProfileController().GetData().ForEach(p => new ServerProfileController().Delete(p));
-                AndroidHost.Tap("login_lbl_server");
-                AndroidHost.Tap("android:button3");
-                AndroidHost.Tap("ProfileSelector_Menu_Add");
-                AndroidHost.Tap("profile_qr_scan");
+                TapQrScanOfANewProfile();
                 TestApp.WaitFor("#cameraView");
                 Assert.True(AndroidHost.ScanQr("http://farm.example:8080"));
                 TestApp.WaitFor("#profile_editor_txt_server \"http://farm.example:8080\"");
@@ -154,11 +160,7 @@ namespace VELSANIA.Tests
             {
                 using (var app = new TestApp())
                 {
-                    new ServerProfileController().GetData().ForEach(p => new ServerProfileController().Delete(p));
-                    AndroidHost.Tap("login_lbl_server");
-                    AndroidHost.Tap("android:button3");
-                    AndroidHost.Tap("ProfileSelector_Menu_Add");
-                    AndroidHost.Tap("profile_qr_scan");
+                    TapQrScanOfANewProfile();
                     TestApp.WaitFor("Toast: The camera is needed to scan the QR code.");
                 }
             }
