@@ -160,17 +160,24 @@ namespace VELSANIA.Tests
             }
         }
 
-        [Fact]
-        public void ActivationWithAWrongPasswordGivesItsAlert()
+        /// <summary>A wrong password, or none to check against when the login was typed in without a server profile.</summary>
+        [Theory]
+        [InlineData(true, "wrong")]
+        [InlineData(false, "farm123")]
+        public void ActivationWithAWrongPasswordOrNoSavedProfileGivesTheWrongPasswordAlert(bool profileSelected, string password)
         {
             using (var server = new TestServer())
             {
                 InServiceAccess(server.Uri, "farmer", "farm123", screen =>
                 {
+                    if (!profileSelected)
+                    {
+                        new ServerProfileController().SetSelectedProfile(null);
+                    }
                     AndroidHost.PickRow(1, "ServiceAccess_List");
                     TestApp.WaitFor("[bitmap 5x3]");
 
-                    Activate("wrong");
+                    Activate(password);
 
                     TestApp.WaitFor(Alert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_InvalidPassword));
                     Assert.False((bool)ServerController("c1")["active"]);
@@ -220,26 +227,6 @@ namespace VELSANIA.Tests
                     // The switch goes off again, which sends a deactivation; its answer changes no alert.
                     AndroidHost.Wait(2000);
                     Assert.Equal(new[] { ServiceAccessStrings.ServiceAccess_Remote_Dlg_NoPermission }, TestApp.Texts(AndroidHost.DumpScreen(), "android:message"));
-                });
-            }
-        }
-
-        [Fact]
-        public void ActivationAfterALoginWithoutASavedProfileGivesTheWrongPasswordAlert()
-        {
-            using (var server = new TestServer())
-            {
-                InServiceAccess(server.Uri, "farmer", "farm123", screen =>
-                {
-                    // The login was typed in: no server profile is selected.
-                    new ServerProfileController().SetSelectedProfile(null);
-                    AndroidHost.PickRow(1, "ServiceAccess_List");
-                    TestApp.WaitFor("[bitmap 5x3]");
-
-                    Activate("farm123");
-
-                    TestApp.WaitFor(Alert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_InvalidPassword));
-                    Assert.False((bool)ServerController("c1")["active"]);
                 });
             }
         }
