@@ -76,13 +76,18 @@ namespace Android.App
             return CurrentActivity;
         }
 
-        /// <summary>Has the user refuse (or allow again) a permission the app asks for.</summary>
+        /// <summary>Refuse: the permission is not granted and the user refuses it when asked (not asked yet).
+        /// Allow: the user allows it when asked, so the next request's answer grants it.</summary>
         public static void RefusePermission(string permission, bool refuse = true)
         {
             if (refuse)
-                AndroidX.Core.Content.ContextCompat.Refused.Add(permission);
+            {
+                AndroidX.Core.Content.ContextCompat.NotGranted.Add(permission);
+                AndroidX.Core.Content.ContextCompat.Refusing.Add(permission);
+                AndroidX.Core.Content.ContextCompat.RefusedRequests.Remove(permission);
+            }
             else
-                AndroidX.Core.Content.ContextCompat.Refused.Remove(permission);
+                AndroidX.Core.Content.ContextCompat.Refusing.Remove(permission);
         }
 
         /// <summary>Runs every message that is due on the main loop.</summary>

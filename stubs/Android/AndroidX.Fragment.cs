@@ -1,7 +1,7 @@
 // Stand-in for AndroidX Fragment, Lifecycle and Activity.Result: fragments get Android's lifecycle
 // calls in Android's order as their activity moves; FragmentManager runs transactions on the next
 // main-loop turn (or at once through ExecutePendingTransactions / PopBackStackImmediate) and keeps the
-// back stack; a DialogFragment shows its dialog while started; every permission is granted (to a fragment's own request: unless the user refused it).
+// back stack; a DialogFragment shows its dialog while started; a permission request gets the user's answer (AndroidX.Core.Content.ContextCompat).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,7 +52,7 @@ namespace AndroidX.Activity.Result.Contract
 {
     public static class ActivityResultContracts
     {
-        // Every requested permission is granted.
+        // Each requested permission is answered by the user.
         public class RequestMultiplePermissions : Java.Lang.Object
         {
             internal Java.Lang.Object Answer(Java.Lang.Object input)
@@ -60,7 +60,7 @@ namespace AndroidX.Activity.Result.Contract
                 var result = new JavaDictionary();
                 if ((input as Java.Lang.ValueObject)?.Value is string[] permissions)
                     foreach (var permission in permissions)
-                        result[permission] = true;
+                        result[permission] = AndroidX.Core.Content.ContextCompat.Answer(permission);
                 return result;
             }
         }
@@ -118,9 +118,12 @@ namespace AndroidX.Fragment.App
 
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
 
-        // Answered at once; the result reaches the fragment on the next main-loop turn.
-        public void RequestPermissions(string[] permissions, int requestCode) =>
-            Looper.Post(() => OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => AndroidX.Core.Content.ContextCompat.CheckSelfPermission(Context, p)).ToArray()));
+        // Answered by the user at once; the result reaches the fragment on the next main-loop turn.
+        public void RequestPermissions(string[] permissions, int requestCode)
+        {
+            var results = permissions.Select(p => AndroidX.Core.Content.ContextCompat.Answer(p) ? Permission.Granted : Permission.Denied).ToArray();
+            Looper.Post(() => OnRequestPermissionsResult(requestCode, permissions, results));
+        }
 
         public ActivityResultLauncher RegisterForActivityResult(ActivityResultContracts.RequestMultiplePermissions contract, IActivityResultCallback callback) =>
             new ActivityResultLauncher(contract, callback);

@@ -1,6 +1,6 @@
 // Stand-in for AndroidX AppCompat, DrawerLayout, ViewPager, Core and Preference: an activity with a
 // toolbar action bar, drawers that open and close (closed drawers are not on screen), a pager that
-// shows its current page, compat helpers that read the app's resources and grant every permission a test has not refused.
+// shows its current page, compat helpers that read the app's resources, and permissions granted unless refused, then granted again only by the answer to a request.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -226,10 +226,21 @@ namespace AndroidX.Core.Content
 
         public static int GetColor(Context context, int id) => Android.Content.Res.Resources.ColorOf(id);
         public static Drawable GetDrawable(Context context, int id) => new Drawable { ResourceId = id };
-        // Every permission is granted, but those a test has the user refuse.
-        internal static readonly HashSet<string> Refused = new HashSet<string>();
+        // A permission is granted until the user refuses it. Then it stays denied until a request is
+        // answered while the user allows it; a request refused by the user is remembered for the rationale.
+        internal static readonly HashSet<string> NotGranted = new HashSet<string>(), Refusing = new HashSet<string>(), RefusedRequests = new HashSet<string>();
 
-        public static Permission CheckSelfPermission(Context context, string permission) => Refused.Contains(permission) ? Permission.Denied : Permission.Granted;
+        public static Permission CheckSelfPermission(Context context, string permission) => NotGranted.Contains(permission) ? Permission.Denied : Permission.Granted;
+
+        // The user's answer to the app's request for the permission.
+        internal static bool Answer(string permission)
+        {
+            if (Refusing.Contains(permission))
+                RefusedRequests.Add(permission);
+            else
+                NotGranted.Remove(permission);
+            return CheckSelfPermission(null, permission) == Permission.Granted;
+        }
     }
 }
 
@@ -239,8 +250,8 @@ namespace AndroidX.Core.App
     {
         protected ActivityCompat() { }
 
-        // A refused permission was refused before, so Android would explain it.
-        public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => Refused.Contains(permission);
+        // As on Android: true once the app's request was refused while the permission is still not granted.
+        public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => RefusedRequests.Contains(permission) && NotGranted.Contains(permission);
 
         public interface IOnRequestPermissionsResultCallback
         {

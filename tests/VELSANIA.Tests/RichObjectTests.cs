@@ -116,16 +116,18 @@ namespace VELSANIA.Tests
         /// <summary>A screen that needs the camera.</summary>
         public class CameraFragment : BaseFragment
         {
-            public bool Used;
+            public string Result;
 
             public void UseCamera()
             {
-                RequestPermissionAndExecute(new[] { Android.Manifest.Permission.Camera }, "continue", "The camera is needed.", () => Used = true);
+                Result = null;
+                RequestPermissionAndExecute(new[] { Android.Manifest.Permission.Camera }, "continue", "The camera is needed.", () => Result = "used", () => Result = "refused");
+                AndroidHost.Pump();
             }
         }
 
         [Fact]
-        public void PermissionGrantedRunsTheActionDeniedShowsTheDialogToTheSettings()
+        public void PermissionRefusedRunsTheFailActionThenShowsTheDialogToTheSettingsAndAllowedRunsTheAction()
         {
             using (var app = new TestApp())
             {
@@ -133,22 +135,24 @@ namespace VELSANIA.Tests
                 ((BaseActivity)AndroidHost.CurrentActivity).SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
                 AndroidHost.Pump();
                 fragment.UseCamera();
-                Assert.True(fragment.Used);
+                Assert.Equal("used", fragment.Result);
 
-                fragment.Used = false;
                 AndroidHost.RefusePermission(Android.Manifest.Permission.Camera);
-                try
-                {
-                    fragment.UseCamera();
-                    TestApp.WaitFor("The camera is needed.");
-                    AndroidHost.Tap("dialog_permission_button1");
-                    Assert.Contains("android.settings.APPLICATION_DETAILS_SETTINGS", app.Screen);
-                    Assert.False(fragment.Used);
-                }
-                finally
-                {
-                    AndroidHost.RefusePermission(Android.Manifest.Permission.Camera, false);
-                }
+                fragment.UseCamera();
+                Assert.Equal("refused", fragment.Result);
+                Assert.DoesNotContain("The camera is needed.", app.Screen);
+
+                fragment.UseCamera();
+                TestApp.WaitFor("The camera is needed.");
+                AndroidHost.Tap("dialog_permission_button1");
+                Assert.Contains("android.settings.APPLICATION_DETAILS_SETTINGS", app.Screen);
+                Assert.Null(fragment.Result);
+                AndroidHost.Back();
+
+                AndroidHost.RefusePermission(Android.Manifest.Permission.Camera);
+                AndroidHost.RefusePermission(Android.Manifest.Permission.Camera, false);
+                fragment.UseCamera();
+                Assert.Equal("used", fragment.Result);
             }
         }
     }

@@ -153,20 +153,20 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
-        public void QrScanWithTheCameraRefusedShowsTheToast()
+        public void QrScanWithTheCameraRefusedShowsTheToastAndOnceAllowedAsksThenOpensTheScanner()
         {
-            AndroidHost.RefusePermission(Android.Manifest.Permission.Camera);
-            try
+            using (var app = new TestApp())
             {
-                using (var app = new TestApp())
-                {
-                    TapQrScanOfANewProfile();
-                    TestApp.WaitFor("Toast: The camera is needed to scan the QR code.");
-                }
-            }
-            finally
-            {
+                AndroidHost.RefusePermission(Android.Manifest.Permission.Camera);
+                TapQrScanOfANewProfile();
+                TestApp.WaitFor("Toast: The camera is needed to scan the QR code.");
+
                 AndroidHost.RefusePermission(Android.Manifest.Permission.Camera, false);
+                AndroidHost.Tap("profile_qr_scan");
+                AndroidHost.Pump();
+                Assert.DoesNotContain("#cameraView", app.Screen);
+                AndroidHost.Tap("profile_qr_scan");
+                TestApp.WaitFor("#cameraView");
             }
         }
     
