@@ -1,6 +1,6 @@
 // Stand-in for Mono.Android's Android.Content (+ .PM, .Res), Android.Provider, Android.Net and
 // Android.Database: Context and Intent as plain objects, in-memory preferences, resources read from the
-// app's Resources folder through ResourceIdManager, and a device that grants every permission.
+// app's Resources folder through ResourceIdManager, and the Permission answers (the rules are in AndroidX.Core.Content.ContextCompat).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
