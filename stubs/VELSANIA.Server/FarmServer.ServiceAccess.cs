@@ -84,7 +84,7 @@ namespace VELSANIA.Server
                 {
                     return Results.Unauthorized();
                 }
-                return Results.Text(string.Format("<meta name=\"viewport\" content=\"width={0}\">", (int?)controller["webWidth"] ?? 1280), "text/html");
+                return Results.Text(string.Format("<meta name=\"viewport\" content=\"width={0}\">", (string)controller["webWidth"] ?? "1280"), "text/html");
             });
         }
 

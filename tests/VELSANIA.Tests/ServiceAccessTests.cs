@@ -206,12 +206,14 @@ namespace VELSANIA.Tests
             }
         }
 
+        /// <summary>The width of the controller's page settings; 1280 for a controller not cached or a width that is not a number.</summary>
         [Theory]
-        [InlineData("c2", 1024)]
-        [InlineData("c9", 1280)]
-        public void WebViewWidthComesFromTheControllersPageSettings(string controllerId, int width)
+        [InlineData("c2", null, 1024)]
+        [InlineData("c2", "device-width", 1280)]
+        [InlineData("c9", null, 1280)]
+        public void WebViewWidthComesFromTheControllersPageSettings(string controllerId, string webWidth, int width)
         {
-            using (var server = new TestServer())
+            using (var server = new TestServer(data => { if (webWidth != null) data["controllers"][1]["webWidth"] = webWidth; }))
             {
                 TestCore.Connect(server.Uri);
                 GetAllControllers();

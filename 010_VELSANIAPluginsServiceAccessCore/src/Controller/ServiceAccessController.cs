@@ -74,7 +74,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.Controller {
         public async Task<int> GetWebViewWidth(string controllerId)
         {
             // First we need to get the MAC address of this controller.
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
             ControllersCacheTable controller = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<ControllersCacheTable>().FirstOrDefault(c => c.Id == controllerId);
             if (controller == null)
                 return 1280;
@@ -91,14 +91,14 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.Controller {
 
             // baseOnly forces the non-mirrored base address, so the meta path is appended to
             // ".../sa/controllers/{id}" whatever the mirror setting.
-            HttpResponseMessage response = await httpClient.GetAsync(GetRemoteAccessUrl(controllerId, true) + @"/api/gui/appsettings/meta");
+            using HttpResponseMessage response = await httpClient.GetAsync(GetRemoteAccessUrl(controllerId, true) + @"/api/gui/appsettings/meta");
             var postContent = response.Content;
 
             if (response.StatusCode == System.Net.HttpStatusCode.OK)
             {
-                // The lookbehind takes the digits right after "width="; "\d*" can match an empty
-                // string, and Int32.Parse then throws rather than falling back.
-                var webViewWidth = Regex.Match(await postContent.ReadAsStringAsync(), @"(?<=width=)\d*");
+                // The lookbehind takes the digits right after "width="; without a digit there is
+                // no match, and the width falls back to 1280.
+                var webViewWidth = Regex.Match(await postContent.ReadAsStringAsync(), @"(?<=width=)\d+");
                 return webViewWidth.Success ? Int32.Parse(webViewWidth.Value) : 1280;
             }
             else
