@@ -278,9 +278,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             protected override WebRequest GetWebRequest(Uri address)
             {
                 var request = base.GetWebRequest(address) as HttpWebRequest;
-                // Matches the "gzip, deflate" Accept-Encoding sent in InitWebClient so compressed
-                // bodies are decoded before use and caching.
-                request.AutomaticDecompression = DecompressionMethods.Deflate | DecompressionMethods.GZip;
+                // Matches the "gzip, deflate, br" Accept-Encoding sent in InitWebClient so
+                // compressed bodies are decoded before use and caching.
+                request.AutomaticDecompression = DecompressionMethods.Deflate | DecompressionMethods.GZip | DecompressionMethods.Brotli;
                 return request;
             }
         }

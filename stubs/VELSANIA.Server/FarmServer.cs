@@ -1,5 +1,6 @@
 // Stand-in for the farm server that the app logs in to: a small HTTP server on loopback that
-// answers the app's requests from a JSON data file and applies the writes it receives.
+// answers the app's requests from a JSON data file and applies the writes it receives. As web
+// servers do, it compresses an answer (br, gzip) when the request accepts it.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -7,6 +8,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 
 namespace VELSANIA.Server
@@ -60,7 +62,9 @@ namespace VELSANIA.Server
             var builder = WebApplication.CreateBuilder(args);
             var file = builder.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "farm.json");
             var server = new FarmServer(file);
+            builder.Services.AddResponseCompression();
             var app = builder.Build();
+            app.UseResponseCompression();
             server.Map(app);
             return app;
         }
