@@ -175,11 +175,10 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                     // get the Y position of the touch point
                     float eventY = e.GetY();
 
-                    // The drawable is cast directly, so this assumes an image has been set.
                     // RecycleBitmap clears the drawable, so a touch between recycling and the next
-                    // image depends on how the view behaves with no drawable.
+                    // image finds no drawable and is handled like a missing bitmap.
                     BitmapDrawable imgV = (BitmapDrawable)mRemoteView.Drawable;
-                    Bitmap imageBitmap = imgV.Bitmap;
+                    Bitmap imageBitmap = imgV?.Bitmap;
                     // A missing bitmap is treated like an offline gateway, which makes the
                     // right-menu switch refuse activation until a new screenshot arrives.
                     if(imageBitmap == null)
@@ -380,8 +379,11 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                 {
                     mIsShowPasswordPrompt = true;
 
-                    // Handlers are added each time the prompt opens and removed only in OnPause,
-                    // so opening it twice in one resume attaches them twice.
+                    // Handlers are removed before they are added each time the prompt opens, so
+                    // opening it twice in one resume attaches them once; OnPause removes them.
+                    mServicePasswordDialog.OnPasswordChanged -= HandleOnPasswordChanged;
+                    mServicePasswordDialog.OnPasswordCancelled -= HandleOnPasswordCancelled;
+                    mServicePasswordDialog.OnCancelled -= HandleOnCancelled;
                     mServicePasswordDialog.OnPasswordChanged += HandleOnPasswordChanged;
                     mServicePasswordDialog.OnPasswordCancelled += HandleOnPasswordCancelled;
                     mServicePasswordDialog.OnCancelled += HandleOnCancelled;
@@ -725,7 +727,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                     options.InBitmap = newBitmap;
 
                     ShowMemoryInfo("after set");
-                    isImageViewSet = true;
+                    // The decode returns null for bytes it cannot read, which shows the no-image
+                    // label.
+                    isImageViewSet = newBitmap != null;
                 }
                 catch (Java.Lang.Throwable ex)
                 {
@@ -735,7 +739,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                     if (ex.Class == Java.Lang.Class.FromType(typeof(Java.Lang.OutOfMemoryError)))
                     {
                         D.LogW("Load image failed: out of memory {0}", ex.Message);
-                        RecycleBitmap();                        
+                        // Recycled on the UI thread, like a failed screenshot, so the view is
+                        // cleared before the bitmap it shows is recycled.
+                        RunOnUiThread(RecycleBitmap, "");
                     }
                 }
                 catch (Exception ex)

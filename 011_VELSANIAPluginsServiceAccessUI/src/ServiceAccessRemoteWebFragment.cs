@@ -333,10 +333,14 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                 else
                 {
                     // The password is asked for only when not already activated. Handlers are
-                    // added on every prompt and removed only in OnDestroyView.
+                    // removed before they are added, so each is attached once however often the
+                    // prompt opens; OnDestroyView removes them.
                     if (!IsActivated) {
                         //Request for password
                         mIsShowPasswordPrompt = true;
+                        mServicePasswordDialog.OnPasswordChanged -= HandleOnPasswordChanged;
+                        mServicePasswordDialog.OnPasswordCancelled -= HandleOnPasswordCancelled;
+                        mServicePasswordDialog.OnCancelled -= HandleOnCancelled;
                         mServicePasswordDialog.OnPasswordChanged += HandleOnPasswordChanged;
                         mServicePasswordDialog.OnPasswordCancelled += HandleOnPasswordCancelled;
                         mServicePasswordDialog.OnCancelled += HandleOnCancelled;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -24,12 +25,20 @@ namespace VELSANIA.Tests
             DataFile = Path.Combine(TestCore.NewDataFolder(), "farm.json");
             File.WriteAllText(DataFile, data.ToString());
             mApp = FarmServer.Build(new[] { "--urls", "http://127.0.0.1:0", "--data", DataFile, "--Logging:LogLevel:Default=Warning" });
+            mApp.Use((context, next) =>
+            {
+                Requests.Enqueue(context.Request.Method + " " + context.Request.Path);
+                return next();
+            });
             // Off the test thread: the app's main loop may be its synchronization context.
             Task.Run(() => mApp.StartAsync()).GetAwaiter().GetResult();
             Uri = mApp.Urls.First();
         }
 
         public string Uri { get; private set; }
+
+        /// <summary>The requests received, as method and path ("PUT /wa/api/controllers/c1/activation").</summary>
+        public ConcurrentQueue<string> Requests { get; } = new ConcurrentQueue<string>();
 
         /// <summary>The server's data file; the server reads it again when it changes.</summary>
         public string DataFile { get; private set; }

@@ -185,8 +185,10 @@ namespace VELSANIA.Tests
             }
         }
 
-        [Fact]
-        public void LeavingAnActivatedRemoteScreenDeactivatesTheController()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void LeavingOrRefreshingAnActivatedRemoteScreenDeactivatesTheController(bool refresh)
         {
             using (var server = new TestServer())
             {
@@ -204,9 +206,45 @@ namespace VELSANIA.Tests
                     });
                     TestApp.WaitFor("[bitmap 8x6]");
 
-                    AndroidHost.Back();
+                    if (refresh)
+                    {
+                        AndroidHost.OpenDrawer(false);
+                        AndroidHost.PickRow(2, "RightMenu_ListView");
+                        // A touch before the new screenshot comes finds the image view cleared.
+                        AndroidHost.Tap("ServiceAccessRemote_RemoteView");
+                    }
+                    else
+                    {
+                        AndroidHost.Back();
+                    }
 
                     WaitForServer(() => !(bool)ServerController("c1")["active"]);
+                });
+            }
+        }
+
+        /// <summary>The prompt cancelled, which switches off again (one request), then the password typed: one activation.</summary>
+        [Theory]
+        [InlineData(1, "c1", "[bitmap 5x3]")]
+        [InlineData(3, "c2", "Service access inactive")]
+        public void ActivationAfterACancelledPasswordPromptIsSentOnce(int row, string id, string shown)
+        {
+            using (var server = new TestServer())
+            {
+                InServiceAccess(server.Uri, "farmer", "farm123", screen =>
+                {
+                    AndroidHost.PickRow(row, "ServiceAccess_List");
+                    TestApp.WaitFor(shown);
+                    AndroidHost.OpenDrawer(false);
+                    AndroidHost.PickRow(1, "RightMenu_ListView");
+                    TestApp.WaitFor("#ServiceAccessRemote_txt_password");
+                    AndroidHost.Tap("android:button2");
+
+                    Activate("farm123");
+                    WaitForServer(() => (bool)ServerController(id)["active"]);
+                    AndroidHost.Wait(1000);
+
+                    Assert.Equal(2, server.Requests.Count(r => r == "PUT /wa/api/controllers/" + id + "/activation"));
                 });
             }
         }
