@@ -39,6 +39,8 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
         private const string REMOTE_ACCESS_LOCATION_NAME = "WebLocationName";
 
+        private const string REMOTE_ACCESS_MAC_ADDRESS = "WebMacAddress";
+
         private const int STATE_UNSAVED = -1;
 
         #endregion
@@ -116,7 +118,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
         public ServiceAccessRemoteWebFragment()
         {
+#if DEBUG
             WebView.SetWebContentsDebuggingEnabled(true);
+#endif
             HasLeftMenu = false;
             HasRightMenu = true;
             HasTitle = true;
@@ -159,6 +163,17 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                 {
                     mLocationName = savedInstanceState.GetString(REMOTE_ACCESS_LOCATION_NAME,string.Empty);
                 }
+                if (savedInstanceState.ContainsKey(REMOTE_ACCESS_MAC_ADDRESS))
+                {
+                    mMacAddress = savedInstanceState.GetString(REMOTE_ACCESS_MAC_ADDRESS,string.Empty);
+                }
+            }
+
+            // Initialize is not called again when the system recreates the fragment, so the
+            // controller is made here from the restored id.
+            if (mController == null)
+            {
+                mController = new ServiceAccessController(mControllerId);
             }
 
             if (PluginsHost != null && PluginsHost.Plugins != null)
@@ -207,8 +222,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                 // view.
                 LoadWebView();
 
-                // The size is cached here because HandleOnPageFinished and OnConfigurationChanged
-                // resize later from these stored values, not from a fresh measurement.
+                // The size is cached here because HandleOnPageFinished resizes later from these
+                // stored values, not from a fresh measurement; OnConfigurationChanged reads them
+                // again for the new orientation.
                 mWebViewHeight = mWebLayout.Height;
                 mWebViewWidth = mWebLayout.Width;
                 ResizeWebView(mWebViewHeight, mWebViewWidth);
@@ -221,7 +237,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
         {
             // Loading a blank page before the view is destroyed stops the remote page from running
             // or loading after the fragment's view is gone.
-            mWebView.LoadUrl("about: blank");
+            mWebView.LoadUrl("about:blank");
             mWebView.ClearHistory();
             // These unsubscriptions match the += done each time a password prompt is shown.
             // Without them the dialog would keep this destroyed fragment alive and call into it.
@@ -461,7 +477,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
         private void TriggerActivate(bool activated)
         {
-            // mController is set only by Initialize, so this guards a fragment that was restored
+            // mController is set by Initialize, or by OnCreate for a fragment that was restored
             // without it being called.
             if (mController != null)
             {
@@ -523,6 +539,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             if (string.IsNullOrEmpty(remoteAccessUrl))
             {
                 mIsOffline = true;
+                HideProgressBar();
                 return;
             }
 
@@ -720,10 +737,11 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             base.OnSaveInstanceState(outState);
             outState.PutBoolean(REMOTE_ACCESS_ISACTIVATED, IsActivated);
             // Initialize's values are saved because a recreated fragment would otherwise lose
-            // them. The MAC address is not saved.
+            // them.
             outState.PutString(REMOTE_ACCESS_CONTROLLERID, mControllerId);
             outState.PutString(REMOTE_ACCESS_CONTROLLERNAME, mControllerName);
             outState.PutString(REMOTE_ACCESS_LOCATION_NAME, mLocationName);
+            outState.PutString(REMOTE_ACCESS_MAC_ADDRESS, mMacAddress);
         }
 
         #endregion
@@ -735,7 +753,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             base.OnConfigurationChanged(newConfig);
 
             // Landscape hides the toolbar to give the page more height. The resize that follows
-            // still uses the old cached layout size.
+            // is posted so it reads the layout size of the new orientation once it is laid out.
             if (Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape)
             {
                 ((BaseSlidingActivity)ParentActivity).HideToolbar();
@@ -745,7 +763,12 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                 ((BaseSlidingActivity)ParentActivity).ShowToolbar(true);
             }
 
-            ResizeWebView(mWebViewHeight, mWebViewWidth);
+            mWebLayout.Post(() =>
+            {
+                mWebViewHeight = mWebLayout.Height;
+                mWebViewWidth = mWebLayout.Width;
+                ResizeWebView(mWebViewHeight, mWebViewWidth);
+            });
         }
         #endregion
 
