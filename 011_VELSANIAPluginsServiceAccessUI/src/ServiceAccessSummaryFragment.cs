@@ -191,8 +191,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             if(args.HasError && !mIsMsgBoxShowed) 
             {
                 // Set before the alert is posted, so a second error arriving meanwhile is ignored
-                // and does not open another dialog.
-                mIsMsgBoxShowed = true;
+                // and does not open another dialog. Without an activity no alert is shown, so the
+                // flag stays clear for the next error.
+                mIsMsgBoxShowed = VELSANIA.UI.AppState.Instance.CurrentActivity != null;
                 // Can be the case when the ServiceAccessSummaryFragment view is removed (connection to server is stopped).
                 if(VELSANIA.UI.AppState.Instance.CurrentActivity != null) {
                     RunOnUiThread(() =>
