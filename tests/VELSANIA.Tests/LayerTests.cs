@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Common.Plugins;
@@ -73,6 +74,8 @@ namespace VELSANIA.Tests
             using (var server = new TestServer(data => data["plugins"][0]["version"] = locationKvVersion))
             {
                 TestCore.Connect(server.Uri);
+                // A cached value without a key info shows under none of the key infos.
+                CoreManager.Instance.ServerDb.DbAccess.SaveItems(new[] { new LayerKeyValuesCacheTable { LocationGuid = "H2", Value = "7" } }, true);
                 var controller = new LayerDetailController("Production");
                 controller.Settings.ShowPen = false;
                 controller.Settings.Update();
@@ -84,6 +87,30 @@ namespace VELSANIA.Tests
                 Assert.Equal(eggsText, Cell(data, "H1", "LayerProdCategory/EggsTotal"));
                 Assert.Equal("---", Cell(data, "H2", "LayerProdCategory/EggWeight"));
                 Assert.NotEqual(DateTimeOffset.MinValue, controller.GetLastUpdatedTimestamp());
+            }
+        }
+
+        [Fact]
+        public void KeyValuesCommandSkipsAnUnknownKeyAndReadsDecimalLimitsOnACommaDecimalDevice()
+        {
+            using (var server = new TestServer(data => { data["keyValues"][2]["min"] = "0.5"; data["keyValues"][2]["max"] = "99.5"; }))
+            {
+                TestCore.Connect(server.Uri);
+                var command = new GetKeyvaluesCommand(new[] { "LayerProdCategory/Removed", "LayerProdCategory/EggWeight" });
+                var culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    command.Execute();
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
+
+                Assert.True(command.Result.IsSuccess);
+                var eggWeight = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<LayerKeyValuesCacheTable>().Single(k => k.Guid == "kv-3");
+                Assert.Equal((0.5, 99.5, true), (eggWeight.Min, eggWeight.Max, eggWeight.HasMinMax));
             }
         }
 

@@ -38,13 +38,15 @@ namespace VELSANIA.Plugins.Layer.Core.Controller
     /// <returns>Object to return when command is completed</returns>
     protected override object APICall()
     {
-      // Find may return null for an unknown id, and the later Name access would then throw.
+      // Find returns null for an unknown id (such as a key info that the key info refresh
+      // before this command removed); that id is skipped.
       var keyInfos = new List<KeyInfosCacheTable>();
       foreach (string keyInfoKey in mKeyInfosKeys)
       {
         var keyInfo = CoreManager.Instance.ServerDb.DbAccess
           .Find<KeyInfosCacheTable>(k => k.Id == keyInfoKey);
-        keyInfos.Add(keyInfo);
+        if (keyInfo != null)
+          keyInfos.Add(keyInfo);
       }
 
       //Distinct them

@@ -69,7 +69,7 @@ namespace VELSANIA.Plugins.Layer.Core.Model
                      FROM LocationsCacheTable l
                      INNER JOIN LocationsCacheTable lParent ON l.Parent = lParent.Guid
                      INNER JOIN LayerKeyValuesCacheTable kv ON l.Guid = kv.LocationGuid
-                     LEFT JOIN KeyInfosCacheTable ki ON ki.Id = CASE WHEN kv.KeyInfo IS NULL THEN ki.Id ELSE kv.KeyInfo END
+                     LEFT JOIN KeyInfosCacheTable ki ON ki.Id = kv.KeyInfo
                      WHERE ki.Category='LayerProdCategory' AND ki.DisplayGroup = ? {0}
                      ORDER BY l.Id asc";
 

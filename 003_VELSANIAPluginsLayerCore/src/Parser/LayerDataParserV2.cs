@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.Helpers;
@@ -112,13 +113,14 @@ namespace VELSANIA.Plugins.Layer.Core.Parser
             var minD = Double.MinValue;
             var maxD = Double.MaxValue;
             // Min and max are only used when both are present. If a parse fails, that limit
-            // becomes 0 rather than staying at the default.
+            // becomes 0 rather than staying at the default. The server writes them with a
+            // dot, whatever the device's culture.
             if (!string.IsNullOrEmpty(minStr) && !string.IsNullOrEmpty(maxStr) )
             {
-                Double.TryParse(minStr, out minD);
-                Double.TryParse(maxStr, out maxD);
-                Double.TryParse(MAX_FLOAT_VALUE, out max);
-                Double.TryParse(MIN_FLOAT_VALUE, out min);
+                Double.TryParse(minStr, CultureInfo.InvariantCulture, out minD);
+                Double.TryParse(maxStr, CultureInfo.InvariantCulture, out maxD);
+                Double.TryParse(MAX_FLOAT_VALUE, CultureInfo.InvariantCulture, out max);
+                Double.TryParse(MIN_FLOAT_VALUE, CultureInfo.InvariantCulture, out min);
                 // For an integer value, a limit at or beyond the Int32 range means there is no
                 // real range, so HasMinMax stays false.
                 if (precision == 0)
