@@ -190,7 +190,7 @@ namespace VELSANIA.Plugins.ManualReg.Core
         {
             // Keep this range in step with the parser factory, which only builds a parser for
             // major version 2.
-            if (!CoreManager.Instance.VersionManager.IsWithinSupportedServerPluginVersion(ServerPluginList.LOCATION_KV, "1.0", "2.0"))
+            if (!CoreManager.Instance.VersionManager.IsWithinSupportedServerPluginVersion(ServerPluginList.LOCATION_KV, "2.0", "2.0"))
             {
                 return false;
             }

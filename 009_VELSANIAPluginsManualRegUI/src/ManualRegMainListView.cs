@@ -46,9 +46,9 @@ namespace VELSANIA.Plugins.ManualReg.UI
 				return;
 			}
 
-			// Position of the row at the bottom edge; if the selection is at or below it, it may
-			// be cut off by the new height.
-			var pos = PointToPosition(w / 2, h);
+			// Position of the row at the bottom edge (its last pixel row, h - 1, as h lies outside
+			// the view); if the selection is at or below it, it may be cut off by the new height.
+			var pos = PointToPosition(w / 2, h - 1);
 			if (SelectedKvPosition >= pos)
 			{
 				SetSelectionFromTop(SelectedKvPosition, itemHeight);

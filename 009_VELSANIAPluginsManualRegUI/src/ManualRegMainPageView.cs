@@ -115,12 +115,11 @@ namespace VELSANIA.Plugins.ManualReg.UI
 			// Have to do the "selected behavior" on the button level as the list level behavior's not enough
 			// to have all items looking consistent
 			e.View.SetBackgroundResource(Resource.Drawable.app_list_selector_selected);
-			// GetChildAt indexes visible children, not adapter positions, so this matches
-			// positions only while the list is scrolled to the top; rows 0 to 2 keep their
-			// background.
+			// GetChildAt indexes visible children, so adapter position i is child i less the first
+			// visible position; rows 0 to 2 keep their background.
 			for (var i = 0; i < adapter.Count; i++)
 			{
-				var view = mList.GetChildAt(i);
+				var view = mList.GetChildAt(i - mList.FirstVisiblePosition);
 				if (view != null && i != pos && i > 2)
 				{
 					view.SetBackgroundResource(Resource.Drawable.app_list_selector_no_highlight);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Common.Plugins;
@@ -43,6 +44,7 @@ namespace VELSANIA.Tests
                 (data => data["apiVersion"] = "2.0", PluginSupportedState.APINotSupported),
                 (data => data["plugins"][0].Remove(), PluginSupportedState.SERVER_PLUGIN_NOT_AVAILABLE),
                 (data => data["plugins"][0]["version"] = "3.0", PluginSupportedState.ServerIncompatibleVersion),
+                (data => data["plugins"][0]["version"] = "1.0", PluginSupportedState.ServerIncompatibleVersion),
                 (data => { }, PluginSupportedState.FullySupported)
             };
             foreach (var c in cases)
@@ -74,6 +76,9 @@ namespace VELSANIA.Tests
                 Assert.Equal(new[] { "House status=Production", "Day number=230" }, ReadOnly(args, "H1"));
                 Assert.Equal(new[] { "House status=---", "Day number=---" }, ReadOnly(args, "P1"));
                 Assert.NotEqual(DateTimeOffset.MinValue, controller.GetLastUpdatedTimestamp());
+                var row = (ManualRegRowData)data.Rows.First();
+                row.Origin = "Server";
+                Assert.Equal("Server", ((ManualRegRowData)row.Clone()).Origin);
                 controller.Settings.Reset();
             }
         }
@@ -106,11 +111,34 @@ namespace VELSANIA.Tests
                 editor.RemoveAllLocalKeyInfo();
                 Assert.Empty(editor.GetKeyInfoNames());
                 Assert.True(GetData(controller).IsSuccess);
-                editor.CurrentKeyValue = KeyValueSelection.KeyValue1;
-                editor.AddLocalKeyInfo("LocationCategory/HouseStatus");
                 editor.CurrentKeyValue = KeyValueSelection.KeyValue2;
                 editor.AddLocalKeyInfo("LocationCategory/DayNumber");
+                Assert.Equal(new[] { null, "Day number" }, editor.GetKeyInfoNames());
+                editor.CurrentKeyValue = KeyValueSelection.KeyValue1;
+                editor.AddLocalKeyInfo("LocationCategory/HouseStatus");
                 Assert.Equal(new[] { "House status", "Day number" }, editor.GetKeyInfoNames());
+            }
+        }
+
+        [Fact]
+        public void KeyValuesCommandReadsDecimalLimitsOnACommaDecimalDevice()
+        {
+            using (var server = new TestServer(data => { data["keyValues"][2]["min"] = "0.5"; data["keyValues"][2]["max"] = "99.5"; }))
+            {
+                TestCore.Connect(server.Uri);
+                var culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    new GetKeyvaluesCommand(new[] { "LayerProdCategory/EggWeight" }, false).Execute();
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
+
+                var eggWeight = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<ManualRegKeyValuesCacheTable>().Single(k => k.Guid == "kv-3");
+                Assert.Equal((0.5, 99.5, true), (eggWeight.Min, eggWeight.Max, eggWeight.HasMinMax));
             }
         }
     }

@@ -240,10 +240,11 @@ namespace VELSANIA.Plugins.ManualReg.Core.Model
         /// <returns>The clone.</returns>
         public IKeyValuesRowData Clone()
         {
-            // Cells is assigned by reference, so the clone and the original share one dictionary;
-            // Origin is not copied.
+            // Cells is copied into a new dictionary, so adding, removing or replacing a cell on the
+            // clone leaves the original's cells as they are; the cell objects are shared.
             var row = new ManualRegRowData()
             {
+                Origin = Origin,
                 LocationId = LocationId,
                 LocationName = LocationName,
                 LocationFarmName = LocationFarmName,
@@ -254,7 +255,7 @@ namespace VELSANIA.Plugins.ManualReg.Core.Model
                 LocationIcon = LocationIcon,
                 LocationAlarmIcon = LocationAlarmIcon,
                 HasAlarm = HasAlarm,
-                Cells = Cells,
+                Cells = new Dictionary<string, IKeyValuesCellData>(Cells),
                 Visible = Visible,
             };
 

@@ -23,8 +23,8 @@ namespace VELSANIA.Plugins.ManualReg.Core.Parser
             {
                 var version = CoreManager.Instance.VersionManager.GetServerPluginVersion(ServerPluginList.LOCATION_KV);
 
-                // Only major 2 is handled; 1.x lies inside the supported server range yet still
-                // reaches the throw, so add a case here when supporting another major version.
+                // Only major 2 is handled, the one the plugin's supported server range allows; add
+                // a case here when supporting another major version.
                 switch (version.Major)
                 {
                     case 2:

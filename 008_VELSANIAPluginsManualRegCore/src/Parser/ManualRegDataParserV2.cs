@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Net;
@@ -158,12 +159,12 @@ namespace VELSANIA.Plugins.ManualReg.Core.Parser
             if (!string.IsNullOrEmpty(minStr) && !string.IsNullOrEmpty(maxStr))
             {
                 // A failed parse leaves 0, so an unparsable limit turns into 0 rather than "no
-                // limit".
-                double.TryParse(minStr, out minValue);
-                double.TryParse(maxStr, out maxValue);
+                // limit". The server writes them with a dot, whatever the device's culture.
+                double.TryParse(minStr, CultureInfo.InvariantCulture, out minValue);
+                double.TryParse(maxStr, CultureInfo.InvariantCulture, out maxValue);
 
-                double.TryParse(MAX_FLOAT_VALUE, out max);
-                double.TryParse(MIN_FLOAT_VALUE, out min);
+                double.TryParse(MAX_FLOAT_VALUE, CultureInfo.InvariantCulture, out max);
+                double.TryParse(MIN_FLOAT_VALUE, CultureInfo.InvariantCulture, out min);
 
                 // Integer values use the int range as their sentinel; decimal values use ±1.1E20.
                 // For example min -2147483648 with precision 0 gives no limits.

@@ -77,13 +77,16 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegKeyValue
             try
             {
                 // Same positional lookup as GetAllKeyInfo. A slot past the last stored row throws,
-                // so the catch inserts a new row instead of updating one.
+                // so the catch inserts a new row instead of updating one, after blank rows for
+                // the slots before it, so that the row lands at its slot's position.
                 var m = localManualRegKeys.ElementAt((int)CurrentKeyValue);
                 m.Key = key;
                 return CoreManager.Instance.ServerDb.DbAccess.Update(m);
             }
-            catch(Exception)
+            catch(ArgumentOutOfRangeException)
             {
+                for (var i = localManualRegKeys.Count; i < (int)CurrentKeyValue; i++)
+                    CoreManager.Instance.ServerDb.DbAccess.Insert(new ManualRegLocalKeyInfosTable(string.Empty));
                 var model = new ManualRegLocalKeyInfosTable(key);
                 return CoreManager.Instance.ServerDb.DbAccess.Insert(model);
             }
