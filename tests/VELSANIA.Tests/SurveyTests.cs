@@ -1,10 +1,12 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Android.App;
 using Common.Helper;
 using Common.Plugins;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Core;
+using VELSANIA.Core.Database;
 using VELSANIA.Core.States;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
@@ -79,6 +81,45 @@ namespace VELSANIA.Tests
                 Assert.NotEqual(DateTimeOffset.MinValue, survey.Settings.LastUpdatedSurveyDetailTimestamp);
                 survey.Settings.Reset();
             }
+        }
+
+        [Fact]
+        public void DetailAndDashboardReadDecimalLimitsOnACommaDecimalDevice()
+        {
+            using (var server = new TestServer(data => { data["keyValues"][9]["min"] = "-10.5"; data["keyValues"][9]["max"] = "40.5"; }))
+            {
+                TestCore.Connect(server.Uri);
+                var culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    new GetSurveyDetailKeyValuesCommand().Execute();
+                    new GetDashboardKeyvaluesCommand(new[] { "Temperature" }).Execute();
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
+
+                var db = CoreManager.Instance.ServerDb.DbAccess;
+                foreach (IKeyValues temperature in new IKeyValues[] { db.GetAllItems<SurveyDetailKeyValuesCacheTable>().Single(k => k.Guid == "kv-10"), db.GetAllItems<DashboardKeyValuesCacheTable>().Single(k => k.Guid == "kv-10") })
+                {
+                    Assert.Equal((-10.5, 40.5, true), (temperature.Min, temperature.Max, temperature.HasMinMax));
+                }
+            }
+        }
+
+        [Fact]
+        public void LocalKeyTablesOfVersion1AreUpgraded()
+        {
+            var db = new BaseSQLiteDbAccess(System.IO.Path.Combine(TestCore.NewDataFolder(), "t.db"));
+            db.Execute("CREATE TABLE SurveyKeyInfo (Id integer PRIMARY KEY AUTOINCREMENT, Key varchar)");
+            db.Execute("CREATE TABLE SurveyDetailKeyInfo (Id integer PRIMARY KEY AUTOINCREMENT, Key varchar)");
+
+            db.InitializeOrUpgrade<SurveySummaryLocalKeyInfosTable>();
+            db.InitializeOrUpgrade<SurveyDetailLocalKeyInfosTable>();
+
+            Assert.Equal((3, 3), (db.GetTableVersion<SurveySummaryLocalKeyInfosTable>(), db.GetTableVersion<SurveyDetailLocalKeyInfosTable>()));
         }
 
         [Fact]

@@ -39,8 +39,10 @@ namespace VELSANIA.Plugins.Survey.Core.Model
             switch (oldVer)
             {
                 case 1:
+                    // The version 1 rows go with their table, and the current table is then made
+                    // new, so no later step has rows to carry.
                     upgradeScript.Add("DROP TABLE IF EXISTS SurveyDetailKeyInfo;");
-                    break;
+                    return upgradeScript;
                 case 2:
                     // WHERE 0 copies the column layout with no rows, so the next INSERT ... SELECT
                     // * lines up column by column.
@@ -51,8 +53,8 @@ namespace VELSANIA.Plugins.Survey.Core.Model
                     upgradeScript.Add("DROP TABLE SurveyDetailLocalKeyInfosTable;");
                     break;
             }
-            // Recursion appends each later step up to newVer - 1, oldest first; e.g. oldVer 1,
-            // newVer 3 gives the version 1 drop, then the version 2 copy-out.
+            // Recursion appends each later step up to newVer - 1, oldest first; from version 1
+            // the drop is the only step.
             if (oldVer + 1 < newVer)
                 upgradeScript.AddRange(GetPreUpgradeScript(oldVer + 1, newVer));
             return upgradeScript;
@@ -63,7 +65,7 @@ namespace VELSANIA.Plugins.Survey.Core.Model
             var upgradeScript = new List<string>();
             switch (oldVer)
             {
-                case 1: break;
+                case 1: return upgradeScript;
                 case 2:
                     // Every underscore in a key becomes a slash, e.g. "a_b_c" becomes "a/b/c".
                     upgradeScript.Add("UPDATE TMP_SurveyDetailLocalKeyInfosTable SET Key = REPLACE(Key, '_', '/');");

@@ -39,8 +39,10 @@ namespace VELSANIA.Plugins.Survey.Core.Model
             switch (oldVer)
             {
                 case 1:
+                    // The version 1 rows go with their table, and the current table is then made
+                    // new, so no later step has rows to carry.
                     upgradeScript.Add("DROP TABLE IF EXISTS SurveyKeyInfo;");
-                    break;
+                    return upgradeScript;
                 case 2:
                     // WHERE 0 yields an empty table with the same columns, so SELECT * inserts
                     // match by position.
@@ -51,8 +53,8 @@ namespace VELSANIA.Plugins.Survey.Core.Model
                     upgradeScript.Add("DROP TABLE SurveySummaryLocalKeyInfosTable;");
                     break;
             }
-            // Chains every step from oldVer to newVer - 1 in ascending order, so oldVer 1 to
-            // newVer 3 drops SurveyKeyInfo, then copies rows out.
+            // Chains every step from oldVer to newVer - 1 in ascending order; from version 1 the
+            // drop is the only step.
             if (oldVer + 1 < newVer)
                 upgradeScript.AddRange(GetPreUpgradeScript(oldVer + 1, newVer));
             return upgradeScript;
@@ -63,7 +65,7 @@ namespace VELSANIA.Plugins.Survey.Core.Model
             var upgradeScript = new List<string>();
             switch (oldVer)
             {
-                case 1: break;
+                case 1: return upgradeScript;
                 case 2:
                     // Converts the stored key separator: every '_' becomes '/', e.g. "x_1" becomes
                     // "x/1".

@@ -1,6 +1,7 @@
 namespace VELSANIA.Plugins.Survey.Core.Parser
 {
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using VELSANIA.Core;
     using VELSANIA.Core.DataProvider.Net;
@@ -123,15 +124,15 @@ namespace VELSANIA.Plugins.Survey.Core.Parser
             double min = double.MinValue;
             double max = double.MaxValue;
             // Min and max count only when both are present. A value that fails to parse becomes 0
-            // through TryParse.
+            // through TryParse. The server writes them with a dot, whatever the device's culture.
             if (!string.IsNullOrEmpty(minStr) && !string.IsNullOrEmpty(maxStr))
             {
-                double.TryParse(minStr, out min);
-                double.TryParse(maxStr, out max);
+                double.TryParse(minStr, CultureInfo.InvariantCulture, out min);
+                double.TryParse(maxStr, CultureInfo.InvariantCulture, out max);
                 double floatMin;
                 double floatMax;
-                double.TryParse(MAX_FLOAT_VALUE, out floatMax);
-                double.TryParse(MIN_FLOAT_VALUE, out floatMin);
+                double.TryParse(MAX_FLOAT_VALUE, CultureInfo.InvariantCulture, out floatMax);
+                double.TryParse(MIN_FLOAT_VALUE, CultureInfo.InvariantCulture, out floatMin);
                 // Bounds at or beyond the integer limits for whole numbers (precision 0), or at or
                 // beyond ±1.1E20 otherwise, are taken as "no range", so HasMinMax is false.
                 if (precision == 0)
@@ -279,12 +280,12 @@ namespace VELSANIA.Plugins.Survey.Core.Parser
             double max = double.MaxValue;
             if (!string.IsNullOrEmpty(minStr) && !string.IsNullOrEmpty(maxStr))
             {
-                double.TryParse(minStr, out min);
-                double.TryParse(maxStr, out max);
+                double.TryParse(minStr, CultureInfo.InvariantCulture, out min);
+                double.TryParse(maxStr, CultureInfo.InvariantCulture, out max);
                 double floatMin;
                 double floatMax;
-                double.TryParse(MAX_FLOAT_VALUE, out floatMax);
-                double.TryParse(MIN_FLOAT_VALUE, out floatMin);
+                double.TryParse(MAX_FLOAT_VALUE, CultureInfo.InvariantCulture, out floatMax);
+                double.TryParse(MIN_FLOAT_VALUE, CultureInfo.InvariantCulture, out floatMin);
                 if (precision == 0)
                 {
                     hasMinMax = !((min <= int.MinValue) || (max >= int.MaxValue));
