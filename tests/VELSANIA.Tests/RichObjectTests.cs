@@ -1,7 +1,17 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Android.Content;
+using Android.Views;
 using Android.Widget;
+using AndroidX.Fragment.App;
+using VELSANIA.Core.ResourcesData.Model;
+using VELSANIA.UI;
+using VELSANIA.UI.Common.Controls;
+using VELSANIA.UI.RichObject.Detail;
+using VELSANIA.UI.RichObject.InlineDetail;
+using VELSANIA.UI.RichObject.InlineDetail.Inputs;
 using VELSANIA.UI.RichObject.KeyInfoSelector;
 using Android.App;
 using VELSANIA.UI.Main;
@@ -80,6 +90,8 @@ namespace VELSANIA.Tests
         {
             using (var app = OpenExample())
             {
+                // The ids registered after this one are the screen's, one for each edit.
+                int first = FragmentsEventManager.Instance.RegisterTargetListener(null);
                 AndroidHost.PickRow(3, "richedobjectactivity_recyclerview");
                 AndroidHost.TypeText("InputDialog_NumericV2_EditText", "70000");
                 AndroidHost.Tap("InputDialog_NumericV2_Button1");
@@ -91,6 +103,102 @@ namespace VELSANIA.Tests
                 AndroidHost.PickRow(8, "richedobjectactivity_recyclerview");
                 AndroidHost.Pump();
                 Assert.DoesNotContain("\nDialog", app.Screen);
+
+                AndroidHost.PickRow(3, "richedobjectactivity_recyclerview");
+                AndroidHost.Tap("InputDialog_NumericV2_Button2");
+                AndroidHost.Back();
+                Assert.All(Enumerable.Range(first, 5), id => Assert.Null(FragmentsEventManager.Instance.GetListenerFragment(id)));
+            }
+        }
+
+        [Fact]
+        public void DialogsWithoutAnOldValueOpenOnTodayEastOfUtcAndCancelCloses()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                using (var app = OpenExample())
+                {
+                    // The screen listens to the dialogs' results once it has opened one.
+                    AndroidHost.PickRow(3, "richedobjectactivity_recyclerview");
+                    AndroidHost.Tap("InputDialog_NumericV2_Button2");
+                    var manager = ((FragmentActivity)app.Activity).SupportFragmentManager;
+                    var today = DateTime.Today.ToString("yyyy-MM-dd");
+                    DateInputDialogFragment.NewInstance(null, 4, 0, 3, null, "Placed on", "OK", "Cancel").Show(manager, "Date");
+                    Assert.Contains("#InputDialog_Date_DatePickerCalendar \"" + today + "\"", TestApp.WaitFor("#InputDialog_Date_Title"));
+                    AndroidHost.Back();
+                    DateTimeInputDialogFragment.NewInstance(null, 5, 0, 4, null, "Last check", "OK", "Cancel").Show(manager, "DateTime");
+                    Assert.Contains("#InputDialog_Date_DatePickerCalendar \"" + today + "\"", TestApp.WaitFor("#InputDialog_Date_Title"));
+                    AndroidHost.Back();
+
+                    NumericV2InputDialog.NewInstance(null, null, 5, 2, false, "kg", 3, 0, 2, "Target weight", "OK", "Cancel").Show(manager, "NumericV2");
+                    TestApp.WaitFor("#InputDialog_NumericV2_Button2");
+                    AndroidHost.Tap("InputDialog_NumericV2_Button2");
+                    Assert.DoesNotContain("\nDialog", app.Screen);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        /// <summary>A group of one string row without a length limit.</summary>
+        private class NoteGroup : IListItem, IRichedObjectDetailItem, IKeyInfo, IObjKeyValue
+        {
+            public string Value { get; set; } = string.Empty;
+            public string Display { get; set; } = string.Empty;
+            public KeyValueStatus Status => KeyValueStatus.Unmodified;
+            public string Min => null;
+            public string Max => string.Empty;
+            public int ReadOnlyFlag => 0;
+            public string TypeDescriptor => null;
+            public int Precision => 0;
+            public string UnitSymbol => null;
+            public string UnitAlignment => null;
+            public string DisplayName => "Note";
+            public bool Required => false;
+            public string ValueType => "String";
+            public bool HasHeader => false;
+            public string Header { get; set; }
+            public IList Items => new[] { this };
+            public int ItemCount => 1;
+            public int TotalRowCount => 1;
+            public bool IsAllRowEnabled { get; set; } = true;
+            public bool IsHeaderEnabled { get; set; } = true;
+            public bool CanEdit => true;
+            public bool ShowIsRequiredIndicator => false;
+            public int GetHeaderViewType() => (int)ERichedObjectDetailViewType.Header;
+            public int GetItemViewType(int rowIndex) => (int)ERichedObjectDetailViewType.String;
+            public View GetHeaderView(Context context, int position, int sectionIndex, int rowIndex, View convertView, ViewGroup parent) => convertView;
+            public View GetItemView(Context context, int position, int sectionIndex, int rowIndex, View convertView, ViewGroup parent) => convertView;
+            public bool IsRowEnabled(int position, int sectionIndex, int rowIndex) => true;
+            public void OnHeaderClick(View sender, int position, int sectionIndex) { }
+            public void OnRowClick(View sender, int position, int sectionIndex, int rowIndex) { }
+            public string GetDisplayValue(int rowIndex) => Display;
+            public void SetDisplayValue(int rowIndex, string displayValue) => Display = displayValue;
+            public ValueDataType GetValueType(int rowIndex) => ValueDataType.String;
+            public IKeyInfo GetKeyInfo(int rowIndex) => this;
+            public IObjKeyValue GetKeyValue(int rowIndex) => this;
+        }
+
+        [Fact]
+        public void TextRowWithoutALimitTakesTextAndATapOnARowWithoutAPositionIsIgnored()
+        {
+            using (var app = new TestApp())
+            {
+                var adapter = new BaseRichedObjectAdapter();
+                adapter.Datas.Add(new NoteGroup());
+                var parent = new FrameLayout(app.Activity);
+                var holder = (RichedObjectAdapterStringViewHolder)adapter.OnCreateViewHolder(parent, (int)ERichedObjectDetailViewType.String);
+                adapter.OnBindViewHolder(holder, 0);
+                holder.TextEdit.Text = "Feeder checked";
+                Assert.Equal("Feeder checked", holder.TextEdit.Text);
+
+                adapter.OnCreateViewHolder(parent, (int)ERichedObjectDetailViewType.Date).ItemView.PerformClick();
             }
         }
     

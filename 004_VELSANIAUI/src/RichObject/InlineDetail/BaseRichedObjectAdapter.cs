@@ -97,6 +97,10 @@ namespace VELSANIA.UI.RichObject.InlineDetail
         /// </summary>
         protected bool IsEnabled(int position, int section, int row)
         {
+            // A position that maps to no group, such as -1 from a holder that is being removed or
+            // not yet laid out, is never enabled.
+            if (section == -1)
+                return false;
             if (Enabled)
             {
                 if (Datas[section].IsAllRowEnabled)
@@ -292,8 +296,9 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                     decimal maxStringLength;
                     // Max is parsed with the invariant culture so that a stored limit such as "50"
                     // or "50.0" reads the same on any device locale. The decimal is cut down to an
-                    // int for the length filter, so "50.9" allows 50 characters.
-                    decimal.TryParse(anchorInfoHolder.GetKeyValue(row).Max, NumberStyles.Any, CultureInfo.InvariantCulture, out maxStringLength);
+                    // int for the length filter, so "50.9" allows 50 characters. An empty or
+                    // unreadable Max sets no limit.
+                    bool hasMaxStringLength = decimal.TryParse(anchorInfoHolder.GetKeyValue(row).Max, NumberStyles.Any, CultureInfo.InvariantCulture, out maxStringLength);
                     RichedObjectAdapterStringViewHolder holder_2 = viewHolder as RichedObjectAdapterStringViewHolder;
                     // The listeners are taken off before the fields are filled in. Otherwise
                     // setting TextEdit.Text on a reused holder would raise TextChanged and write
@@ -304,7 +309,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                     holder_2.TextEdit.Text = anchorInfoHolder.GetKeyValue(row).Value;
                     // The filters are replaced on each bind, so a reused holder does not keep the
                     // previous row's limit.
-                    holder_2.TextEdit.SetFilters(new IInputFilter[] { new InputFilterLengthFilter((int)maxStringLength) });
+                    holder_2.TextEdit.SetFilters(hasMaxStringLength ? new IInputFilter[] { new InputFilterLengthFilter((int)maxStringLength) } : new IInputFilter[0]);
                     // The editor starts hidden and only the display text shows. It appears after a
                     // tap or when it gains focus.
                     holder_2.TextEdit.Visibility = ViewStates.Invisible;

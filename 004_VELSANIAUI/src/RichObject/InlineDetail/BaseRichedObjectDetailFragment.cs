@@ -135,7 +135,9 @@ namespace VELSANIA.UI.RichObject.InlineDetail
         {
             IKeyInfo keyinfo = GetRowKeyInfo(sectionIndex, rowIndex);
             IObjKeyValue keyvalue = GetRowKeyValue(sectionIndex, rowIndex);
-            // Each edit takes a fresh listener id and overwrites RequestId.
+            // Each edit takes a fresh listener id and overwrites RequestId, so the id it held is
+            // given back first.
+            FragmentsEventManager.Instance.UnregisterTarget(RequestId);
             RequestId =
             FragmentsEventManager.Instance.RegisterTargetListener(this);
 
@@ -535,7 +537,8 @@ namespace VELSANIA.UI.RichObject.InlineDetail
             }
             else if (action.Equals("NumericV2InputDialogNegativeClick"))
             {
-                var value = decimal.Parse(p1.GetString("value"), CultureInfo.InvariantCulture);
+                // Cancel sends no value when the dialog had none; the value is not used here.
+                decimal.TryParse(p1.GetString("value"), NumberStyles.Any, CultureInfo.InvariantCulture, out decimal value);
                 NumericV2InputDialogNegativeClick(position, section, row, value);
             }
             else if (action.Equals("DateInputDialogPositiveClick"))

@@ -107,8 +107,8 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
 			var dialog = new DateInputDialogFragment();
 
 			// With no old value the dialog opens on today, and the ticks stored are today's local
-			// midnight converted to UTC.
-			var ticks = oldValue == null ? DateTime.Today.ToUniversalTime().Ticks : oldValue.Value;
+			// midnight, read back as wall-clock time like any old value.
+			var ticks = oldValue == null ? DateTime.Today.Ticks : oldValue.Value;
 			var oldTicks = ticks;
 
 			Bundle args = new Bundle();

@@ -104,10 +104,9 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
         {
             var fragment = new DateTimeInputDialogFragment();
 
-            // With no old value this is today's local midnight converted to UTC ticks, yet it is
-            // later read back as a DateTimeKind.Unspecified wall-clock time, so the shown default
-            // moves by the device's UTC offset.
-            var value1 = oldValue.HasValue ? oldValue.Value : DateTime.Today.ToUniversalTime().Ticks;
+            // With no old value this is today's local midnight, as wall-clock ticks, since it is
+            // later read back as a DateTimeKind.Unspecified wall-clock time.
+            var value1 = oldValue.HasValue ? oldValue.Value : DateTime.Today.Ticks;
             var arg = new Bundle();
             arg = DateTimeInputDialogFragment.AppendDialogArgument(arg, titleText, positiveButtonText, negativeButtonText, null);
             arg = DateTimeInputDialogFragment.AppendInputArgument(arg, position, sectionIndex, rowIndex);

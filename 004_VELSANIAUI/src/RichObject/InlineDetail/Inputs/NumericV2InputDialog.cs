@@ -453,8 +453,9 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
 			result.PutInt("section", mSection);
 			result.PutInt("row", mRow);
 
-			// Cancel sends the current Value, which may be a value typed but never accepted.
-			result.PutString("value", Value.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			// Cancel sends the current Value, which may be a value typed but never accepted, and
+			// null when there is none.
+			result.PutString("value", Value?.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 			ParentFragmentManager.SetFragmentResult("result", result);
 			Dismiss();
