@@ -163,18 +163,18 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                 switch (valueType)
                 {
                     case ValueDataType.Numeric:
-                        // The returned ErrorData is ignored; a value that fails to parse just
-                        // shows no dialog.
-                        ShowNumericV2Input(position, sectionIndex, rowIndex, keyinfo, keyvalue);
-                        isActionTaken = true;
+                        // A value or bound that fails to parse returns ErrorData, shows no dialog
+                        // and leaves the action not taken, so the error toast below shows.
+                        errData = ShowNumericV2Input(position, sectionIndex, rowIndex, keyinfo, keyvalue);
+                        isActionTaken = errData == null;
                         break;
                     case ValueDataType.Date:
-                        ShowDateInput(position, sectionIndex, rowIndex, keyinfo, keyvalue);
-                        isActionTaken = true;
+                        errData = ShowDateInput(position, sectionIndex, rowIndex, keyinfo, keyvalue);
+                        isActionTaken = errData == null;
                         break;
                     case ValueDataType.DateTime:
-                        ShowDatetimeInput(position, sectionIndex, rowIndex, keyinfo, keyvalue);
-                        isActionTaken = true;
+                        errData = ShowDatetimeInput(position, sectionIndex, rowIndex, keyinfo, keyvalue);
+                        isActionTaken = errData == null;
                         break;
                     case ValueDataType.Enum:
                         ShowEnumListInput(position, sectionIndex, rowIndex, keyinfo, keyvalue);
@@ -182,10 +182,10 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                         break;
                     case ValueDataType.RichedObject:
                         // GetSimpleObjectController receives the row's TypeDescriptor; a null
-                        // controller means no dialog.
-                        ShowObjectInput(position, sectionIndex, rowIndex, OriginId, LocationId,
+                        // controller means no dialog, and the error toast below.
+                        errData = ShowObjectInput(position, sectionIndex, rowIndex, OriginId, LocationId,
                                         keyinfo, keyvalue, GetSimpleObjectController(keyvalue.TypeDescriptor));
-                        isActionTaken = true;
+                        isActionTaken = errData == null;
                         break;
                     // String values count as handled but open no dialog.
                     case ValueDataType.String:
@@ -196,8 +196,8 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                         break;
                 }
 
-                // Reached only for an unknown value type; the toast text comes from the helper's
-                // ErrData, not from the type.
+                // Reached for an unknown value type, with the helper's ErrData, or for a dialog
+                // that could not be opened, with the ErrData it returned.
                 if (!isActionTaken)
                 {
                     CommonErrorHelper errorHelper = new CommonErrorHelper();

@@ -202,9 +202,9 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
 			UpdateUiTitleText();
 			UpdateUiTitleImageResource();
 
-			// Up to Lollipop MR1 the older calendar style is adjusted; later releases have the
-			// header-style picker.
-			if (Build.VERSION.SdkInt <= Build.VERSION_CODES.LollipopMr1)
+			// Up to Lollipop, where Initialize shows the spinner, the older calendar style is
+			// adjusted; later releases show the header-style picker.
+			if (Build.VERSION.SdkInt <= Build.VERSION_CODES.Lollipop)
 			{
 				UpdatePreLollipopCalendarStyle();
 			}

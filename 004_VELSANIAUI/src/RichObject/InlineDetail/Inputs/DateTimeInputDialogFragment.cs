@@ -205,8 +205,9 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
             this.UpdateUiTitleImageResource();
 
             // The style helpers reach into platform picker internals, which differ between the
-            // spinner and calendar layouts used on these versions.
-            if (Build.VERSION.SdkInt <= BuildVersionCodes.LollipopMr1)
+            // spinner and calendar layouts used on these versions; Initialize shows the spinner up
+            // to Lollipop.
+            if (Build.VERSION.SdkInt <= BuildVersionCodes.Lollipop)
             {
                 this.UpdatePreLollipopCalendarStyle();
             }
