@@ -2,11 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using Android.App;
+using Android.Content;
 using Firebase.Messaging;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Core;
 using VELSANIA.Core.Main.Profile.Controller;
 using VELSANIA.Core.Main.Profile.Model;
+using VELSANIA.Plugins.Alarm.UI.Services;
 using Xunit;
 
 namespace VELSANIA.Tests
@@ -66,11 +68,12 @@ namespace VELSANIA.Tests
                 TestApp.WaitFor("#AlarmDetail_Txt_Description \"House 1 is above 30 °C\"");
                 TestApp.WaitFor("#AlarmDetail_Txt_Location \"House 1\"");
 
-                server.Change(data => ((JArray)data["alarms"]).Add(new JObject
+                var water = new JObject
                 {
                     ["id"] = "A2", ["displayName"] = "Water", ["description"] = "No water in house 2",
                     ["location"] = "H2", ["generationTime"] = "2026-12-14T06:10:00"
-                }));
+                };
+                server.Change(data => ((JArray)data["alarms"]).Add(water));
                 TestApp.WaitFor("Notification 2: 1 new alarm: Water / 2 alarms in total");
 
                 // Several: the summary of the active alarms.
@@ -81,7 +84,16 @@ namespace VELSANIA.Tests
                 server.Change(data => data["alarms"] = new JArray());
                 TestApp.WaitUntil(screen => !screen.Contains("Notification 2"), "no alarm notification");
 
-                LogOut();
+                // Swiped away while connected, the service started again follows the alarms; swiped
+                // away once more, it posts none.
+                AndroidHost.RemoveTask();
+                app.Application.StartService(new Intent(app.Application, typeof(AlarmService)));
+                server.Change(data => data["alarms"] = new JArray(water));
+                TestApp.WaitFor("Notification 2: 1 new alarm: Water / No water in house 2");
+                AndroidHost.RemoveTask();
+                server.Change(data => data["alarms"][0]["id"] = "A3");
+                AndroidHost.Wait(1500);
+                Assert.DoesNotContain("Notification 2", AndroidHost.DumpScreen());
                 settings.Reset(nameof(settings.RefreshRateInterval));
             }
         }

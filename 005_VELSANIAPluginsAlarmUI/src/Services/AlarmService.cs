@@ -146,9 +146,10 @@ namespace VELSANIA.Plugins.Alarm.UI.Services
             if (mConnectionState == SystemCoreState.Connected)
             {
                 NotifyConnection(mConnectionState);
-                // This subscription is not stored in mAlarmController, so the unsubscribe in
-                // HandleStateChanged does not reach it.
-                AlarmTaskExt.GetAlarmTask(CoreManager.Instance.TaskScheduler).OnAlarmData += HandleOnAlarmData;
+                // Stored in mAlarmController, so the unsubscribe in HandleStateChanged and
+                // OnTaskRemoved reaches it.
+                mAlarmController = AlarmTaskExt.GetAlarmTask(CoreManager.Instance.TaskScheduler);
+                mAlarmController.OnAlarmData += HandleOnAlarmData;
             }
             else
             {
@@ -300,6 +301,11 @@ namespace VELSANIA.Plugins.Alarm.UI.Services
             // remove event handler.
             CoreManager.Instance.Machine.StateChanged -= HandleStateChanged;
             CoreManager.Instance.AppSettings.OnSettingChanged -= HandleOnSettingChanged;
+            if (mAlarmController != null)
+            {
+                mAlarmController.OnAlarmData -= HandleOnAlarmData;
+                mAlarmController = null;
+            }
 
             this.StopSelf();
         }
