@@ -91,6 +91,7 @@ namespace AndroidX.Fragment.App
         public Context Context => Activity;
         public Resources Resources => (Context ?? Android.App.Application.Context).Resources;
         public Fragment ParentFragment => null;
+        public FragmentManager FragmentManager => Manager;
         public FragmentManager ParentFragmentManager => Manager ?? throw new InvalidOperationException("Fragment " + GetType().Name + " not associated with a fragment manager.");
         public View View { get; private set; }
         public Bundle Arguments { get; set; }
@@ -189,7 +190,7 @@ namespace AndroidX.Fragment.App
 
     public class DialogFragment : Fragment, IDialogInterfaceOnCancelListener, IDialogInterfaceOnDismissListener
     {
-        bool mDismissed = true, mViewDestroyed;
+        bool mDismissed, mViewDestroyed;
         internal int BackStackId = -1;
 
         public DialogFragment() { }
@@ -243,15 +244,14 @@ namespace AndroidX.Fragment.App
                     OnDismiss(Dialog);
             }
             mViewDestroyed = true;
-            if (Manager == null)
-                return;
+            // As on Android, a dialog never given to a fragment manager throws here.
             if (BackStackId >= 0)
             {
-                Manager.PopBackStack(BackStackId);
+                ParentFragmentManager.PopBackStack(BackStackId);
                 BackStackId = -1;
             }
             else
-                Manager.BeginTransaction().Remove(this).Commit();
+                ParentFragmentManager.BeginTransaction().Remove(this).Commit();
         }
 
         public override void OnStart()

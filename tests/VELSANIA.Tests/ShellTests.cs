@@ -3,6 +3,7 @@ using Android.App;
 using VELSANIA.Core;
 using VELSANIA.Core.Main.Profile.Controller;
 using VELSANIA.Core.Main.Profile.Model;
+using VELSANIA.Core.States;
 using Xunit;
 
 namespace VELSANIA.Tests
@@ -55,6 +56,16 @@ namespace VELSANIA.Tests
                 AndroidHost.Tap("login_btn_login");
                 Assert.Contains("#login_btn_login", TestApp.WaitFor("The server was not found."));
                 AndroidHost.Tap("android:button1");
+
+                // A reconnect fails while the user is in another app; back in the app, the login shows.
+                AndroidHost.StartActivity(typeof(Activity));
+                using (var states = new StateRecorder(CoreManager.Instance.Machine))
+                {
+                    CoreManager.Instance.Machine.Connect("http://127.0.0.1:1", "farmer", "", null, true);
+                    states.WaitFor(SystemCoreState.SYSTEM_UNAUTHENTICATED);
+                }
+                AndroidHost.CurrentActivity.Finish();
+                TestApp.WaitFor("#login_btn_login");
             }
         }
 

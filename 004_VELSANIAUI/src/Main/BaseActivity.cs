@@ -692,14 +692,15 @@ namespace VELSANIA.UI.Main
         {
             // When a fragment with this tag is on screen, it is found and removed by tag, which
             // also covers instances restored after recreation. Otherwise the held reference is
-            // dismissed directly.
+            // dismissed directly, unless it was made while paused and never given to the
+            // fragment manager.
             if (IsDialogDisplayed(tag))
             {
                 InternalDismissDialog(tag);
             }
             else
             {
-                if (dialog != null)
+                if (dialog != null && dialog.FragmentManager != null)
                 {
                     dialog.Dismiss();
                 }
