@@ -4,6 +4,7 @@ using VELSANIA.Core;
 using VELSANIA.Core.Main.Profile.Controller;
 using VELSANIA.Core.Main.Profile.Model;
 using VELSANIA.Core.States;
+using VELSANIA.UI.Common.Controls;
 using Xunit;
 
 namespace VELSANIA.Tests
@@ -66,6 +67,17 @@ namespace VELSANIA.Tests
                 }
                 AndroidHost.CurrentActivity.Finish();
                 TestApp.WaitFor("#login_btn_login");
+            }
+        }
+
+        [Fact]
+        public void ANestedExpandableListMeasuredBeforeItHasAnAdapterIsEmpty()
+        {
+            using (var app = new TestApp())
+            {
+                var list = new NestedExpandableListView(app.Activity, null);
+                list.Measure(0, 0);
+                Assert.Equal(0, list.MeasuredHeight);
             }
         }
 

@@ -24,7 +24,8 @@ namespace VELSANIA.UI.Common.Controls
             base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
 
             var adapter = this.ExpandableListAdapter;
-            int groupCount = adapter.GroupCount;
+            // Without an adapter yet, there is no group to measure.
+            int groupCount = adapter != null ? adapter.GroupCount : 0;
 
             // Measure group height.
             int groupHeight = 0;
