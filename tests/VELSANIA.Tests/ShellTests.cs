@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Threading;
 using Android.App;
+using Android.Gms.Vision.Barcodes;
 using VELSANIA.Core;
 using VELSANIA.Core.Main.Profile.Controller;
 using VELSANIA.Core.Main.Profile.Model;
@@ -170,7 +172,13 @@ namespace VELSANIA.Tests
             {
                 TapQrScanOfANewProfile();
                 TestApp.WaitFor("#cameraView");
-                Assert.True(AndroidHost.ScanQr("http://farm.example:8080"));
+                // The camera, on its own thread, sees the code in two frames before the scanner closes.
+                const string ADDRESS = "http://farm.example:8080";
+                bool seen = false;
+                var camera = new Thread(() => seen = BarcodeDetector.Scan(ADDRESS) && BarcodeDetector.Scan(ADDRESS));
+                camera.Start();
+                camera.Join();
+                Assert.True(seen);
                 TestApp.WaitFor("#profile_editor_txt_server \"http://farm.example:8080\"");
             }
         }

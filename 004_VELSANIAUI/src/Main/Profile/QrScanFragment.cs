@@ -166,7 +166,9 @@ namespace VELSANIA.UI.Main.Profile
 				// must happen on the UI thread.
 				RunOnUiThread(() =>
 				{
-					if (OnQrScan != null)
+					// A code seen in several frames is reported once: after the first report the
+					// screen is popped and no longer resumed.
+					if (OnQrScan != null && IsResumed)
 					{
 						// Only the first detected code is reported. If there is no subscriber,
 						// nothing is reported and the screen stays open.
