@@ -1,6 +1,7 @@
 // Stand-in for Mono.Android's Android.Widget views: plain objects in a tree, nothing is drawn.
 // Text, checked and enabled state raise their events; list views build one row per adapter item
-// through the adapter's own GetView on the next main-loop turn; toasts are recorded as shown text.
+// through the adapter's own GetView on the next main-loop turn; toasts are recorded as shown text; a
+// text color that was set is shown with the text.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,11 +96,12 @@ namespace Android.Widget
         public InputTypes InputType { get; set; }
         internal int TextAppearance { get; set; }
         internal int[] CompoundDrawables { get; private set; } = new int[4];
+        internal Color? TextColor { get; private set; }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
-        public void SetTextColor(Color color) { }
+        public void SetTextColor(Color color) => TextColor = color;
         public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom) => CompoundDrawables = new[] { left, top, right, bottom };
         public void SetFilters(IInputFilter[] filters) => mFilters = filters ?? new IInputFilter[0];
 
@@ -126,7 +128,9 @@ namespace Android.Widget
             get
             {
                 int icon = CompoundDrawables.FirstOrDefault(d => d != 0);
-                return base.DumpState + (icon == 0 ? string.Empty : " [icon " + ResourceIdManager.NameOf(icon) + "]");
+                var color = TextColor.GetValueOrDefault();
+                return base.DumpState + (icon == 0 ? string.Empty : " [icon " + ResourceIdManager.NameOf(icon) + "]")
+                    + (TextColor == null ? string.Empty : $" [color #{color.A:X2}{color.R:X2}{color.G:X2}{color.B:X2}]");
             }
         }
 

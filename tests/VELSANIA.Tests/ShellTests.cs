@@ -7,6 +7,8 @@ using VELSANIA.Core.Main.Profile.Controller;
 using VELSANIA.Core.Main.Profile.Model;
 using VELSANIA.Core.States;
 using VELSANIA.UI.Common.Controls;
+using VELSANIA.UI.Main;
+using VELSANIA.UI.Main.Profile;
 using Xunit;
 
 namespace VELSANIA.Tests
@@ -267,6 +269,18 @@ namespace VELSANIA.Tests
                 // The language list offers only the languages the app holds texts for.
                 AndroidHost.Tap("Setting_Language");
                 Assert.Contains("#setting_row_text1 \"en\"", TestApp.WaitFor("#Setting_List (1 rows)"));
+            }
+        }
+
+        [Fact]
+        public void ATitleColorSetBeforeTheScreenIsResumedIsShown()
+        {
+            using (var app = new TestApp())
+            {
+                var profiles = ProfileSelectorFragment.NewInstance();
+                profiles.TitleBarTitleColor = Android.Graphics.Color.Red;
+                ((BaseActivity)app.Activity).SwitchContent(profiles, BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
+                TestApp.WaitFor("#action_bar_txt_title \"Server profiles\" [color #FFFF0000]");
             }
         }
 

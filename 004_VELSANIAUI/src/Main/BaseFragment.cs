@@ -614,6 +614,7 @@ namespace VELSANIA.UI.Main
                 // Reapplies all stored title state. Setter changes made while not resumed were
                 // skipped by the IsResumed checks.
                 UpdateUiTitle();
+                UpdateUiTitleColor(TitleBarTitleColor);
                 UpdateUiTitleBarIcon();
                 UpdateUiTitleBarMode();
                 UpdateUiTitleBarSearchInputTypeFlag();
