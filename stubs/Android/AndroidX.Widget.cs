@@ -76,6 +76,7 @@ namespace AndroidX.DrawerLayout.Widget
     // screen. Opening and closing happen at once (no animation).
     public class DrawerLayout : ViewGroup
     {
+        public const int LockModeUnlocked = 0;
         public const int LockModeLockedClosed = 1;
 
         readonly HashSet<View> mOpen = new HashSet<View>();

@@ -278,7 +278,7 @@ namespace VELSANIA.UI.Main
 
         /// <summary>
         /// Does nothing before OnCreate has found the drawer layout; a drawer without a fragment is
-        /// locked closed so it cannot be swiped open empty.
+        /// locked closed so it cannot be swiped open empty, and one with a fragment is unlocked.
         /// </summary>
         public void InitSlidingDrawer(ISlidingFragment fragment, bool hasOverflowMenu)
         {
@@ -291,6 +291,7 @@ namespace VELSANIA.UI.Main
             {
                 AndroidX.Fragment.App.Fragment leftMenuFragment = fragment.GetLeftMenuFragment();
                 InitializeFragment(leftMenuFragment, Resource.Id.left_drawer);
+                mBaseDrawerLayout.SetDrawerLockMode(DrawerLayout.LockModeUnlocked, mLeftMenuLayout);
             } else
             {
                 mBaseDrawerLayout.SetDrawerLockMode(DrawerLayout.LockModeLockedClosed, mLeftMenuLayout);
@@ -305,6 +306,7 @@ namespace VELSANIA.UI.Main
                 {
                     Content.HasRightMenu = true;
                     InitializeFragment(rightMenuFragment, Resource.Id.right_drawer);
+                    mBaseDrawerLayout.SetDrawerLockMode(DrawerLayout.LockModeUnlocked, mRightMenuLayout);
                 }
                 else
                 {

@@ -151,6 +151,8 @@ namespace VELSANIA.UI.Main.Profile
 			this.FragmentsManagedDataManager.UnregisterUsage(DataSavedId);
 			// Close QR scan fragment
 			mQrScanFragment.OnQrScan -= OnHandleQrScan;
+			// A pending address check does not fire after the editor is gone.
+			urlValidationTimer.Dispose();
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup viewGroup, Bundle bundle)

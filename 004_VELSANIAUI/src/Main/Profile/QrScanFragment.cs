@@ -99,6 +99,16 @@ namespace VELSANIA.UI.Main.Profile
 			return view;
 		} // OnCreateView
 		
+		/// <summary>
+		/// Releases the camera source with its barcode detector; OnCreateView builds new ones when
+		/// the screen is opened again.
+		/// </summary>
+		public override void OnDestroyView()
+		{
+			base.OnDestroyView();
+			cameraSource.Release();
+		} // OnDestroyView
+		
 		#endregion
 
 		/// <summary>
