@@ -1,8 +1,14 @@
 using System.Linq;
+using System.Threading;
 using Android.App;
+using Android.Gms.Vision.Barcodes;
 using VELSANIA.Core;
 using VELSANIA.Core.Main.Profile.Controller;
 using VELSANIA.Core.Main.Profile.Model;
+using VELSANIA.Core.States;
+using VELSANIA.UI.Common.Controls;
+using VELSANIA.UI.Main;
+using VELSANIA.UI.Main.Profile;
 using Xunit;
 
 namespace VELSANIA.Tests
@@ -55,6 +61,27 @@ namespace VELSANIA.Tests
                 AndroidHost.Tap("login_btn_login");
                 Assert.Contains("#login_btn_login", TestApp.WaitFor("The server was not found."));
                 AndroidHost.Tap("android:button1");
+
+                // A reconnect fails while the user is in another app; back in the app, the login shows.
+                AndroidHost.StartActivity(typeof(Activity));
+                using (var states = new StateRecorder(CoreManager.Instance.Machine))
+                {
+                    CoreManager.Instance.Machine.Connect("http://127.0.0.1:1", "farmer", "", null, true);
+                    states.WaitFor(SystemCoreState.SYSTEM_UNAUTHENTICATED);
+                }
+                AndroidHost.CurrentActivity.Finish();
+                TestApp.WaitFor("#login_btn_login");
+            }
+        }
+
+        [Fact]
+        public void ANestedExpandableListMeasuredBeforeItHasAnAdapterIsEmpty()
+        {
+            using (var app = new TestApp())
+            {
+                var list = new NestedExpandableListView(app.Activity, null);
+                list.Measure(0, 0);
+                Assert.Equal(0, list.MeasuredHeight);
             }
         }
 
@@ -147,7 +174,13 @@ namespace VELSANIA.Tests
             {
                 TapQrScanOfANewProfile();
                 TestApp.WaitFor("#cameraView");
-                Assert.True(AndroidHost.ScanQr("http://farm.example:8080"));
+                // The camera, on its own thread, sees the code in two frames before the scanner closes.
+                const string ADDRESS = "http://farm.example:8080";
+                bool seen = false;
+                var camera = new Thread(() => seen = BarcodeDetector.Scan(ADDRESS) && BarcodeDetector.Scan(ADDRESS));
+                camera.Start();
+                camera.Join();
+                Assert.True(seen);
                 TestApp.WaitFor("#profile_editor_txt_server \"http://farm.example:8080\"");
             }
         }
@@ -236,6 +269,18 @@ namespace VELSANIA.Tests
                 // The language list offers only the languages the app holds texts for.
                 AndroidHost.Tap("Setting_Language");
                 Assert.Contains("#setting_row_text1 \"en\"", TestApp.WaitFor("#Setting_List (1 rows)"));
+            }
+        }
+
+        [Fact]
+        public void ATitleColorSetBeforeTheScreenIsResumedIsShown()
+        {
+            using (var app = new TestApp())
+            {
+                var profiles = ProfileSelectorFragment.NewInstance();
+                profiles.TitleBarTitleColor = Android.Graphics.Color.Red;
+                ((BaseActivity)app.Activity).SwitchContent(profiles, BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
+                TestApp.WaitFor("#action_bar_txt_title \"Server profiles\" [color #FFFF0000]");
             }
         }
 

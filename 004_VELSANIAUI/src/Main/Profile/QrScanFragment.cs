@@ -99,6 +99,16 @@ namespace VELSANIA.UI.Main.Profile
 			return view;
 		} // OnCreateView
 		
+		/// <summary>
+		/// Releases the camera source with its barcode detector; OnCreateView builds new ones when
+		/// the screen is opened again.
+		/// </summary>
+		public override void OnDestroyView()
+		{
+			base.OnDestroyView();
+			cameraSource.Release();
+		} // OnDestroyView
+		
 		#endregion
 
 		/// <summary>
@@ -166,7 +176,9 @@ namespace VELSANIA.UI.Main.Profile
 				// must happen on the UI thread.
 				RunOnUiThread(() =>
 				{
-					if (OnQrScan != null)
+					// A code seen in several frames is reported once: after the first report the
+					// screen is popped and no longer resumed.
+					if (OnQrScan != null && IsResumed)
 					{
 						// Only the first detected code is reported. If there is no subscriber,
 						// nothing is reported and the screen stays open.
