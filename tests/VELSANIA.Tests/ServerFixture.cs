@@ -53,7 +53,8 @@ namespace VELSANIA.Tests
 
         public void Dispose()
         {
-            Task.Run(() => mApp.StopAsync()).GetAwaiter().GetResult();
+            // Disposed too, which gives back its configuration's file watchers (inotify instances).
+            Task.Run(async () => { await mApp.StopAsync(); await mApp.DisposeAsync(); }).GetAwaiter().GetResult();
         }
     }
 
