@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using Common.Plugins;
@@ -49,6 +50,21 @@ namespace VELSANIA.Tests
                 states.WaitFor(VELSANIA.Core.States.SystemCoreState.Connected);
             }
             return core;
+        }
+
+        /// <summary>Runs call on this thread on a device whose culture writes decimals with a comma (de-DE).</summary>
+        public static void OnACommaDecimalDevice(Action call)
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                call();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         /// <summary>Runs call and returns the event args that the handler receives.</summary>

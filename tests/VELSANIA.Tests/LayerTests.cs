@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Common.Plugins;
@@ -97,16 +96,7 @@ namespace VELSANIA.Tests
             {
                 TestCore.Connect(server.Uri);
                 var command = new GetKeyvaluesCommand(new[] { "LayerProdCategory/Removed", "LayerProdCategory/EggWeight" });
-                var culture = CultureInfo.CurrentCulture;
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                try
-                {
-                    command.Execute();
-                }
-                finally
-                {
-                    CultureInfo.CurrentCulture = culture;
-                }
+                TestCore.OnACommaDecimalDevice(() => command.Execute());
 
                 Assert.True(command.Result.IsSuccess);
                 var eggWeight = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<LayerKeyValuesCacheTable>().Single(k => k.Guid == "kv-3");

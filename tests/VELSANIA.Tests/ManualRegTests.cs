@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Common.Plugins;
@@ -126,16 +125,7 @@ namespace VELSANIA.Tests
             using (var server = new TestServer(data => { data["keyValues"][2]["min"] = "0.5"; data["keyValues"][2]["max"] = "99.5"; }))
             {
                 TestCore.Connect(server.Uri);
-                var culture = CultureInfo.CurrentCulture;
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                try
-                {
-                    new GetKeyvaluesCommand(new[] { "LayerProdCategory/EggWeight" }, false).Execute();
-                }
-                finally
-                {
-                    CultureInfo.CurrentCulture = culture;
-                }
+                TestCore.OnACommaDecimalDevice(() => new GetKeyvaluesCommand(new[] { "LayerProdCategory/EggWeight" }, false).Execute());
 
                 var eggWeight = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<ManualRegKeyValuesCacheTable>().Single(k => k.Guid == "kv-3");
                 Assert.Equal((0.5, 99.5, true), (eggWeight.Min, eggWeight.Max, eggWeight.HasMinMax));

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using Android.App;
 using Common.Helper;
@@ -89,17 +88,11 @@ namespace VELSANIA.Tests
             using (var server = new TestServer(data => { data["keyValues"][9]["min"] = "-10.5"; data["keyValues"][9]["max"] = "40.5"; }))
             {
                 TestCore.Connect(server.Uri);
-                var culture = CultureInfo.CurrentCulture;
-                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-                try
+                TestCore.OnACommaDecimalDevice(() =>
                 {
                     new GetSurveyDetailKeyValuesCommand().Execute();
                     new GetDashboardKeyvaluesCommand(new[] { "Temperature" }).Execute();
-                }
-                finally
-                {
-                    CultureInfo.CurrentCulture = culture;
-                }
+                });
 
                 var db = CoreManager.Instance.ServerDb.DbAccess;
                 foreach (IKeyValues temperature in new IKeyValues[] { db.GetAllItems<SurveyDetailKeyValuesCacheTable>().Single(k => k.Guid == "kv-10"), db.GetAllItems<DashboardKeyValuesCacheTable>().Single(k => k.Guid == "kv-10") })
