@@ -6,6 +6,8 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
+using VELSANIA.Core;
+using VELSANIA.Core.Main.Setting;
 using VELSANIA.Core.ResourcesData.Model;
 using VELSANIA.UI;
 using VELSANIA.UI.Common.Controls;
@@ -26,6 +28,9 @@ namespace VELSANIA.Tests
         private static TestApp OpenExample()
         {
             var app = new TestApp();
+            // Editable as for a user with write access: a guest's login in an earlier test leaves the
+            // server settings read-only.
+            CoreManager.Instance.ServerSettings.Reset(nameof(ServerSetting.ReadOnly));
             ((BaseActivity)AndroidHost.CurrentActivity).SwitchContent(ExampleDetailFragment.NewInstance(), BaseSlidingActivity.EChangeFragmentType.ADD_TO_BACK_STACK);
             TestApp.WaitFor("\"Target weight\"");
             return app;
