@@ -47,8 +47,10 @@ namespace VELSANIA.Tests
         {
             var data = JObject.Parse(File.ReadAllText(DataFile));
             change(data);
-            File.WriteAllText(DataFile, data.ToString());
-            File.SetLastWriteTimeUtc(DataFile, DateTime.UtcNow.AddSeconds(1));
+            // Written beside it and moved in place, so the server never reads a half-written file.
+            File.WriteAllText(DataFile + ".new", data.ToString());
+            File.SetLastWriteTimeUtc(DataFile + ".new", DateTime.UtcNow.AddSeconds(1));
+            File.Move(DataFile + ".new", DataFile, true);
         }
 
         public void Dispose()

@@ -149,8 +149,9 @@ namespace VELSANIA.Tests
                         data["controllers"][0]["screen"] = screenshot;
                         data["controllers"][0]["serviceaccess"]["active"] = true;
                     });
-                    AndroidHost.Tap("ServiceAccessRemote_RemoteView");
+                    // Touched once the new screenshot is on screen (a touch while none is shows the no-image label).
                     TestApp.WaitFor("#ServiceAccessRemote_RemoteView [bitmap 5x3]", 3000);
+                    AndroidHost.Tap("ServiceAccessRemote_RemoteView");
                     WaitForServer(() => ServerController("c1")["touch"] != null);
                     Assert.Equal(new JObject { ["x"] = 0, ["y"] = 0, ["width"] = 8, ["height"] = 6 }, ServerController("c1")["touch"]);
 
