@@ -84,7 +84,7 @@ namespace VELSANIA.Plugins.Alarm.UI.Services
             Android.App.ActivityManager.MemoryInfo memoryInfo = new Android.App.ActivityManager.MemoryInfo();
             Android.App.ActivityManager.FromContext(this).GetMemoryInfo(memoryInfo);
 
-            if ((int)Build.VERSION.SdkInt >= 16)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBean)
             {
                 D.LogD($"{this} - {memoryInfo.AvailMem}/{memoryInfo.TotalMem}");
             }
@@ -110,7 +110,7 @@ namespace VELSANIA.Plugins.Alarm.UI.Services
             Android.App.ActivityManager.MemoryInfo memoryInfo = new Android.App.ActivityManager.MemoryInfo();
             Android.App.ActivityManager.FromContext(this).GetMemoryInfo(memoryInfo);
 
-            if ((int)Build.VERSION.SdkInt >= 16)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBean)
             {
                 D.LogD($"{this} - {memoryInfo.AvailMem}/{memoryInfo.TotalMem}");
             }
