@@ -137,8 +137,8 @@ namespace VELSANIA.Plugins.History.UI
             {
                 // For a BatchDayAxis, GetValue must return a DateTime, or this cast throws.
                 var dt = (System.DateTime)x;
-                var dt1 = (BatchDayAxis)TrackerHitResult.XAxis;
-                return "Batch Day: " + dt1.GetDayNumber(dt).ToString();
+                var batchDayAxis = (BatchDayAxis)TrackerHitResult.XAxis;
+                return "Batch Day: " + batchDayAxis.GetDayNumber(dt).ToString();
             }
             else if (TrackerHitResult.XAxis is OxyPlot.Axes.DateTimeAxis)
                 return ((System.DateTime)x).ToString("d MMM yyyy h:mm:ss tt");
