@@ -132,7 +132,7 @@ namespace VELSANIA.Plugins.History.UI
 
         private string GetXAxisText()
         {
-            object x = TrackerHitResult.XAxis != null ? (object)TrackerHitResult.XAxis.GetValue(TrackerHitResult.DataPoint.X) : TrackerHitResult.DataPoint.X;
+            object x = TrackerHitResult.XAxis != null ? TrackerHitResult.XAxis.GetValue(TrackerHitResult.DataPoint.X) : TrackerHitResult.DataPoint.X;
             if (TrackerHitResult.XAxis is BatchDayAxis)
             {
                 // For a BatchDayAxis, GetValue must return a DateTime, or this cast throws.
@@ -151,7 +151,7 @@ namespace VELSANIA.Plugins.History.UI
             string yTitle = TrackerHitResult.YAxis?.Title ?? TrackerHitResult.Series.Title;
             string yUnit = TrackerHitResult.YAxis?.Unit ?? string.Empty;
 
-            object y = TrackerHitResult.YAxis != null ? (object)TrackerHitResult.YAxis.GetValue(TrackerHitResult.DataPoint.Y) : TrackerHitResult.DataPoint.Y;
+            object y = TrackerHitResult.YAxis != null ? TrackerHitResult.YAxis.GetValue(TrackerHitResult.DataPoint.Y) : TrackerHitResult.DataPoint.Y;
 
             // Series must be a HorizontalLineSeries, or this cast throws.
             HorizontalLineSeries series = (HorizontalLineSeries)TrackerHitResult.Series;
