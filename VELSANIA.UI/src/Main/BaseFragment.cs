@@ -972,7 +972,7 @@ namespace VELSANIA.UI.Main
         /// Mirrors a mode change made by the title bar into this fragment's state, so it is saved
         /// and reapplied on resume.
         /// </summary>
-        void HandleTitlebarModechanged(object arg1, EventArgs arg2)
+        void HandleTitlebarModechanged(object sender, EventArgs e)
         {
             TitleBarMode = TitleBarView.Mode;
         }
@@ -1400,9 +1400,9 @@ namespace VELSANIA.UI.Main
         /// Any denial runs the fail action. Both callbacks are cleared afterwards, so each request
         /// runs one callback at most once.
         /// </summary>
-        public void OnActivityResult(Java.Lang.Object p0)
+        public void OnActivityResult(Java.Lang.Object result)
         {
-            var map = p0 as Android.Runtime.JavaDictionary;
+            var map = result as Android.Runtime.JavaDictionary;
             
             if ( map != null )
             {
@@ -1465,16 +1465,16 @@ namespace VELSANIA.UI.Main
         /// Bundles without "action" are ignored. The dialog type and permissions come from the same
         /// bundle.
         /// </summary>
-        public void OnFragmentResult(string p0, Bundle p1)
+        public void OnFragmentResult(string requestKey, Bundle result)
         {
-            var action = p1.GetString("action");
+            var action = result.GetString("action");
             if (action == null)
             {
                 return;
             }
 
-            var dialogType = p1.GetInt("dialogType");
-            var requiredPermissions = p1.GetStringArray("requiredPermissions");
+            var dialogType = result.GetInt("dialogType");
+            var requiredPermissions = result.GetStringArray("requiredPermissions");
             if (action.Equals("PermissionDialogPositiveClick"))
             {
                 PermissionDialogPositiveClick(dialogType, requiredPermissions);
