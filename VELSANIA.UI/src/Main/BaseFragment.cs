@@ -1302,12 +1302,12 @@ namespace VELSANIA.UI.Main
                 mPermissionGrantedAction = permissionGrantedAction;
                 mPermissionFailAction = permissionFailedAction;
 
-                var showRequestPermissionIfNotGranted = GetRequiredUserPermission(requiredPermissions);
-                var somwRequestPermissionIfGranted = showRequestPermissionIfNotGranted as string[] ?? showRequestPermissionIfNotGranted.ToArray();
-                if (somwRequestPermissionIfGranted.Any())
+                var rationaleQuery = GetRequiredUserPermission(requiredPermissions);
+                var rationalePermissions = rationaleQuery as string[] ?? rationaleQuery.ToArray();
+                if (rationalePermissions.Any())
                 {
                     var dialogFragment =
-                        PermissionDialogFragment.NewInstance(PermissionDialogFragment.PermissionDialogType.Setting, somwRequestPermissionIfGranted.ToArray(),
+                        PermissionDialogFragment.NewInstance(PermissionDialogFragment.PermissionDialogType.Setting, rationalePermissions.ToArray(),
                             settingDescription, Core.Resources.Strings.Strings.Permission_Title, Core.Resources.Strings.Strings.Permission_Settings, Core.Resources.Strings.Strings.Permission_NotNow);
                     dialogFragment.Show(((AndroidX.Fragment.App.FragmentActivity)Context).SupportFragmentManager, "Permission");
                     // The dialog reports its button through this listener, handled in
