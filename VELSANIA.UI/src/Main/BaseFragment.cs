@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
-using Activity = Android.App.Activity;
 using System.Linq;
 using System.Threading;
 using Android.App;
@@ -1001,7 +1000,7 @@ namespace VELSANIA.UI.Main
         /// </summary>
         public void RunOnUiThread(Action action, string name = "")
         {
-            ((Activity)Activity)?.RunOnUiThread(action);
+            Activity?.RunOnUiThread(action);
         }
 
        /// <summary>
@@ -1012,7 +1011,7 @@ namespace VELSANIA.UI.Main
         {
             if (Activity != null)
             {
-                return ((Activity)Activity).FindViewById(id);
+                return Activity.FindViewById(id);
 
             }
             else if (View != null)
@@ -1330,7 +1329,7 @@ namespace VELSANIA.UI.Main
 
             foreach (var p in requiredPermissions)
             {
-                if (ActivityCompat.ShouldShowRequestPermissionRationale((Activity)Activity, p))
+                if (ActivityCompat.ShouldShowRequestPermissionRationale(Activity, p))
                 {
                     yield return p;
                 }

@@ -501,8 +501,7 @@ namespace VELSANIA.UI.Main.Profile
 				var title = Strings.ProfileSelector_NoProfile_Help_Title;
 				var customLayout = default(View);
 				
-				var inflater = (Android.App.Activity)Activity;
-				customLayout = inflater.LayoutInflater.Inflate(Resource.Layout.profile_selector_empty_help_dialog, null);
+				customLayout = Activity.LayoutInflater.Inflate(Resource.Layout.profile_selector_empty_help_dialog, null);
 				var msg1 = customLayout.FindViewById(Resource.Id.textView1) as TextView;
 				msg1.Text = Strings.ProfileSelector_NoProfile_Help1;
 				var msg2 = customLayout.FindViewById(Resource.Id.textView2) as TextView;
