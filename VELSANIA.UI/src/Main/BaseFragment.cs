@@ -529,9 +529,7 @@ namespace VELSANIA.UI.Main
         {
             D.LogD("*************** OnCreateView : {0}", Class.Name);
 
-            var fragmentView = base.OnCreateView(inflater, container, savedInstanceState);
-
-            return fragmentView;
+            return base.OnCreateView(inflater, container, savedInstanceState);
         }
 
         public override void OnDestroyView()

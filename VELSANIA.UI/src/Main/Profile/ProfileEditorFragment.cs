@@ -69,8 +69,7 @@ namespace VELSANIA.UI.Main.Profile
 		// Create a new instance of this fragment
 		public static ProfileEditorFragment NewInstance(ServerProfileTable data = null)
 		{
-			ProfileEditorFragment fragment = new ProfileEditorFragment { Data = data };
-			return fragment;
+			return new ProfileEditorFragment { Data = data };
 		}
 
 		bool mAccessGranted;

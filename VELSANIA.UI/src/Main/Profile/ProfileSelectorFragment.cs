@@ -118,8 +118,7 @@ namespace VELSANIA.UI.Main.Profile
 		/// <returns>Profile selector fragment instance</returns>
 		public static ProfileSelectorFragment NewInstance()
 		{
-			var fragment = new ProfileSelectorFragment{};
-			return fragment;
+			return new ProfileSelectorFragment();
 		} // NewInstance
 		
 		/// <summary>
@@ -499,9 +498,8 @@ namespace VELSANIA.UI.Main.Profile
 			if (Activity != null)
 			{
 				var title = Strings.ProfileSelector_NoProfile_Help_Title;
-				var customLayout = default(View);
 				
-				customLayout = Activity.LayoutInflater.Inflate(Resource.Layout.profile_selector_empty_help_dialog, null);
+				var customLayout = Activity.LayoutInflater.Inflate(Resource.Layout.profile_selector_empty_help_dialog, null);
 				var msg1 = customLayout.FindViewById(Resource.Id.textView1) as TextView;
 				msg1.Text = Strings.ProfileSelector_NoProfile_Help1;
 				var msg2 = customLayout.FindViewById(Resource.Id.textView2) as TextView;
