@@ -274,9 +274,7 @@ namespace VELSANIA.UI.Main.Profile
 		{
 			if (mController.IsMaxProfileReached()) // check if max reached
 			{				
-				// The limit of 99 shown in the message is a literal. It must stay in step with
-				// whatever IsMaxProfileReached checks.
-				var message = string.Format(Strings.ProfileSelector_Error_MaxProfile, 99);
+				var message = string.Format(Strings.ProfileSelector_Error_MaxProfile, ServerProfileController.MAX_PROFILES);
 				
 				ParentActivity.CreateAndShowAlert(Strings.App_Dialog_Error_Title,
 					message, 
