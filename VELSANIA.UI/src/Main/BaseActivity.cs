@@ -136,7 +136,7 @@ namespace VELSANIA.UI.Main
 
             // TotalMem exists only from API level 16, so older devices log the available memory
             // alone.
-            if ((int)Build.VERSION.SdkInt >= 16) {
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBean) {
                 D.LogD (string.Format ("{0} - {1}/{2}", this, memInfo.AvailMem, memInfo.TotalMem));
             } else {
                 D.LogD (string.Format ("{0} - {1}", this, memInfo.AvailMem));
@@ -155,7 +155,7 @@ namespace VELSANIA.UI.Main
 
             am.GetMemoryInfo (memInfo);
 
-            if ((int)Build.VERSION.SdkInt >= 16) {
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBean) {
                 D.LogD (string.Format ("{0} - {1}/{2}", this, memInfo.AvailMem, memInfo.TotalMem));
             } else {
                 D.LogD (string.Format ("{0} - {1}", this, memInfo.AvailMem));
@@ -964,7 +964,7 @@ namespace VELSANIA.UI.Main
         {
             // Notification channels exist only on Android 8.0 (API 26) and later. Older versions
             // post without a channel.
-            if ((int)Build.VERSION.SdkInt < 26)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 return;
             }

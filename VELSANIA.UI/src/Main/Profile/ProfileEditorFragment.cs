@@ -229,7 +229,7 @@ namespace VELSANIA.UI.Main.Profile
 			mSaveAuthCheckBox.CheckedChange += HandleSaveAuthCheckedChanged;
 
 			// QR scanning is hidden for that app variant and below API level 21.
-			if((VELSANIA.Core.CoreManager.Instance.IsBDPigApp()) || ((int)Android.OS.Build.VERSION.SdkInt < 21))
+			if((VELSANIA.Core.CoreManager.Instance.IsBDPigApp()) || (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.Lollipop))
 				mQrScanButton.Visibility = ViewStates.Gone;
 			else
 			{
