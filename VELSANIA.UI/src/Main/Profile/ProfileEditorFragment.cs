@@ -348,10 +348,10 @@ namespace VELSANIA.UI.Main.Profile
 			{
 				mAddressTextView.Text = url;
 				// Clear values
-				var edtor = sharedPref.Edit();
+				var editor = sharedPref.Edit();
 				// Cleared after use so the same scan is not applied on a later resume.
-				edtor.PutString("urladdress", string.Empty);
-				edtor.Commit();
+				editor.PutString("urladdress", string.Empty);
+				editor.Commit();
 			}
 
 			// Subscribed only while resumed, so a late reply after OnPause does not touch the
