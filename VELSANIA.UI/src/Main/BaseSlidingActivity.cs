@@ -126,9 +126,9 @@ namespace VELSANIA.UI.Main
             mToolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar);
 
             //Initialise AppTitleBar
-            AppTitleBar mTitleAppBar = new AppTitleBar(this, null);
-            mToolbar.AddView(mTitleAppBar);
-            TitleAppBar = mTitleAppBar;
+            AppTitleBar titleAppBar = new AppTitleBar(this, null);
+            mToolbar.AddView(titleAppBar);
+            TitleAppBar = titleAppBar;
 
             SetSupportActionBar(mToolbar);
 
@@ -357,9 +357,9 @@ namespace VELSANIA.UI.Main
             if (hasTitle)
             {
                 mToolbar.RemoveAllViews();
-                AppTitleBar mTitleAppBar = new AppTitleBar(this, null);
-                mToolbar.AddView(mTitleAppBar);
-                TitleAppBar = mTitleAppBar;
+                AppTitleBar titleAppBar = new AppTitleBar(this, null);
+                mToolbar.AddView(titleAppBar);
+                TitleAppBar = titleAppBar;
             }
         }
 
