@@ -512,12 +512,12 @@ namespace VELSANIA.UI.RichObject.InlineDetail
 
         #region Interface Impl For IFragmentResultListener
 
-        public void OnFragmentResult(string p0, Bundle p1)
+        public void OnFragmentResult(string requestKey, Bundle result)
         {
             // Permission-dialog results go to BaseFragment, which this method hides.
-            base.OnFragmentResult(p0, p1);
+            base.OnFragmentResult(requestKey, result);
             // A bundle without an action leaves the value unchanged.
-            var action = p1.GetString("action");
+            var action = result.GetString("action");
 
             if (action == null)
             {
@@ -525,64 +525,64 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                 return;
             }
 
-            var position = p1.GetInt("position");
-            var section = p1.GetInt("section");
-            var row = p1.GetInt("row");
+            var position = result.GetInt("position");
+            var section = result.GetInt("section");
+            var row = result.GetInt("row");
 
             if (action.Equals("NumericV2InputDialogPositiveClick"))
             {
                 // The dialog sends the value in the invariant culture; a null "value" throws.
-                var value = decimal.Parse(p1.GetString("value"), CultureInfo.InvariantCulture);
+                var value = decimal.Parse(result.GetString("value"), CultureInfo.InvariantCulture);
                 NumericV2InputDialogPositiveClick(position, section, row, value);
             }
             else if (action.Equals("NumericV2InputDialogNegativeClick"))
             {
                 // Cancel sends no value when the dialog had none; the value is not used here.
-                decimal.TryParse(p1.GetString("value"), NumberStyles.Any, CultureInfo.InvariantCulture, out decimal value);
+                decimal.TryParse(result.GetString("value"), NumberStyles.Any, CultureInfo.InvariantCulture, out decimal value);
                 NumericV2InputDialogNegativeClick(position, section, row, value);
             }
             else if (action.Equals("DateInputDialogPositiveClick"))
             {
-                var value = long.Parse(p1.GetString("value"));
+                var value = long.Parse(result.GetString("value"));
                 DateInputDialogPositiveClick(position, section, row, value);
             }
             else if (action.Equals("DateInputDialogNegativeClick"))
             {
-                var value = long.Parse(p1.GetString("value"));
+                var value = long.Parse(result.GetString("value"));
                 DateInputDialogNegativeClick(position, section, row, value);
             }
             else if (action.Equals("DateTimeInputDialogPositiveClick"))
             {
-                var value = long.Parse(p1.GetString("value"));
+                var value = long.Parse(result.GetString("value"));
                 DateTimeInputDialogPositiveClick(position, section, row, value);
             }
             else if (action.Equals("DateTimeInputDialogNegativeClick"))
             {
-                var value = long.Parse(p1.GetString("value"));
+                var value = long.Parse(result.GetString("value"));
                 DateTimeInputDialogNegativeClick(position, section, row, value);
             }
             else if (action.Equals("EnumInputDialogPositiveClick"))
             {
-                var value = p1.GetString("value");
-                var displayValue = p1.GetString("displayValue");
+                var value = result.GetString("value");
+                var displayValue = result.GetString("displayValue");
                 EnumInputDialogPositiveClick(position, section, row, value, displayValue);
             }
             else if (action.Equals("EnumInputDialogNegativeClick"))
             {
-                var value = p1.GetString("value");
-                var displayValue = p1.GetString("displayValue");
+                var value = result.GetString("value");
+                var displayValue = result.GetString("displayValue");
                 EnumInputDialogNegativeClick(position, section, row, value, displayValue);
             }
             else if (action.Equals("ObjectInputDialogPositiveClick"))
             {
-                var value = p1.GetString("value");
-                var displayValue = p1.GetString("displayValue");
+                var value = result.GetString("value");
+                var displayValue = result.GetString("displayValue");
                 ObjectInputDialogPositiveClick(position, section, row, value, displayValue);
             }
             else if (action.Equals("ObjectInputDialogNegativeClick"))
             {
-                var value = p1.GetString("value");
-                var displayValue = p1.GetString("displayValue");
+                var value = result.GetString("value");
+                var displayValue = result.GetString("displayValue");
                 ObjectInputDialogNegativeClick(position, section, row, value, displayValue);
             }
         }
