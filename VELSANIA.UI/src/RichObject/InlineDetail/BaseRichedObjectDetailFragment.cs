@@ -614,7 +614,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
 
         #region Core State Changed Handlers
 
-        private void HandleStateChanged(object obj, CoreStateChangedEventArgs e)
+        private void HandleStateChanged(object sender, CoreStateChangedEventArgs e)
         {
             // State changes can come in on a non-UI thread, so view updates are posted to the UI
             // thread.
