@@ -276,17 +276,17 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                     // short-circuits in that order.
                     readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
 
-                    RichedObjectAdapterDefaultViewHolder holder_1 = viewHolder as RichedObjectAdapterDefaultViewHolder;
-                    holder_1.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holder_1.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    RichedObjectAdapterDefaultViewHolder holderObject = viewHolder as RichedObjectAdapterDefaultViewHolder;
+                    holderObject.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
+                    holderObject.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
                     // Read-only rows hide the arrow and stop taking clicks. Because holders are
                     // reused, both have to be set on every bind.
-                    holder_1.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
-                    holder_1.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holder_1.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holder_1.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holder_1.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holder_1.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    holderObject.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
+                    holderObject.ItemView.Clickable = !readOnly;
+                    SetIsRequiredResource(holderObject.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
+                    SetRowBackgroundResource(holderObject.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderObject.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderObject.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
                     break;
                 case ERichedObjectDetailViewType.String:
                     //根据位置索引找到模型类对应的数据
@@ -299,117 +299,117 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                     // int for the length filter, so "50.9" allows 50 characters. An empty or
                     // unreadable Max sets no limit.
                     bool hasMaxStringLength = decimal.TryParse(anchorInfoHolder.GetKeyValue(row).Max, NumberStyles.Any, CultureInfo.InvariantCulture, out maxStringLength);
-                    RichedObjectAdapterStringViewHolder holder_2 = viewHolder as RichedObjectAdapterStringViewHolder;
+                    RichedObjectAdapterStringViewHolder holderString = viewHolder as RichedObjectAdapterStringViewHolder;
                     // The listeners are taken off before the fields are filled in. Otherwise
                     // setting TextEdit.Text on a reused holder would raise TextChanged and write
                     // this row's text into whichever row the holder showed last.
-                    holder_2.Uninitialize();
-                    holder_2.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holder_2.TextDisplay.Text = anchorInfoHolder.GetDisplayValue(row);
-                    holder_2.TextEdit.Text = anchorInfoHolder.GetKeyValue(row).Value;
+                    holderString.Uninitialize();
+                    holderString.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
+                    holderString.TextDisplay.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderString.TextEdit.Text = anchorInfoHolder.GetKeyValue(row).Value;
                     // The filters are replaced on each bind, so a reused holder does not keep the
                     // previous row's limit.
-                    holder_2.TextEdit.SetFilters(hasMaxStringLength ? new IInputFilter[] { new InputFilterLengthFilter((int)maxStringLength) } : new IInputFilter[0]);
+                    holderString.TextEdit.SetFilters(hasMaxStringLength ? new IInputFilter[] { new InputFilterLengthFilter((int)maxStringLength) } : new IInputFilter[0]);
                     // The editor starts hidden and only the display text shows. It appears after a
                     // tap or when it gains focus.
-                    holder_2.TextEdit.Visibility = ViewStates.Invisible;
-                    holder_2.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
-                    holder_2.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holder_2.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holder_2.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holder_2.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holder_2.TextEdit, anchorInfoHolder.GetKeyValue(row).Status);
+                    holderString.TextEdit.Visibility = ViewStates.Invisible;
+                    holderString.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
+                    holderString.ItemView.Clickable = !readOnly;
+                    SetIsRequiredResource(holderString.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
+                    SetRowBackgroundResource(holderString.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderString.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderString.TextEdit, anchorInfoHolder.GetKeyValue(row).Status);
                     // The listeners are hooked up again only after every field is set. Initialize
                     // adds the click handler only when ItemView.Clickable is already set, so this
                     // must come after the read-only check above.
-                    holder_2.Initialize();
+                    holderString.Initialize();
                     break;
 
                 case ERichedObjectDetailViewType.Boolean:
                     anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
                     readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
 
-                    RichedObjectAdapterBooleanViewHolder holder_3 = viewHolder as RichedObjectAdapterBooleanViewHolder;
+                    RichedObjectAdapterBooleanViewHolder holderBoolean = viewHolder as RichedObjectAdapterBooleanViewHolder;
                     // As with text rows, the listeners stay off while Switch.Checked is set, so
                     // that binding does not run OnCheckChangedListener.
-                    holder_3.Uninitialize();
-                    holder_3.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holder_3.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderBoolean.Uninitialize();
+                    holderBoolean.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
+                    holderBoolean.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
                     // The stored value is compared with "true" ignoring case, so any other text,
                     // including "1", shows as off.
-                    holder_3.Switch.Checked = anchorInfoHolder.GetKeyValue(row).Value.ToLower() == bool.TrueString.ToLower() ? true : false;
-                    holder_3.ItemView.Clickable = !readOnly;
+                    holderBoolean.Switch.Checked = anchorInfoHolder.GetKeyValue(row).Value.ToLower() == bool.TrueString.ToLower() ? true : false;
+                    holderBoolean.ItemView.Clickable = !readOnly;
                     // Initialize makes the row clickable again, so read-only is kept by the switch.
-                    holder_3.Switch.Enabled = !readOnly;
-                    holder_3.Switch.ShowText = false;
-                    SetIsRequiredResource(holder_3.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holder_3.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holder_3.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holder_3.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
-                    holder_3.Initialize();
+                    holderBoolean.Switch.Enabled = !readOnly;
+                    holderBoolean.Switch.ShowText = false;
+                    SetIsRequiredResource(holderBoolean.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
+                    SetRowBackgroundResource(holderBoolean.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderBoolean.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderBoolean.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    holderBoolean.Initialize();
                     break;
                 case ERichedObjectDetailViewType.Date:
                     anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
                     readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
 
-                    RichedObjectAdapterDefaultViewHolder holder_4 = viewHolder as RichedObjectAdapterDefaultViewHolder;
-                    holder_4.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holder_4.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
-                    holder_4.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
-                    holder_4.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holder_4.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holder_4.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holder_4.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holder_4.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    RichedObjectAdapterDefaultViewHolder holderDate = viewHolder as RichedObjectAdapterDefaultViewHolder;
+                    holderDate.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
+                    holderDate.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderDate.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
+                    holderDate.ItemView.Clickable = !readOnly;
+                    SetIsRequiredResource(holderDate.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
+                    SetRowBackgroundResource(holderDate.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderDate.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderDate.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
                     break;
                 case ERichedObjectDetailViewType.Datetime:
                     anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
                     readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
 
-                    RichedObjectAdapterDefaultViewHolder holder_5 = viewHolder as RichedObjectAdapterDefaultViewHolder;
-                    holder_5.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holder_5.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
-                    holder_5.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
-                    holder_5.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holder_5.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holder_5.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holder_5.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holder_5.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    RichedObjectAdapterDefaultViewHolder holderDatetime = viewHolder as RichedObjectAdapterDefaultViewHolder;
+                    holderDatetime.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
+                    holderDatetime.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderDatetime.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
+                    holderDatetime.ItemView.Clickable = !readOnly;
+                    SetIsRequiredResource(holderDatetime.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
+                    SetRowBackgroundResource(holderDatetime.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderDatetime.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderDatetime.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
                     break;
                 case ERichedObjectDetailViewType.Numeric:
                     anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
                     readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
 
-                    RichedObjectAdapterDefaultViewHolder holder_6 = viewHolder as RichedObjectAdapterDefaultViewHolder;
-                    holder_6.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holder_6.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
-                    holder_6.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
-                    holder_6.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holder_6.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holder_6.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holder_6.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holder_6.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    RichedObjectAdapterDefaultViewHolder holderNumeric = viewHolder as RichedObjectAdapterDefaultViewHolder;
+                    holderNumeric.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
+                    holderNumeric.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderNumeric.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
+                    holderNumeric.ItemView.Clickable = !readOnly;
+                    SetIsRequiredResource(holderNumeric.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
+                    SetRowBackgroundResource(holderNumeric.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderNumeric.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderNumeric.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
                     break;
                 case ERichedObjectDetailViewType.Enum:
                     anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
                     readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
 
-                    RichedObjectAdapterDefaultViewHolder holder_7 = viewHolder as RichedObjectAdapterDefaultViewHolder;
-                    holder_7.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holder_7.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
-                    holder_7.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
-                    holder_7.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holder_7.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holder_7.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holder_7.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holder_7.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    RichedObjectAdapterDefaultViewHolder holderEnum = viewHolder as RichedObjectAdapterDefaultViewHolder;
+                    holderEnum.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
+                    holderEnum.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderEnum.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
+                    holderEnum.ItemView.Clickable = !readOnly;
+                    SetIsRequiredResource(holderEnum.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
+                    SetRowBackgroundResource(holderEnum.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderEnum.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderEnum.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
                     break;
                 case ERichedObjectDetailViewType.ErrorType:
-                    RichedObjectDetailPageErrorItem holder_9 = Datas[section] as RichedObjectDetailPageErrorItem;
+                    RichedObjectDetailPageErrorItem errorItem = Datas[section] as RichedObjectDetailPageErrorItem;
 
                     RichedObjectDetailPageErrorRowHolder holderError = viewHolder as RichedObjectDetailPageErrorRowHolder;
                     // Error rows are numbered from 1 for the user, so row 0 is shown as item 1.
-                    holderError.TextTitle.Text = string.Format(Strings.RichedObjectDetail_ListErr_Message, row + 1, holder_9.StrongTypeItems[row].Message);
+                    holderError.TextTitle.Text = string.Format(Strings.RichedObjectDetail_ListErr_Message, row + 1, errorItem.StrongTypeItems[row].Message);
                     break;
             }
         }
