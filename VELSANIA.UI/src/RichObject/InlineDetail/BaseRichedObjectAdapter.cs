@@ -270,43 +270,43 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                     break;
                 case ERichedObjectDetailViewType.RichedObject:
                     //根据位置索引找到模型类对应的数据
-                    IRichedObjectDetailItem anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
+                    IRichedObjectDetailItem richedObjectDetailItem = Datas[section] as IRichedObjectDetailItem;
                     // A row is read-only when the server setting says so, when the key and value
                     // are marked read-only, or when the group cannot be edited. Each test
                     // short-circuits in that order.
-                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
+                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row)) ? true : !richedObjectDetailItem.CanEdit;
 
                     RichedObjectAdapterDefaultViewHolder holderObject = viewHolder as RichedObjectAdapterDefaultViewHolder;
-                    holderObject.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holderObject.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderObject.TextTitle.Text = richedObjectDetailItem.GetKeyInfo(row).DisplayName;
+                    holderObject.TextContent.Text = richedObjectDetailItem.GetDisplayValue(row);
                     // Read-only rows hide the arrow and stop taking clicks. Because holders are
                     // reused, both have to be set on every bind.
                     holderObject.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
                     holderObject.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holderObject.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holderObject.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holderObject.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holderObject.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetIsRequiredResource(holderObject.ViewStatus, richedObjectDetailItem.ShowIsRequiredIndicator, richedObjectDetailItem.GetValueType(row), richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row));
+                    SetRowBackgroundResource(holderObject.ItemView, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderObject.TextTitle, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderObject.TextContent, richedObjectDetailItem.GetKeyValue(row).Status);
                     break;
                 case ERichedObjectDetailViewType.String:
                     //根据位置索引找到模型类对应的数据
-                    anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
-                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
+                    richedObjectDetailItem = Datas[section] as IRichedObjectDetailItem;
+                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row)) ? true : !richedObjectDetailItem.CanEdit;
 
                     decimal maxStringLength;
                     // Max is parsed with the invariant culture so that a stored limit such as "50"
                     // or "50.0" reads the same on any device locale. The decimal is cut down to an
                     // int for the length filter, so "50.9" allows 50 characters. An empty or
                     // unreadable Max sets no limit.
-                    bool hasMaxStringLength = decimal.TryParse(anchorInfoHolder.GetKeyValue(row).Max, NumberStyles.Any, CultureInfo.InvariantCulture, out maxStringLength);
+                    bool hasMaxStringLength = decimal.TryParse(richedObjectDetailItem.GetKeyValue(row).Max, NumberStyles.Any, CultureInfo.InvariantCulture, out maxStringLength);
                     RichedObjectAdapterStringViewHolder holderString = viewHolder as RichedObjectAdapterStringViewHolder;
                     // The listeners are taken off before the fields are filled in. Otherwise
                     // setting TextEdit.Text on a reused holder would raise TextChanged and write
                     // this row's text into whichever row the holder showed last.
                     holderString.Uninitialize();
-                    holderString.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holderString.TextDisplay.Text = anchorInfoHolder.GetDisplayValue(row);
-                    holderString.TextEdit.Text = anchorInfoHolder.GetKeyValue(row).Value;
+                    holderString.TextTitle.Text = richedObjectDetailItem.GetKeyInfo(row).DisplayName;
+                    holderString.TextDisplay.Text = richedObjectDetailItem.GetDisplayValue(row);
+                    holderString.TextEdit.Text = richedObjectDetailItem.GetKeyValue(row).Value;
                     // The filters are replaced on each bind, so a reused holder does not keep the
                     // previous row's limit.
                     holderString.TextEdit.SetFilters(hasMaxStringLength ? new IInputFilter[] { new InputFilterLengthFilter((int)maxStringLength) } : new IInputFilter[0]);
@@ -315,10 +315,10 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                     holderString.TextEdit.Visibility = ViewStates.Invisible;
                     holderString.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
                     holderString.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holderString.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holderString.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holderString.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holderString.TextEdit, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetIsRequiredResource(holderString.ViewStatus, richedObjectDetailItem.ShowIsRequiredIndicator, richedObjectDetailItem.GetValueType(row), richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row));
+                    SetRowBackgroundResource(holderString.ItemView, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderString.TextTitle, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderString.TextEdit, richedObjectDetailItem.GetKeyValue(row).Status);
                     // The listeners are hooked up again only after every field is set. Initialize
                     // adds the click handler only when ItemView.Clickable is already set, so this
                     // must come after the read-only check above.
@@ -326,83 +326,83 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                     break;
 
                 case ERichedObjectDetailViewType.Boolean:
-                    anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
-                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
+                    richedObjectDetailItem = Datas[section] as IRichedObjectDetailItem;
+                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row)) ? true : !richedObjectDetailItem.CanEdit;
 
                     RichedObjectAdapterBooleanViewHolder holderBoolean = viewHolder as RichedObjectAdapterBooleanViewHolder;
                     // As with text rows, the listeners stay off while Switch.Checked is set, so
                     // that binding does not run OnCheckChangedListener.
                     holderBoolean.Uninitialize();
-                    holderBoolean.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holderBoolean.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderBoolean.TextTitle.Text = richedObjectDetailItem.GetKeyInfo(row).DisplayName;
+                    holderBoolean.TextContent.Text = richedObjectDetailItem.GetDisplayValue(row);
                     // The stored value is compared with "true" ignoring case, so any other text,
                     // including "1", shows as off.
-                    holderBoolean.Switch.Checked = anchorInfoHolder.GetKeyValue(row).Value.ToLower() == bool.TrueString.ToLower() ? true : false;
+                    holderBoolean.Switch.Checked = richedObjectDetailItem.GetKeyValue(row).Value.ToLower() == bool.TrueString.ToLower() ? true : false;
                     holderBoolean.ItemView.Clickable = !readOnly;
                     // Initialize makes the row clickable again, so read-only is kept by the switch.
                     holderBoolean.Switch.Enabled = !readOnly;
                     holderBoolean.Switch.ShowText = false;
-                    SetIsRequiredResource(holderBoolean.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holderBoolean.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holderBoolean.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holderBoolean.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetIsRequiredResource(holderBoolean.ViewStatus, richedObjectDetailItem.ShowIsRequiredIndicator, richedObjectDetailItem.GetValueType(row), richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row));
+                    SetRowBackgroundResource(holderBoolean.ItemView, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderBoolean.TextTitle, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderBoolean.TextContent, richedObjectDetailItem.GetKeyValue(row).Status);
                     holderBoolean.Initialize();
                     break;
                 case ERichedObjectDetailViewType.Date:
-                    anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
-                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
+                    richedObjectDetailItem = Datas[section] as IRichedObjectDetailItem;
+                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row)) ? true : !richedObjectDetailItem.CanEdit;
 
                     RichedObjectAdapterDefaultViewHolder holderDate = viewHolder as RichedObjectAdapterDefaultViewHolder;
-                    holderDate.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holderDate.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderDate.TextTitle.Text = richedObjectDetailItem.GetKeyInfo(row).DisplayName;
+                    holderDate.TextContent.Text = richedObjectDetailItem.GetDisplayValue(row);
                     holderDate.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
                     holderDate.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holderDate.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holderDate.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holderDate.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holderDate.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetIsRequiredResource(holderDate.ViewStatus, richedObjectDetailItem.ShowIsRequiredIndicator, richedObjectDetailItem.GetValueType(row), richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row));
+                    SetRowBackgroundResource(holderDate.ItemView, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderDate.TextTitle, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderDate.TextContent, richedObjectDetailItem.GetKeyValue(row).Status);
                     break;
                 case ERichedObjectDetailViewType.Datetime:
-                    anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
-                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
+                    richedObjectDetailItem = Datas[section] as IRichedObjectDetailItem;
+                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row)) ? true : !richedObjectDetailItem.CanEdit;
 
                     RichedObjectAdapterDefaultViewHolder holderDatetime = viewHolder as RichedObjectAdapterDefaultViewHolder;
-                    holderDatetime.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holderDatetime.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderDatetime.TextTitle.Text = richedObjectDetailItem.GetKeyInfo(row).DisplayName;
+                    holderDatetime.TextContent.Text = richedObjectDetailItem.GetDisplayValue(row);
                     holderDatetime.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
                     holderDatetime.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holderDatetime.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holderDatetime.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holderDatetime.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holderDatetime.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetIsRequiredResource(holderDatetime.ViewStatus, richedObjectDetailItem.ShowIsRequiredIndicator, richedObjectDetailItem.GetValueType(row), richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row));
+                    SetRowBackgroundResource(holderDatetime.ItemView, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderDatetime.TextTitle, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderDatetime.TextContent, richedObjectDetailItem.GetKeyValue(row).Status);
                     break;
                 case ERichedObjectDetailViewType.Numeric:
-                    anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
-                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
+                    richedObjectDetailItem = Datas[section] as IRichedObjectDetailItem;
+                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row)) ? true : !richedObjectDetailItem.CanEdit;
 
                     RichedObjectAdapterDefaultViewHolder holderNumeric = viewHolder as RichedObjectAdapterDefaultViewHolder;
-                    holderNumeric.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holderNumeric.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderNumeric.TextTitle.Text = richedObjectDetailItem.GetKeyInfo(row).DisplayName;
+                    holderNumeric.TextContent.Text = richedObjectDetailItem.GetDisplayValue(row);
                     holderNumeric.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
                     holderNumeric.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holderNumeric.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holderNumeric.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holderNumeric.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holderNumeric.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetIsRequiredResource(holderNumeric.ViewStatus, richedObjectDetailItem.ShowIsRequiredIndicator, richedObjectDetailItem.GetValueType(row), richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row));
+                    SetRowBackgroundResource(holderNumeric.ItemView, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderNumeric.TextTitle, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderNumeric.TextContent, richedObjectDetailItem.GetKeyValue(row).Status);
                     break;
                 case ERichedObjectDetailViewType.Enum:
-                    anchorInfoHolder = Datas[section] as IRichedObjectDetailItem;
-                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row)) ? true : !anchorInfoHolder.CanEdit;
+                    richedObjectDetailItem = Datas[section] as IRichedObjectDetailItem;
+                    readOnly = CoreManager.Instance.ServerSettings.ReadOnly ? true : KeyValueDataHelper.IsReadOnly(richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row)) ? true : !richedObjectDetailItem.CanEdit;
 
                     RichedObjectAdapterDefaultViewHolder holderEnum = viewHolder as RichedObjectAdapterDefaultViewHolder;
-                    holderEnum.TextTitle.Text = anchorInfoHolder.GetKeyInfo(row).DisplayName;
-                    holderEnum.TextContent.Text = anchorInfoHolder.GetDisplayValue(row);
+                    holderEnum.TextTitle.Text = richedObjectDetailItem.GetKeyInfo(row).DisplayName;
+                    holderEnum.TextContent.Text = richedObjectDetailItem.GetDisplayValue(row);
                     holderEnum.ImgRight.Visibility = readOnly ? ViewStates.Gone : ViewStates.Visible;
                     holderEnum.ItemView.Clickable = !readOnly;
-                    SetIsRequiredResource(holderEnum.ViewStatus, anchorInfoHolder.ShowIsRequiredIndicator, anchorInfoHolder.GetValueType(row), anchorInfoHolder.GetKeyInfo(row), anchorInfoHolder.GetKeyValue(row));
-                    SetRowBackgroundResource(holderEnum.ItemView, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetTitleTextAppearance(holderEnum.TextTitle, anchorInfoHolder.GetKeyValue(row).Status);
-                    SetContentTextAppearance(holderEnum.TextContent, anchorInfoHolder.GetKeyValue(row).Status);
+                    SetIsRequiredResource(holderEnum.ViewStatus, richedObjectDetailItem.ShowIsRequiredIndicator, richedObjectDetailItem.GetValueType(row), richedObjectDetailItem.GetKeyInfo(row), richedObjectDetailItem.GetKeyValue(row));
+                    SetRowBackgroundResource(holderEnum.ItemView, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetTitleTextAppearance(holderEnum.TextTitle, richedObjectDetailItem.GetKeyValue(row).Status);
+                    SetContentTextAppearance(holderEnum.TextContent, richedObjectDetailItem.GetKeyValue(row).Status);
                     break;
                 case ERichedObjectDetailViewType.ErrorType:
                     RichedObjectDetailPageErrorItem errorItem = Datas[section] as RichedObjectDetailPageErrorItem;
