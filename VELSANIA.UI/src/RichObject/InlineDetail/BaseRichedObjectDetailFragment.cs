@@ -481,10 +481,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
         public void ObjectInputDialogPositiveClick(int position, int section, int row,
                                                    string value, string displayValue)
         {
-            string newValue = value;
-            string newDisplayValue = displayValue;
-
-            HandleUpdateKeyValue(section, row, newValue, newDisplayValue);
+            HandleUpdateKeyValue(section, row, value, displayValue);
         }
 
         public void ObjectInputDialogNegativeClick(int position, int section, int row,
@@ -496,10 +493,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
         public void EnumInputDialogPositiveClick(int position, int section, int row,
                                                  string value, string displayValue)
         {
-            string newValue = value;
-            string newDisplayValue = displayValue;
-
-            HandleUpdateKeyValue(section, row, newValue, newDisplayValue);
+            HandleUpdateKeyValue(section, row, value, displayValue);
         }
 
         public void EnumInputDialogNegativeClick(int position, int section, int row,

@@ -192,8 +192,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
 
 			builder.SetView(view);
 
-			var result = builder.Create();
-			return result;
+			return builder.Create();
 		}
 
 		public override void OnResume()
