@@ -7,6 +7,7 @@ using Android.Widget;
 
 using VELSANIA.Plugins.ManualReg.Core.Model;
 using VELSANIA.Plugins.ManualReg.Core.Resources.Strings;
+using VELSANIA.UI;
 
 namespace VELSANIA.Plugins.ManualReg.UI
 {

@@ -13,6 +13,7 @@ using Common.Util;
 
 using VELSANIA.Plugins.ManualReg.Core.Model;
 using VELSANIA.Plugins.ManualReg.UI;
+using VELSANIA.UI;
 
 namespace VELSANIA.Plugins.ManualReg.UI
 {

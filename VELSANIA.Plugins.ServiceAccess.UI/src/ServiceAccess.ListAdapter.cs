@@ -4,6 +4,7 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using VELSANIA.Plugins.ServiceAccess.Core.Model;
+using VELSANIA.UI;
 using Java.Lang;
 using Android.App;
 

@@ -1,4 +1,4 @@
-namespace VELSANIA
+namespace VELSANIA.UI
 {
     /// <summary>
     /// Passes .NET objects where Android takes a Java object (adapter items, bundles of managed
