@@ -95,25 +95,3 @@ namespace VELSANIA.Core.Resources.Dialogs
         }
     }
 }
-
-namespace VELSANIA.Core.Resources
-{
-    /// <summary>A dialog went away.</summary>
-    public class DialogDismissEventArgs : EventArgs
-    {
-        public DialogDismissEventArgs(IDialogInterface dialog)
-        {
-            Dialog = dialog;
-        }
-
-        public IDialogInterface Dialog { get; private set; }
-    }
-}
-
-namespace VELSANIA.UI
-{
-    /// <summary>The dialog base of the UI library's own dialogs.</summary>
-    public class BaseDialogFragment : Core.Resources.Dialogs.BaseDialogFragment
-    {
-    }
-}
