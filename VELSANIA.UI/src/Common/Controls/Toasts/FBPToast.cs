@@ -26,7 +26,7 @@ namespace VELSANIA.UI.Common.Controls.Toasts
         {
             var toast = new FBPToast(context);
 
-            var inflate = (LayoutInflater)context.GetSystemService("layout_inflater");
+            var inflate = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
             // Inflated with no root, so the layout's root parameters are not resolved against a
             // parent; the view is handed to the toast below.
             var v = inflate.Inflate(Resource.Layout.widget_toast, null);
@@ -35,7 +35,7 @@ namespace VELSANIA.UI.Common.Controls.Toasts
 
             // Below API 21 the platform toast frame is applied as background; from 21 on the
             // layout keeps its own background.
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 v.SetBackgroundResource(Android.Resource.Drawable.ToastFrame);
             }
