@@ -26,10 +26,10 @@ namespace VELSANIA.UI.Common.Controls.Toasts
         {
             var toast = new FBPToast(context);
 
-            var inflate = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
+            var inflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
             // Inflated with no root, so the layout's root parameters are not resolved against a
             // parent; the view is handed to the toast below.
-            var v = inflate.Inflate(Resource.Layout.widget_toast, null);
+            var v = inflater.Inflate(Resource.Layout.widget_toast, null);
             toast.mLeftIcon = v.FindViewById<ImageView>(Resource.Id.toast_left_icon);
             toast.mTextMsg = v.FindViewById<TextView>(Resource.Id.toast_text);
 
