@@ -39,7 +39,7 @@ namespace VELSANIA.UI
 			Locale.Default = locale;
 			Configuration config = context.Resources.Configuration;
 			config.SetLocale(locale);
-			Context ctx = context.CreateConfigurationContext(config);
+			context.CreateConfigurationContext(config);
             CoreManager.Instance.UpdateLocale(localeString);
 		}
 	}
