@@ -79,8 +79,7 @@ namespace VELSANIA.UI
 						}
 						catch (Exception eLogout)
 						{
-							string msgLogout = eLogout.Message;
-							Log.Debug("FCM", $"Refreshed token failed (logout): {msgLogout}");
+							Log.Debug("FCM", $"Refreshed token failed (logout): {eLogout.Message}");
 						}
 					}
 					break;
