@@ -86,11 +86,11 @@ namespace VELSANIA.UI.Common.Controls.RecycleView.Decoration
                     // Child layout params must be MarginLayoutParams or the cast throws. The
                     // divider starts below the bottom margin: bottom 200, margin 8, divider height
                     // 2 gives 208 to 210.
-                    var aa = (ViewGroup.MarginLayoutParams)child.LayoutParameters;
-                    var a = child.Bottom + aa.BottomMargin;
-                    var b = a + mDivider.IntrinsicHeight;
+                    var layoutParams = (ViewGroup.MarginLayoutParams)child.LayoutParameters;
+                    var top = child.Bottom + layoutParams.BottomMargin;
+                    var bottom = top + mDivider.IntrinsicHeight;
 
-                    mDivider.SetBounds(left, a, right, b);
+                    mDivider.SetBounds(left, top, right, bottom);
                     mDivider.Draw(c);
                 }
             }
@@ -105,11 +105,11 @@ namespace VELSANIA.UI.Common.Controls.RecycleView.Decoration
             for (var i = 0; i < childCount; i++)
             {
                 var child = parent.GetChildAt(i);
-                var dd = (ViewGroup.MarginLayoutParams)child.LayoutParameters;
-                var a = child.Right + dd.RightMargin;
-                var b = a + mDivider.IntrinsicWidth;
+                var layoutParams = (ViewGroup.MarginLayoutParams)child.LayoutParameters;
+                var left = child.Right + layoutParams.RightMargin;
+                var right = left + mDivider.IntrinsicWidth;
 
-                mDivider.SetBounds(a, top, b, bottom);
+                mDivider.SetBounds(left, top, right, bottom);
                 mDivider.Draw(c);
             }
         }

@@ -81,11 +81,11 @@ namespace VELSANIA.UI.Common.Controls.RecycleView.Decoration
             {
                 var child = parent.GetChildAt(i);
                 // Child layout params must be MarginLayoutParams or the cast throws.
-                var aa = (ViewGroup.MarginLayoutParams)child.LayoutParameters;
-                var a = child.Bottom + aa.BottomMargin;
-                var b = a + mDivider.IntrinsicHeight;
+                var layoutParams = (ViewGroup.MarginLayoutParams)child.LayoutParameters;
+                var top = child.Bottom + layoutParams.BottomMargin;
+                var bottom = top + mDivider.IntrinsicHeight;
 
-                mDivider.SetBounds(left, a, right, b);
+                mDivider.SetBounds(left, top, right, bottom);
                 mDivider.Draw(c);
             }
         }
@@ -99,11 +99,11 @@ namespace VELSANIA.UI.Common.Controls.RecycleView.Decoration
             for (var i = 0; i < childCount-1; i++)
             {
                 var child = parent.GetChildAt(i);
-                var dd = (ViewGroup.MarginLayoutParams)child.LayoutParameters;
-                var a = child.Right + dd.RightMargin;
-                var b = a + mDivider.IntrinsicWidth;
+                var layoutParams = (ViewGroup.MarginLayoutParams)child.LayoutParameters;
+                var left = child.Right + layoutParams.RightMargin;
+                var right = left + mDivider.IntrinsicWidth;
 
-                mDivider.SetBounds(a, top, b, bottom);
+                mDivider.SetBounds(left, top, right, bottom);
                 mDivider.Draw(c);
             }
         }
