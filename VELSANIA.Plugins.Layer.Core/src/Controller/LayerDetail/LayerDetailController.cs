@@ -162,12 +162,12 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
             SecurityAccessController.AddCommand(param);
             param.Extra = refresh;
 
-            (this as IRequestRespond).BeginInvokeOnRequestThread(GetDataAction, CancelAction, param);
+            this.BeginInvokeOnRequestThread(GetDataAction, CancelAction, param);
         }
 
         private void GetDataAction(BackgroundThreadRequestParam param)
         {
-            (this as IRequestRespond).BeginInvokeOnRespondThread(() =>
+            this.BeginInvokeOnRespondThread(() =>
             {
                 if (OnLayerDataLoading != null)
                 {
@@ -229,7 +229,7 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
                 }
             }
 
-            (this as IRequestRespond).BeginInvokeOnRespondThread(() =>
+            this.BeginInvokeOnRespondThread(() =>
             {
                 LayerEventArgs args = new LayerEventArgs(this);
                 args.State = param.GetState();
@@ -302,7 +302,7 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
 
         public void CancelRequests()
         {
-            (this as IRequestRespond).CancelPendingRequests();
+            this.CancelPendingRequests();
         }
 
         private LayerDataSet GetLayerTableData()
