@@ -61,9 +61,8 @@ namespace VELSANIA.Plugins.Layer.Core.Controller
       var keys = sb.ToString().Split(' ').Distinct().ToArray();
 
       var basedOn = new string[] {"LayerProdCategory", "LayerReferenceCategory"};
-      var result = LocationsKvEntity.Instance.GetKeyvalues(basedOn, keys, null, this,
+      return LocationsKvEntity.Instance.GetKeyvalues(basedOn, keys, null, this,
         HandleOnCompleted);
-      return result;
     }
 
     /// <summary>Parse the result from Keyvalues API</summary>
