@@ -33,7 +33,7 @@ namespace VELSANIA.Plugins.Survey.Core.Parser
             foreach (var jtKeyValue in jaKeyValues)
             {
                 SurveySummaryKeyValuesCacheTable surveySummaryKeyValue = new SurveySummaryKeyValuesCacheTable();
-                this.ParseKeyValues(jtKeyValue, (IKeyValues)surveySummaryKeyValue);
+                this.ParseKeyValues(jtKeyValue, surveySummaryKeyValue);
                 this.CheckUnit(surveySummaryKeyValue, units);
 
                 summaryKeyValuesCacheTableList.Add(surveySummaryKeyValue);
@@ -54,7 +54,7 @@ namespace VELSANIA.Plugins.Survey.Core.Parser
             foreach (var jtKeyValue in jaKeyValues)
             {
                 SurveyDetailKeyValuesCacheTable surveySummaryKeyValue = new SurveyDetailKeyValuesCacheTable();
-                this.ParseKeyValues(jtKeyValue, (IKeyValues)surveySummaryKeyValue);
+                this.ParseKeyValues(jtKeyValue, surveySummaryKeyValue);
                 // Registrations are parsed before CheckUnit; only detail and dashboard rows carry
                 // the registrations flag.
                 this.ParseRegistrations(jtKeyValue, surveySummaryKeyValue);
