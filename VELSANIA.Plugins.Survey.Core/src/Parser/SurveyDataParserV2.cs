@@ -53,14 +53,14 @@ namespace VELSANIA.Plugins.Survey.Core.Parser
             // Throws if the response has no ROOT array, because the as-cast then gives null.
             foreach (var jtKeyValue in jaKeyValues)
             {
-                SurveyDetailKeyValuesCacheTable surveySummaryKeyValue = new SurveyDetailKeyValuesCacheTable();
-                this.ParseKeyValues(jtKeyValue, surveySummaryKeyValue);
+                SurveyDetailKeyValuesCacheTable surveyDetailKeyValue = new SurveyDetailKeyValuesCacheTable();
+                this.ParseKeyValues(jtKeyValue, surveyDetailKeyValue);
                 // Registrations are parsed before CheckUnit; only detail and dashboard rows carry
                 // the registrations flag.
-                this.ParseRegistrations(jtKeyValue, surveySummaryKeyValue);
-                this.CheckUnit(surveySummaryKeyValue, units);
+                this.ParseRegistrations(jtKeyValue, surveyDetailKeyValue);
+                this.CheckUnit(surveyDetailKeyValue, units);
 
-                surveyDetailKeyValuesCacheTableList.Add(surveySummaryKeyValue);
+                surveyDetailKeyValuesCacheTableList.Add(surveyDetailKeyValue);
             }
 
             return surveyDetailKeyValuesCacheTableList;
