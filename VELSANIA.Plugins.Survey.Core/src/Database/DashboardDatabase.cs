@@ -41,9 +41,9 @@ namespace VELSANIA.Plugins.Survey.Core.Database
         /// </summary>
         public static void ClearAll()
         {
-            var db1 = CoreManager.Instance.ServerDb.DbAccess;
-            db1.ClearTable<DashboardKeyValuesCacheTable>();
-            db1.ClearTable<DashboardUpdateTimestampTable>();
+            var db = CoreManager.Instance.ServerDb.DbAccess;
+            db.ClearTable<DashboardKeyValuesCacheTable>();
+            db.ClearTable<DashboardUpdateTimestampTable>();
         }
 
 

@@ -72,10 +72,10 @@ namespace VELSANIA.Plugins.Survey.Core.Database
         /// </summary>
         public static void ClearAll()
         {
-            var db1 = CoreManager.Instance.ServerDb.DbAccess;
-            db1.ClearTable<SurveySummaryKeyValuesCacheTable>();
-            db1.ClearTable<SurveyDetailKeyValuesCacheTable>();
-            db1.ClearTable<CamerasCacheTable>();
+            var db = CoreManager.Instance.ServerDb.DbAccess;
+            db.ClearTable<SurveySummaryKeyValuesCacheTable>();
+            db.ClearTable<SurveyDetailKeyValuesCacheTable>();
+            db.ClearTable<CamerasCacheTable>();
         }
 
         /// <summary>
