@@ -91,8 +91,7 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
         /// </summary>
         public int AddLocalKeyInfo(string key)
         {
-            var m = new SurveyDetailLocalKeyInfosTable(key);
-            return CoreManager.Instance.ServerDb.DbAccess.Insert(m);
+            return CoreManager.Instance.ServerDb.DbAccess.Insert(new SurveyDetailLocalKeyInfosTable(key));
         }
 
         public void RemoveLocalKeyInfo(string key)
