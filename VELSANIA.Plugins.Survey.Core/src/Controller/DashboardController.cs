@@ -213,8 +213,8 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
 
             // If no keys were set this holds null, and the command then sends only the locally
             // stored keys.
-            string[] keyUnitIds = mKeyValue;
-            param.AddCommand(RefreshType.Automatically, "GetDashboardKeyvaluesCommand", new GetDashboardKeyvaluesCommand(keyUnitIds));
+            string[] keys = mKeyValue;
+            param.AddCommand(RefreshType.Automatically, "GetDashboardKeyvaluesCommand", new GetDashboardKeyvaluesCommand(keys));
 
             var refresh = (bool)param.Extra;
             if (refresh)
