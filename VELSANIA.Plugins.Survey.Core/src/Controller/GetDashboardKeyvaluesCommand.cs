@@ -42,8 +42,7 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
             // Passed keys already among the stored names are skipped; a null array adds none.
             foreach (var keyInfo in selectedKeys ?? new string[0])
             {
-                string tempStr = builderAllKey.ToString();
-                if (!tempStr.Split(' ').Contains(keyInfo))
+                if (!builderAllKey.ToString().Split(' ').Contains(keyInfo))
                 {
                     if (builderAllKey.Length != 0) { builderAllKey.Append(" "); }
                     builderAllKey.Append(keyInfo);
