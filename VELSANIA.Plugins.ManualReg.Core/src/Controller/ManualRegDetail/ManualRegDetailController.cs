@@ -221,8 +221,8 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
 
             // Rows are built from the local database after the commands ran, so a failed refresh
             // still returns the previously cached values.
-            var ManualRegDataSet = GetManualRegTableData();
-            var ReadOnlyDataSet = GetReadOnlyData();
+            var manualRegDataSet = GetManualRegTableData();
+            var readOnlyData = GetReadOnlyData();
             // The timestamp is only touched after a refresh with no errors, so failures keep the
             // last good timestamp.
             if (refresh && !param.HasError())
@@ -230,7 +230,7 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
                 KeyValuesController.IsKeyInfoLoaded = true;
                 var updated = CoreManager.Instance.ServerDb.DbAccess.Find<ManualRegUpdateTimestampTable>(t => t.DisplayGroup == "");
                 //here we save last updated manualreg data into db for future use
-                bool hasData = ManualRegDataSet.Rows.Any(i => i.Visible);
+                bool hasData = manualRegDataSet.Rows.Any(i => i.Visible);
                 if (hasData)
                 {
                     if (updated == null)
@@ -255,8 +255,8 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
                 {
                     State = param.GetState(),
                     ErrData = param.GetErrorData(),
-                    ManualRegTableData = ManualRegDataSet,
-                    ReadOnlyData = ReadOnlyDataSet,
+                    ManualRegTableData = manualRegDataSet,
+                    ReadOnlyData = readOnlyData,
                 };
                 OnManualRegData?.Invoke(this, args);
             });
@@ -278,10 +278,10 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
             var whereClauses = new List<WhereCondition>();
             foreach (var item in keyValueCacheTable)
             {
-                var Condition = new WhereCondition();
-                Condition.AddWhere(MembersOf<ManualRegKeyValuesCacheTable>.GetName(x => x.LocationGuid), WhereCondition.TypeExpression.Equal, item.LocationGuid);
-                Condition.AddWhere(MembersOf<ManualRegKeyValuesCacheTable>.GetName(x => x.KeyInfo), WhereCondition.TypeExpression.Equal, item.KeyInfo);
-                whereClauses.Add(Condition);
+                var condition = new WhereCondition();
+                condition.AddWhere(MembersOf<ManualRegKeyValuesCacheTable>.GetName(x => x.LocationGuid), WhereCondition.TypeExpression.Equal, item.LocationGuid);
+                condition.AddWhere(MembersOf<ManualRegKeyValuesCacheTable>.GetName(x => x.KeyInfo), WhereCondition.TypeExpression.Equal, item.KeyInfo);
+                whereClauses.Add(condition);
             }
 
             CoreManager.Instance.ServerDb.DbAccess.MultipleDelete<ManualRegKeyValuesCacheTable>(whereClauses);
@@ -354,7 +354,7 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
             var sql = new ManualRegDetailView().GetQuery();
             var data = CoreManager.Instance.ServerDb.DbAccess.Query<ManualRegDetailView>(sql);
 
-            var ManualRegDataSet = new ManualRegDataSet();
+            var manualRegDataSet = new ManualRegDataSet();
 
             var cells = new Dictionary<string, IKeyValuesCellData>();
             var existingRows = new List<IKeyValuesRowData>();
@@ -411,9 +411,9 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
                 }
             }
 
-            ManualRegDataSet.Rows = existingRows;
+            manualRegDataSet.Rows = existingRows;
             data = null;
-            return ManualRegDataSet;
+            return manualRegDataSet;
         }
 
         /// <summary>
@@ -428,11 +428,11 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
             return data;
         }
 
-        protected ManualRegRowData FindOrGenerateManualRegRowData(List<IKeyValuesRowData> existingRows, ManualRegDetailView ManualRegDetailView, Dictionary<string, IKeyValuesCellData> cells)
+        protected ManualRegRowData FindOrGenerateManualRegRowData(List<IKeyValuesRowData> existingRows, ManualRegDetailView detail, Dictionary<string, IKeyValuesCellData> cells)
         {
             return FindOrGenerateManualRegRowData(existingRows,
-                ManualRegDetailView.LocationGuid, ManualRegDetailView.LocationName, ManualRegDetailView.LocationFarmName, ManualRegDetailView.LocationFullName,
-                ManualRegDetailView.LocationFullParentName, ManualRegDetailView.LocationParentName, ManualRegDetailView.LocationType, cells);
+                detail.LocationGuid, detail.LocationName, detail.LocationFarmName, detail.LocationFullName,
+                detail.LocationFullParentName, detail.LocationParentName, detail.LocationType, cells);
         }
 
         protected ManualRegRowData FindOrGenerateManualRegRowData(List<IKeyValuesRowData> existingRows, string locationId,
