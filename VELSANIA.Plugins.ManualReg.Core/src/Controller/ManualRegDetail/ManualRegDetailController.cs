@@ -136,11 +136,11 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
         /// <summary>
         /// Handles when session model state has changed
         /// </summary>
-        /// <param name="arg1"></param>
-        /// <param name="arg2"></param>
-        private void SessionModel_OnConnectionStateChanged(object arg1, CoreStateChangedEventArgs arg2)
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void SessionModel_OnConnectionStateChanged(object sender, CoreStateChangedEventArgs e)
         {
-            switch (arg2.CurrentState.Name)
+            switch (e.CurrentState.Name)
             {
                 case SystemCoreState.DataLoaded:
                     // Runs immediately on DataLoaded so the screen does not wait a whole interval
