@@ -33,8 +33,8 @@ namespace VELSANIA.Plugins.ManualReg.Core.Database
 			CoreManager.Instance.ServerDb.DbAccess.InitializeOrUpgrade<ManualRegLocalKeyInfosTable>();
 			// Defaults are seeded only into an empty table, so keys the user changed are not
 			// overwritten on the next start.
-			var f = CoreManager.Instance.ServerDb.DbAccess.GetItemsCount<ManualRegLocalKeyInfosTable>();
-			if (f == 0)
+			var count = CoreManager.Instance.ServerDb.DbAccess.GetItemsCount<ManualRegLocalKeyInfosTable>();
+			if (count == 0)
 				CoreManager.Instance.ServerDb.DbAccess.SaveItems(GetDefaultDetailKeyInfos(), true);
 
 			CoreManager.Instance.ServerDb.DbAccess.InitializeOrUpgrade<ManualRegKeyValuesCacheTable>();

@@ -50,21 +50,21 @@ namespace VELSANIA.Plugins.ManualReg.Core.Model
 
         public List<string> GetOldTableNames()
         {
-            List<string> l_OldNames = new List<string>();
+            List<string> names = new List<string>();
 
             // Walks from the current version down to 1, skipping repeated names; since every
             // version maps to the class name, this yields one entry,
             // "ManualRegLocalKeyInfosTable".
             for (int i = GetTableVersion(); i > 0; i--)
             {
-                string l_TmpName = GetOldTableName(i);
-                if (!l_OldNames.Contains(l_TmpName))
+                string name = GetOldTableName(i);
+                if (!names.Contains(name))
                 {
-                    l_OldNames.Add(l_TmpName);
+                    names.Add(name);
                 }
             }
 
-            return l_OldNames;
+            return names;
         }
     }
 }

@@ -55,11 +55,11 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
         {
             // The single timestamp record is keyed by an empty DisplayGroup, and the same key is
             // used when it is saved in GetDataAction.
-            var d = CoreManager.Instance.ServerDb.DbAccess.Find<ManualRegUpdateTimestampTable>(t => t.DisplayGroup == "");
+            var timestamp = CoreManager.Instance.ServerDb.DbAccess.Find<ManualRegUpdateTimestampTable>(t => t.DisplayGroup == "");
 
-            if (d != null)
+            if (timestamp != null)
             {
-                return d.LastUpdatedTimeStamp.ToLocalTime();
+                return timestamp.LastUpdatedTimeStamp.ToLocalTime();
             }
 
             // MinValue means no manual registration data has been stored yet.
@@ -198,11 +198,11 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
             param.AddCommand(RefreshType.Normal, $"{nameof(GetKeyvaluesCommand)}", new GetKeyvaluesCommand(ids, false));
 
             var manualRegLocalKeyInfosData = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<ManualRegLocalKeyInfosTable>();
-            var ids1 = manualRegLocalKeyInfosData.Select((k, i) =>
+            var readOnlyKeys = manualRegLocalKeyInfosData.Select((k, i) =>
             { return k.Key; }).ToArray();
             // Read-only values are requested with the keys stored in ManualRegLocalKeyInfosTable
             // and the read-only flag true.
-            param.AddCommand(RefreshType.Normal, "GetReadOnlyCommand", new GetKeyvaluesCommand(ids1, true));
+            param.AddCommand(RefreshType.Normal, "GetReadOnlyCommand", new GetKeyvaluesCommand(readOnlyKeys, true));
             
             var refresh = (bool)param.Extra;
             // Commands run in order, and a cancelled command ends the method before any data event

@@ -79,9 +79,9 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegKeyValue
                 // Same positional lookup as GetAllKeyInfo. A slot past the last stored row throws,
                 // so the catch inserts a new row instead of updating one, after blank rows for
                 // the slots before it, so that the row lands at its slot's position.
-                var m = localManualRegKeys.ElementAt((int)CurrentKeyValue);
-                m.Key = key;
-                return CoreManager.Instance.ServerDb.DbAccess.Update(m);
+                var localKeyInfo = localManualRegKeys.ElementAt((int)CurrentKeyValue);
+                localKeyInfo.Key = key;
+                return CoreManager.Instance.ServerDb.DbAccess.Update(localKeyInfo);
             }
             catch(ArgumentOutOfRangeException)
             {
