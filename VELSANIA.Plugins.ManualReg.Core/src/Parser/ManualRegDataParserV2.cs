@@ -126,10 +126,10 @@ namespace VELSANIA.Plugins.ManualReg.Core.Parser
             }
 
             var keyInfo = string.Empty;
-            var type = jt.GetTokenString(KeyValueJson.KEYINFO, string.Empty);
+            var keyInfoPath = jt.GetTokenString(KeyValueJson.KEYINFO, string.Empty);
             // Only the last two path segments are kept as KeyInfo; for example "a/b/c/d" gives
             // "c/d", and fewer than two segments give an empty KeyInfo.
-            var segments = type.Split('/');
+            var segments = keyInfoPath.Split('/');
 
             if (segments.Length >= 2)
             {
