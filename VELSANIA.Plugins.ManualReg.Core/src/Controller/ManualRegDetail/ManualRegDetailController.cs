@@ -193,13 +193,11 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
 
             // Only the listed key infos that exist in the local key info cache are requested, and
             // this request has the read-only flag false.
-            var ids = GetManualRegKeyInfos().Select((k, i) =>
-            { return k.Id; }).ToArray();
-            param.AddCommand(RefreshType.Normal, $"{nameof(GetKeyvaluesCommand)}", new GetKeyvaluesCommand(ids, false));
+            var ids = GetManualRegKeyInfos().Select(k => k.Id).ToArray();
+            param.AddCommand(RefreshType.Normal, nameof(GetKeyvaluesCommand), new GetKeyvaluesCommand(ids, false));
 
             var manualRegLocalKeyInfosData = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<ManualRegLocalKeyInfosTable>();
-            var readOnlyKeys = manualRegLocalKeyInfosData.Select((k, i) =>
-            { return k.Key; }).ToArray();
+            var readOnlyKeys = manualRegLocalKeyInfosData.Select(k => k.Key).ToArray();
             // Read-only values are requested with the keys stored in ManualRegLocalKeyInfosTable
             // and the read-only flag true.
             param.AddCommand(RefreshType.Normal, "GetReadOnlyCommand", new GetKeyvaluesCommand(readOnlyKeys, true));
@@ -323,7 +321,7 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
 
             // Keeps the order of the key info cache, not the order of the list above; ids that are
             // not cached are dropped.
-            return keyInfos.Where(k => ids.Contains(k.Id)).Select(k => k).ToArray();
+            return keyInfos.Where(k => ids.Contains(k.Id)).ToArray();
         }
 
         protected void CancelWorkFunc(object obj)

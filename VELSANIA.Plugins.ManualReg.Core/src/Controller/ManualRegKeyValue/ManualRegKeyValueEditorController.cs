@@ -98,7 +98,7 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegKeyValue
             // Every row holding this key is blanked, not just the current slot's. The rows stay in
             // place, so slot positions do not shift.
             condition.AddWhere(MembersOf<ManualRegLocalKeyInfosTable>.GetName(x => x.Key), WhereCondition.TypeExpression.Equal, key);
-            CoreManager.Instance.ServerDb.DbAccess.UpdateColumns<ManualRegLocalKeyInfosTable>(MembersOf<ManualRegLocalKeyInfosTable>.GetName(x => x.Key), "", condition); ;
+            CoreManager.Instance.ServerDb.DbAccess.UpdateColumns<ManualRegLocalKeyInfosTable>(MembersOf<ManualRegLocalKeyInfosTable>.GetName(x => x.Key), "", condition);
         }
 
         public void RemoveAllLocalKeyInfo()
