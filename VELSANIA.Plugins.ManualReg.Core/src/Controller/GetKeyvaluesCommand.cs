@@ -31,9 +31,8 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller
             var keyInfosCache = new List<KeyInfosCacheTable>();
 
             // Find returns null for an unknown key (such as a removed, blanked slot); that key is skipped.
-            foreach (var item in mKeyInfosKeys)
+            foreach (var keyInfoKey in mKeyInfosKeys)
             {
-                var keyInfoKey = item;
                 var keyInfoCache = CoreManager.Instance.ServerDb.DbAccess.Find<KeyInfosCacheTable>(k => k.Id == keyInfoKey);
                 if (keyInfoCache != null)
                     keyInfosCache.Add(keyInfoCache);

@@ -156,9 +156,7 @@ namespace VELSANIA.Plugins.ManualReg.Core.Model
         /// <param name="newVer">New ver.</param>
         public List<string> GetPreUpgradeScript(int oldVer, int newVer)
         {
-            var scripts = new List<string>();
-
-            return scripts;
+            return new List<string>();
         }
 
         /// <summary>

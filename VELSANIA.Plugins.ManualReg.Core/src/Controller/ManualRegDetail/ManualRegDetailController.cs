@@ -410,7 +410,6 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
             }
 
             manualRegDataSet.Rows = existingRows;
-            data = null;
             return manualRegDataSet;
         }
 
@@ -421,9 +420,7 @@ namespace VELSANIA.Plugins.ManualReg.Core.Controller.ManualRegDetail
         private List<ManualRegReadOnlyView> GetReadOnlyData()
         {
             var sql = new ManualRegReadOnlyView().GetQuery();
-            var data = CoreManager.Instance.ServerDb.DbAccess.Query<ManualRegReadOnlyView>(sql);
-
-            return data;
+            return CoreManager.Instance.ServerDb.DbAccess.Query<ManualRegReadOnlyView>(sql);
         }
 
         protected ManualRegRowData FindOrGenerateManualRegRowData(List<IKeyValuesRowData> existingRows, ManualRegDetailView detail, Dictionary<string, IKeyValuesCellData> cells)
