@@ -24,7 +24,7 @@ namespace VELSANIA.Plugins.ManualReg.UI
 		#region Members
 
 		ManualRegMainFragment mParent;
-		RightMenuRowInfo<Options> mShowAdvanceRow;
+		RightMenuRowInfo<Options> mSelectKeyValuesRow;
 		ManualRegDetailRightMenuLocationRowItem mLocationList;
 
 		List<ManualRegRowData> mLocations; // All locations
@@ -134,13 +134,13 @@ namespace VELSANIA.Plugins.ManualReg.UI
 
 		IEnumerable<RightMenuRowInfo<Options>> CreateOptionsMenu()
 		{
-			mShowAdvanceRow = new RightMenuRowInfo<Options>(Resource.Drawable.ic_menu_keyvalues_select, VELSANIA.Core.Resources.Strings.Strings.RightMenu_KeyInfo_Option_SelectKV)
+			mSelectKeyValuesRow = new RightMenuRowInfo<Options>(Resource.Drawable.ic_menu_keyvalues_select, VELSANIA.Core.Resources.Strings.Strings.RightMenu_KeyInfo_Option_SelectKV)
 			{
 				Text = KeyValuesStrings.RightMenu_Option_SelectKeyValues,
 				Value = Options.SelectKeyValues
 			};
 
-			yield return mShowAdvanceRow;
+			yield return mSelectKeyValuesRow;
 		}
 
 		IEnumerable<RightMenuRowInfo<Options>> CreateOptionsMenu2()
