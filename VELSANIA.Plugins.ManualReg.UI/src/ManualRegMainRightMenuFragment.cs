@@ -161,15 +161,15 @@ namespace VELSANIA.Plugins.ManualReg.UI
 			{
 				for (int i = 0; i < Locations.Count; i++)
 				{
-					var data = Locations[i];
+					var location = Locations[i];
 					var isChecked = i == mCurrentLocationPosition;
 
 					var vo = new RightMenuRowToggleInfo<ManualRegRowData>()
 					{
-						LeftIconResId = VELSANIA.UI.Resource.Drawable.GetLocationResourceId(data.LocationType),
-						Text = data.LocationFullName,
+						LeftIconResId = VELSANIA.UI.Resource.Drawable.GetLocationResourceId(location.LocationType),
+						Text = location.LocationFullName,
 						IsChecked = isChecked,
-						Value = data
+						Value = location
 					};
 
 					yield return vo;
