@@ -164,15 +164,13 @@ namespace VELSANIA.Plugins.ManualReg.UI
 					var location = Locations[i];
 					var isChecked = i == mCurrentLocationPosition;
 
-					var vo = new RightMenuRowToggleInfo<ManualRegRowData>()
+					yield return new RightMenuRowToggleInfo<ManualRegRowData>()
 					{
 						LeftIconResId = VELSANIA.UI.Resource.Drawable.GetLocationResourceId(location.LocationType),
 						Text = location.LocationFullName,
 						IsChecked = isChecked,
 						Value = location
 					};
-
-					yield return vo;
 				}
 			}
 		}
