@@ -32,7 +32,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.Controller
         #region Override methods
         protected override object APICall()
         {
-            return ServiceAccessEntity.Instance.GetRemoteScren(mControllerId, width, height, this, HandleOnCompleted);
+            return ServiceAccessEntity.Instance.GetRemoteScreen(mControllerId, width, height, this, HandleOnCompleted);
         }
 
         protected override void ParseResult()

@@ -32,7 +32,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity
             return Answer("applications", new NullHttpResponse(new MockServiceAccessApplicationsDataProvider().GetData()), userState, completedHandler);
         }
 
-        public override Object GetRemoteScren(String controllerId, Int32 width, Int32 height, Object userState, OnRequestCompleted completedHandler)
+        public override Object GetRemoteScreen(String controllerId, Int32 width, Int32 height, Object userState, OnRequestCompleted completedHandler)
         {
             return Answer("screen", new WaHttpResponse(new MockServiceAccessImageDataProvider().GetData()), userState, completedHandler);
         }

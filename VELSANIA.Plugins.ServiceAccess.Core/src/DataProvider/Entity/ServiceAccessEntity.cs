@@ -85,7 +85,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity
         /// <param name="height">Height.</param>
         /// <param name="userState">User state.</param>
         /// <param name="completedHandler">Completed handler.</param>
-        public virtual Object GetRemoteScren(String controllerId, Int32 width, Int32 height, Object userState, OnRequestCompleted completedHandler)
+        public virtual Object GetRemoteScreen(String controllerId, Int32 width, Int32 height, Object userState, OnRequestCompleted completedHandler)
         {
             // Width and height are passed to the subclass with the request.
             throw new NotSupportedException();

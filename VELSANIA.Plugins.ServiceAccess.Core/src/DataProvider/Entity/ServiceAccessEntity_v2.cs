@@ -30,7 +30,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity
         /// <summary>
         /// The answer is the image itself.
         /// </summary>
-        public override Object GetRemoteScren(String controllerId, Int32 width, Int32 height, Object userState, OnRequestCompleted completedHandler)
+        public override Object GetRemoteScreen(String controllerId, Int32 width, Int32 height, Object userState, OnRequestCompleted completedHandler)
         {
             return Get(ControllerPath(controllerId, "screen") + "?width=" + width + "&height=" + height, userState, completedHandler);
         }
