@@ -12,7 +12,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core
 {
     public static class ServiceAccessPluginExt
     {
-        public static ServiceAccessPlugin GetServiceAccessPluginPlugin(this PluginsHost host)
+        public static ServiceAccessPlugin GetServiceAccessPlugin(this PluginsHost host)
         {
             // Throws KeyNotFoundException if no plugin named "ServiceAccessCore" is registered,
             // and InvalidCastException if that name maps to another type; the key must match the

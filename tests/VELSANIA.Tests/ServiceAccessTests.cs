@@ -99,7 +99,7 @@ namespace VELSANIA.Tests
             };
             foreach (var c in cases)
             {
-                TestCore.AssertSupportedState(c.change, c.state, uri => TestCore.Connect(uri, c.user, c.user == "guest" ? "guest" : "farm123").PluginHost.GetServiceAccessPluginPlugin());
+                TestCore.AssertSupportedState(c.change, c.state, uri => TestCore.Connect(uri, c.user, c.user == "guest" ? "guest" : "farm123").PluginHost.GetServiceAccessPlugin());
             }
         }
 
