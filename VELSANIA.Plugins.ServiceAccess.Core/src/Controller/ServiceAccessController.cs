@@ -267,9 +267,9 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.Controller {
             }
         }
 
-        private void SessionModel_OnConnectionStateChanged(object arg1, CoreStateChangedEventArgs arg2)
+        private void SessionModel_OnConnectionStateChanged(object sender, CoreStateChangedEventArgs e)
         {
-            switch (arg2.CurrentState.Name)
+            switch (e.CurrentState.Name)
             {
                 // Connected restarts polling with an immediate fetch; Disconnected stops it,
                 // cancels requests and reports an error so the screen does not keep a stale image.
