@@ -40,9 +40,9 @@ namespace VELSANIA.Plugins.ServiceAccess.Core
                 // A template that fails to convert adds a null entry.
                 arrayToken.Add(application);
             }
-            JObject mgr = new JObject();
-            mgr.Add("items", arrayToken);
-            return mgr.ToString();
+            JObject result = new JObject();
+            result.Add("items", arrayToken);
+            return result.ToString();
         }
 
         /// <summary>
