@@ -92,13 +92,13 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.Controller {
             // baseOnly forces the non-mirrored base address, so the meta path is appended to
             // ".../sa/controllers/{id}" whatever the mirror setting.
             using HttpResponseMessage response = await httpClient.GetAsync(GetRemoteAccessUrl(controllerId, true) + @"/api/gui/appsettings/meta");
-            var postContent = response.Content;
+            var content = response.Content;
 
             if (response.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 // The lookbehind takes the digits right after "width="; without a digit there is
                 // no match, and the width falls back to 1280.
-                var webViewWidth = Regex.Match(await postContent.ReadAsStringAsync(), @"(?<=width=)\d+");
+                var webViewWidth = Regex.Match(await content.ReadAsStringAsync(), @"(?<=width=)\d+");
                 return webViewWidth.Success ? Int32.Parse(webViewWidth.Value) : 1280;
             }
             else
