@@ -36,7 +36,6 @@ namespace VELSANIA.Plugins.ServiceAccess.Core
 
         private byte[] ReadFileToBytes(String fileName)
         {
-            Byte[] bytes;
             using (IsolatedStorageFile isolatedStorage = IsolatedStorageFile.GetUserStoreForApplication())
             {
                 using (IsolatedStorageFileStream readStream = isolatedStorage.OpenFile(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
@@ -45,8 +44,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core
                     {
                         // The cast limits a single read to int range; files over 2 GB would not
                         // fit.
-                        bytes = binaryReader.ReadBytes((int)readStream.Length);
-                        return bytes;
+                        return binaryReader.ReadBytes((int)readStream.Length);
                     }
                 }
             }
