@@ -269,9 +269,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
             mCurrentOrientation = Resources.Configuration.Orientation;
 
-            if (PluginsHost != null && PluginsHost.Plugins != null && PluginsHost.Plugins.ContainsKey("ServiceAccess"))
+            if (PluginsHost != null && PluginsHost.Plugins != null && PluginsHost.Plugins.ContainsKey(ServiceAccessUIPlugin.NAME))
             {
-                var plugin = (ServiceAccessUIPlugin)this.PluginsHost.Plugins["ServiceAccess"];
+                var plugin = (ServiceAccessUIPlugin)this.PluginsHost.Plugins[ServiceAccessUIPlugin.NAME];
                 mCacheData = plugin.ListingCacheData;
             }
         }

@@ -178,9 +178,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
             if (PluginsHost != null && PluginsHost.Plugins != null)
             {
-                if (PluginsHost.Plugins.ContainsKey("ServiceAccess"))
+                if (PluginsHost.Plugins.ContainsKey(ServiceAccessUIPlugin.NAME))
                 {
-                    var plugins = (ServiceAccessUIPlugin)PluginsHost.Plugins["ServiceAccess"];
+                    var plugins = (ServiceAccessUIPlugin)PluginsHost.Plugins[ServiceAccessUIPlugin.NAME];
                     mCacheData = plugins.ListingCacheData;
                 }
             }

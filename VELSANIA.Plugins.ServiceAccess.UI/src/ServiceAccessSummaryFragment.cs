@@ -56,9 +56,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             // every later use must check it.
             if (PluginsHost != null && PluginsHost.Plugins != null)
             {
-                if (PluginsHost.Plugins.ContainsKey("ServiceAccess"))
+                if (PluginsHost.Plugins.ContainsKey(ServiceAccessUIPlugin.NAME))
                 {
-                    ServiceAccessUIPlugin plugin = (ServiceAccessUIPlugin)PluginsHost.Plugins["ServiceAccess"];
+                    ServiceAccessUIPlugin plugin = (ServiceAccessUIPlugin)PluginsHost.Plugins[ServiceAccessUIPlugin.NAME];
 
                     mCacheData = plugin.ListingCacheData;
                 }
