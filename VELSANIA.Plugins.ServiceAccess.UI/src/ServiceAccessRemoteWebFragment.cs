@@ -180,8 +180,8 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             {
                 if (PluginsHost.Plugins.ContainsKey(ServiceAccessUIPlugin.NAME))
                 {
-                    var plugins = (ServiceAccessUIPlugin)PluginsHost.Plugins[ServiceAccessUIPlugin.NAME];
-                    mCacheData = plugins.ListingCacheData;
+                    var plugin = (ServiceAccessUIPlugin)PluginsHost.Plugins[ServiceAccessUIPlugin.NAME];
+                    mCacheData = plugin.ListingCacheData;
                 }
             }
         }
