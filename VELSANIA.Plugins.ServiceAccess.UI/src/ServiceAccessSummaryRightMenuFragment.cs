@@ -103,12 +103,12 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             mMirrorRow = new RightMenuRowToggleInfo<Options>(Resource.Drawable.ic_service_access_mirror, VELSANIA.Plugins.ServiceAccess.Core.Resources.Strings.ServiceAccessStrings.ServiceAccess_Remote_Mirror, MirrorEnabled) { Value = Options.Mirror };
             commands.Add(mMirrorRow);
 
-            var smartCardCommands = new ServiceAccessRemoteRightMenuToggleItem()
+            var mirrorCommands = new ServiceAccessRemoteRightMenuToggleItem()
             {
                 Header = VELSANIA.Core.Resources.Strings.Strings.RightMenu_Header_Options,
                 Items = commands
             };
-            smartCardCommands.RowCheckedChanged += HandleRowCheckedChanged;
+            mirrorCommands.RowCheckedChanged += HandleRowCheckedChanged;
 
             var optionsCommands = new ServiceAccessRightMenuNormalRowItem()
             {
@@ -120,7 +120,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
             // Order here sets the order in the menu: mirror toggle section first, then the options
             // section.
-            ListItems = new List<IListItem>() { smartCardCommands, optionsCommands };
+            ListItems = new List<IListItem>() { mirrorCommands, optionsCommands };
         }
 
         private IEnumerable<RightMenuRowInfo<Options>> CreateOptionsMenu()
