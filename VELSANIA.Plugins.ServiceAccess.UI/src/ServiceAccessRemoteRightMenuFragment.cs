@@ -77,19 +77,19 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 		/// </summary>
 		protected override void InitializeOptionsMenu()
 		{
-			var viewer = new List<RightMenuRowToggleInfo<Options>>();
+			var toggleRows = new List<RightMenuRowToggleInfo<Options>>();
 			mShowActivateRow = new RightMenuRowToggleInfo<Options>(Resource.Drawable.ic_service_access_activate, ServiceAccessStrings.ServiceAccess_Remote_Activate, ShowActivate) { Value = Options.Activate };
-			viewer.Add(mShowActivateRow);
+			toggleRows.Add(mShowActivateRow);
 			if (mShowMirror)
 			{
 				mMirrorRow = new RightMenuRowToggleInfo<Options>(Resource.Drawable.ic_service_access_mirror, ServiceAccessStrings.ServiceAccess_Remote_Mirror, MirrorEnabled) { Value = Options.Mirror };
-				viewer.Add(mMirrorRow);
+				toggleRows.Add(mMirrorRow);
 			}
 
 			var toggleRowItem = new ServiceAccessRemoteRightMenuToggleItem
 								{
 									Header = VELSANIA.Core.Resources.Strings.Strings.RightMenu_Header_Options,
-									Items = viewer
+									Items = toggleRows
 								};
 			// The toggle group comes first in ListItems, so its header sits above the refresh row,
 			// which has no header of its own.
