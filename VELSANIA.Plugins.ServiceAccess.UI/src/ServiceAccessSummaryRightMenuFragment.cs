@@ -82,9 +82,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
         #region Fragment
 
-        public override void OnCreate(Bundle p0)
+        public override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(p0);
+            base.OnCreate(savedInstanceState);
         }
 
         public override void OnDestroy()
