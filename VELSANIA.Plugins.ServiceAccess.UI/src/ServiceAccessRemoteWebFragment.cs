@@ -712,7 +712,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
             // API level 16 is the level at which TotalMem becomes available, so older devices log
             // available memory only.
-            if ((int)Build.VERSION.SdkInt >= 16)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBean)
             {
                 D.LogD(string.Format("{3} : {0} - {1}/{2}", this, outInfo.AvailMem, outInfo.TotalMem, message));
             }
