@@ -276,23 +276,23 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                     grp => grp.ToList()).ToList();
 
 
-                foreach (var Location in viewsGroupedByLocation)
+                foreach (var locationGroup in viewsGroupedByLocation)
                 {
                     // Each group has at least one element, so this is never null; the header
                     // copies that first controller's Id and web flag.
-                    var view = Location.FirstOrDefault();
+                    var first = locationGroup.FirstOrDefault();
                     
                     // Location header
-                    var v = new VELSANIA.Plugins.ServiceAccess.Core.Model.ControllersView();
-                    v.Id = view.Id;
-                    v.LocationName = view.LocationName;
+                    var header = new VELSANIA.Plugins.ServiceAccess.Core.Model.ControllersView();
+                    header.Id = first.Id;
+                    header.LocationName = first.LocationName;
                     // Name set to the site name is what marks this row as a header for the click
                     // handler.
-                    v.Name = view.LocationName;
-                    v.IsServiceAccessWebBased = view.IsServiceAccessWebBased;
-                    views.Add(v);
+                    header.Name = first.LocationName;
+                    header.IsServiceAccessWebBased = first.IsServiceAccessWebBased;
+                    views.Add(header);
 
-                    views.AddRange(Location);
+                    views.AddRange(locationGroup);
                 }
 
 
