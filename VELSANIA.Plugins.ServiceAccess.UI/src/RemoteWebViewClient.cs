@@ -177,16 +177,14 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                     }
                     
                     Console.WriteLine("****** {2}, loading {0}, hash={1}", request.Url, mHash, threadId);
-                    var result = new WebResourceResponse("text/html","utf-8", GenerateStreamFromString(html));
-                    return result;
+                    return new WebResourceResponse("text/html","utf-8", GenerateStreamFromString(html));
                 }
 
                 // Once the cache is active, font requests get an empty response instead of a
                 // download.
                 if (!string.IsNullOrEmpty(mHash) && request.Url?.ToString().Contains("woff") == true)
                 {
-                    var result = new WebResourceResponse("application/x-font-opentype", "utf-8", GenerateStreamFromString(string.Empty)); 
-                    return result;
+                    return new WebResourceResponse("application/x-font-opentype", "utf-8", GenerateStreamFromString(string.Empty)); 
                 }
 
                 if (!string.IsNullOrEmpty(mHash) &&
@@ -242,15 +240,12 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
                             // reads it from the start.
                             memoryStream.Seek(0, SeekOrigin.Begin);
 
-                            var result = new WebResourceResponse(mimeType, "utf-8", statusCode, reasonPhrase, headers, memoryStream);                       
-                            return result;
+                            return new WebResourceResponse(mimeType, "utf-8", statusCode, reasonPhrase, headers, memoryStream);                       
                         }
 
                         Console.WriteLine("****** {2} loading hash={0}, filepath={1} - found, reading from file", mHash, filename, threadId);
                         var fileStream = File.OpenRead(filename);
-                        var response = new WebResourceResponse(mimeType, "utf-8", statusCode, reasonPhrase, headers, fileStream);
-                        
-                        return response;
+                        return new WebResourceResponse(mimeType, "utf-8", statusCode, reasonPhrase, headers, fileStream);
                     }
                 }
 

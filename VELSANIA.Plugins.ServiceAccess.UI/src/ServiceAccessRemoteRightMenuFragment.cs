@@ -99,8 +99,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 			var normalRowItem = new ServiceAccessRemoteRightMenuNormalRowItem { Items = CreateOptionsMenu().ToList() };
 			normalRowItem.RowClicked += HandleRowClicked;
 
-			var items = new List<IListItem> { toggleRowItem, normalRowItem };
-			ListItems = items;
+			ListItems = new List<IListItem> { toggleRowItem, normalRowItem };
 		}
 
         private IEnumerable<RightMenuRowInfo<Options>> CreateOptionsMenu()

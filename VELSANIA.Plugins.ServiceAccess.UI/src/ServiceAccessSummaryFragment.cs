@@ -131,8 +131,7 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
         public override AndroidX.Fragment.App.Fragment GetLeftMenuFragment()
         {
-            AndroidX.Fragment.App.Fragment frag = new VELSANIA.UI.Main.LeftMenu.LeftMenuFragment(PluginsHost);
-            return frag;
+            return new VELSANIA.UI.Main.LeftMenu.LeftMenuFragment(PluginsHost);
         }
 
         public override AndroidX.Fragment.App.Fragment GetRightMenuFragment()
