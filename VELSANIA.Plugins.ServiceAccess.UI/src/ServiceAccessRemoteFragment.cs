@@ -177,8 +177,8 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
                     // RecycleBitmap clears the drawable, so a touch between recycling and the next
                     // image finds no drawable and is handled like a missing bitmap.
-                    BitmapDrawable imgV = (BitmapDrawable)mRemoteView.Drawable;
-                    Bitmap imageBitmap = imgV?.Bitmap;
+                    BitmapDrawable drawable = (BitmapDrawable)mRemoteView.Drawable;
+                    Bitmap imageBitmap = drawable?.Bitmap;
                     // A missing bitmap is treated like an offline gateway, which makes the
                     // right-menu switch refuse activation until a new screenshot arrives.
                     if(imageBitmap == null)
