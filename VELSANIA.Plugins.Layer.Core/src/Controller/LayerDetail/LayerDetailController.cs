@@ -122,9 +122,9 @@ namespace VELSANIA.Plugins.Layer.Core.Controller.LayerDetail
             }
         }
 
-        private void SessionModel_OnConnectionStateChanged(object arg1, CoreStateChangedEventArgs arg2)
+        private void SessionModel_OnConnectionStateChanged(object sender, CoreStateChangedEventArgs e)
         {
-            switch (arg2.CurrentState.Name)
+            switch (e.CurrentState.Name)
             {
                 case SystemCoreState.FeatureReady:
                     // Runs immediately on becoming ready so data is fetched without waiting a full
