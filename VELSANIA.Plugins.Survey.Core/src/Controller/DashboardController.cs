@@ -150,9 +150,9 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
         /// Connecting restarts polling with an immediate fetch; disconnecting only stops the timer
         /// and keeps the subscription.
         /// </summary>
-        private void SessionModel_OnConnectionStateChanged(object arg1, VELSANIA.Core.States.CoreStateChangedEventArgs arg2)
+        private void SessionModel_OnConnectionStateChanged(object sender, VELSANIA.Core.States.CoreStateChangedEventArgs e)
         {
-            var state = arg2.CurrentState.Name;
+            var state = e.CurrentState.Name;
             switch (state)
             {
                 case VELSANIA.Core.States.SystemCoreState.Connected:

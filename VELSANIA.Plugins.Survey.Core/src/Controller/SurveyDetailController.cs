@@ -174,9 +174,9 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
         }
 
         private WorkItem<bool> mTimerWorkItem;
-        private void SessionModel_OnConnectionStateChanged(object arg1, VELSANIA.Core.States.CoreStateChangedEventArgs arg2)
+        private void SessionModel_OnConnectionStateChanged(object sender, VELSANIA.Core.States.CoreStateChangedEventArgs e)
         {
-            switch (arg2.CurrentState.Name)
+            switch (e.CurrentState.Name)
             {
                 case VELSANIA.Core.States.SystemCoreState.Running:
                     // Runs at once after reconnecting, so data is fresh without waiting a full

@@ -151,9 +151,9 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
             }
         }
 
-        private void SessionModel_OnConnectionStateChanged(object arg1, VELSANIA.Core.States.CoreStateChangedEventArgs arg2)
+        private void SessionModel_OnConnectionStateChanged(object sender, VELSANIA.Core.States.CoreStateChangedEventArgs e)
         {
-            switch (arg2.CurrentState.Name)
+            switch (e.CurrentState.Name)
             {
                 case VELSANIA.Core.States.SystemCoreState.Running:
                     StartSurveyTimer(true);
