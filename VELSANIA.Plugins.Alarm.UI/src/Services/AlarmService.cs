@@ -181,9 +181,9 @@ namespace VELSANIA.Plugins.Alarm.UI.Services
         /// Only a locale change matters here: visible notifications are rebuilt so their text
         /// follows the new language.
         /// </summary>
-        private void HandleOnSettingChanged(object arg1, SettingEventArgs arg2)
+        private void HandleOnSettingChanged(object sender, SettingEventArgs e)
         {
-            if (arg2.ChangedSetting == "SelectedLocale")
+            if (e.ChangedSetting == "SelectedLocale")
             {
                 SystemCoreState currentConnectionState = CoreManager.Instance.Machine.State.Name;
 
