@@ -46,11 +46,10 @@ namespace VELSANIA.Core
         {
         }
 
+        /// <summary>Runs the command once; a cancel that came before it began stands, and it does not start.</summary>
         public void Execute()
         {
-            Result = new CommandResult();
-            mCompleted.Reset();
-            if (!ShouldExecute())
+            if (Result.IsCancelled || !ShouldExecute())
             {
                 return;
             }

@@ -140,6 +140,12 @@ namespace VELSANIA.Tests
             Assert.True(queuedCancelled);
             Thread.Sleep(100);
             Assert.False(queuedRan);
+
+            // A cancel that lands after the work began but before its command did is kept.
+            var early = new UnansweredCommand();
+            early.Cancel();
+            Assert.True(System.Threading.Tasks.Task.Run(early.Execute).Wait(5000));
+            Assert.True(early.Result.IsCancelled);
         }
     }
 }
