@@ -106,13 +106,13 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
 
             // With no old value this is today's local midnight, as wall-clock ticks, since it is
             // later read back as a DateTimeKind.Unspecified wall-clock time.
-            var value1 = oldValue.HasValue ? oldValue.Value : DateTime.Today.Ticks;
+            var ticks = oldValue.HasValue ? oldValue.Value : DateTime.Today.Ticks;
             var arg = new Bundle();
             arg = DateTimeInputDialogFragment.AppendDialogArgument(arg, titleText, positiveButtonText, negativeButtonText, null);
             arg = DateTimeInputDialogFragment.AppendInputArgument(arg, position, sectionIndex, rowIndex);
-            arg.PutLong(PARAMS_VALUE, value1);
+            arg.PutLong(PARAMS_VALUE, ticks);
             // Value and the old value start equal; only Value changes while the dialog is open.
-            arg.PutLong(PARAMS_OLD_VALUE, value1);
+            arg.PutLong(PARAMS_OLD_VALUE, ticks);
 
             if (startCountTick.HasValue)
             {
