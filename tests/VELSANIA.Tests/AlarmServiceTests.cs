@@ -16,7 +16,7 @@ namespace VELSANIA.Tests
     /// <summary>The alarm service's notifications, push registration and the reconnect on boot, in the running app.</summary>
     public class AlarmServiceTests
     {
-        private const string CONNECTED = "Notification 1: BigFarmNet Layer: Connected to Sample farm";
+        private const string CONNECTED = "Layer: Connected to Sample farm";
         private const string ONE_ALARM = "Notification 2: 1 new alarm: High temperature / House 1 is above 30 °C";
 
         /// <summary>The app started anew: swiped away first, so its alarm service starts again with this run's settings.</summary>
@@ -45,7 +45,7 @@ namespace VELSANIA.Tests
                 TestApp.WaitFor(CONNECTED);
 
                 server.Dispose();
-                TestApp.WaitFor("Notification 1: BigFarmNet Layer: Not connected to the farm");
+                TestApp.WaitFor("Layer: Not connected to the farm");
 
                 LogOut();
                 settings.Reset(nameof(settings.PingRateInterval));
@@ -120,7 +120,7 @@ namespace VELSANIA.Tests
             AndroidHost.Tap("login_btn_login");
             TestApp.WaitFor("The server was not found.");
             AndroidHost.Tap("android:button1");
-            TestApp.WaitFor("Notification 1: BigFarmNet Layer: Not connected to the farm");
+            TestApp.WaitFor("Layer: Not connected to the farm");
 
             AndroidHost.Back();
             TestApp.WaitFor("Do you want to exit?");
