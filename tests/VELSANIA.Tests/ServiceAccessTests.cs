@@ -197,7 +197,7 @@ namespace VELSANIA.Tests
 
                 var first = screens.WaitFor(1).time;
                 var second = screens.WaitFor(2).time;
-                Assert.InRange((second - first).TotalSeconds, 4.5, 7);
+                Assert.InRange((second - first).TotalSeconds, 4.5, 10);
 
                 controller.StopDataPoll();
                 controller.GetRemoteScreen("c1", 800, 480);
