@@ -1,7 +1,8 @@
 // Stand-in for AndroidX Fragment, Lifecycle and Activity.Result: fragments get Android's lifecycle
 // calls in Android's order as their activity moves; FragmentManager runs transactions on the next
 // main-loop turn (or at once through ExecutePendingTransactions / PopBackStackImmediate) and keeps the
-// back stack; a DialogFragment shows its dialog while started; a permission request gets the user's answer (AndroidX.Core.Content.ContextCompat).
+// back stack (a fragment kept there gets its EditTexts' text and CompoundButtons' checks back with
+// its next view); a DialogFragment shows its dialog while started; a permission request gets the user's answer (AndroidX.Core.Content.ContextCompat).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +13,7 @@ using Android.Content.Res;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
+using Android.Widget;
 using AndroidX.Activity.Result;
 using AndroidX.Activity.Result.Contract;
 using AndroidX.Lifecycle;
@@ -83,6 +85,7 @@ namespace AndroidX.Fragment.App
         internal int ContainerId;
         internal string FragmentTag;
         internal bool Added;
+        Dictionary<int, object> mSavedViewState;
 
         public Fragment() { }
         protected Fragment(IntPtr javaReference, JniHandleOwnership transfer) { }
@@ -150,8 +153,8 @@ namespace AndroidX.Fragment.App
                 {
                     case Started: OnPause(); break;
                     case ViewCreated: OnStop(); break;
-                    case Created: DestroyView(); break;
-                    case Initializing: OnDestroy(); OnDetach(); break;
+                    case Created: DestroyView(target >= Created); break;
+                    case Initializing: mSavedViewState = null; OnDestroy(); OnDetach(); break;
                 }
             }
         }
@@ -173,14 +176,44 @@ namespace AndroidX.Fragment.App
                 OnViewCreated(View, null);
             }
             OnActivityCreated(null);
+            if (View != null && mSavedViewState != null)
+                RestoreViewState(View, mSavedViewState);
+            mSavedViewState = null;
         }
 
-        void DestroyView()
+        // A fragment that stays in its manager keeps its views' own state for the next view, as Android does.
+        void DestroyView(bool keep)
         {
+            if (keep && View != null)
+                SaveViewState(View, mSavedViewState = new Dictionary<int, object>());
             OnDestroyView();
             (View?.Parent as ViewGroup)?.RemoveView(View);
             View = null;
         }
+
+        // An EditText keeps its text and a CompoundButton its check, by id; a list's rows keep nothing.
+        static void SaveViewState(View view, Dictionary<int, object> state)
+        {
+            if (view.Id != View.NoId && view is CompoundButton button)
+                state[view.Id] = button.Checked;
+            else if (view.Id != View.NoId && view is EditText edit)
+                state[view.Id] = edit.Text;
+            foreach (var child in SavedChildren(view))
+                SaveViewState(child, state);
+        }
+
+        static void RestoreViewState(View view, Dictionary<int, object> state)
+        {
+            if (state.TryGetValue(view.Id, out var value) && view is CompoundButton button)
+                button.Checked = (bool)value;
+            else if (state.TryGetValue(view.Id, out value) && view is EditText edit)
+                edit.Text = (string)value;
+            foreach (var child in SavedChildren(view))
+                RestoreViewState(child, state);
+        }
+
+        static List<View> SavedChildren(View view) =>
+            view is ViewGroup group && !(view is AdapterView) && !(view is AndroidX.RecyclerView.Widget.RecyclerView) ? group.Children.ToList() : new List<View>();
 
         internal virtual void BeforeCreateView() { }
         internal virtual void PlaceView(View view, ViewGroup container) => container?.AddView(view);

@@ -157,13 +157,15 @@ namespace VELSANIA.Tests
             }
         }
 
-        /// <summary>From the login, with no server profiles, adds one and taps its QR scan button.</summary>
-        private static void TapQrScanOfANewProfile()
+        /// <summary>From the login, with no server profiles, adds one, types its name if given and taps its QR scan button.</summary>
+        private static void TapQrScanOfANewProfile(string name = null)
         {
             new ServerProfileController().GetData().ForEach(p => new ServerProfileController().Delete(p));
             AndroidHost.Tap("login_lbl_server");
             AndroidHost.Tap("android:button3");
             AndroidHost.Tap("ProfileSelector_Menu_Add");
+            if (name != null)
+                AndroidHost.TypeText("profile_editor_txt_displayname", name);
             AndroidHost.Tap("profile_qr_scan");
         }
 
@@ -172,7 +174,8 @@ namespace VELSANIA.Tests
         {
             using (var app = new TestApp())
             {
-                TapQrScanOfANewProfile();
+                // The name typed before the scan is still there when the scanner returns.
+                TapQrScanOfANewProfile("Typed first");
                 TestApp.WaitFor("#cameraView");
                 // The camera, on its own thread, sees the code in two frames before the scanner closes.
                 const string ADDRESS = "http://farm.example:8080";
@@ -182,6 +185,7 @@ namespace VELSANIA.Tests
                 camera.Join();
                 Assert.True(seen);
                 TestApp.WaitFor("#profile_editor_txt_server \"http://farm.example:8080\"");
+                Assert.Contains("#profile_editor_txt_displayname \"Typed first\"", app.Screen);
             }
         }
 
